@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
 
 public class Page14Controller : MonoBehaviour
 {

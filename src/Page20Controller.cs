@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using UnityEngine.Events;
 
 public class Page20Controller : MonoBehaviour {
 

@@ -162,7 +162,7 @@ public class Page3Controller : MonoBehaviour
 		// Waits one frame, so the analytics object created in other scripts' Awake or Start can be
 		// found. This assumes exactly one such object exists in the scene.
 		yield return new WaitForEndOfFrame();
-		ga = FindObjectOfType((typeof(GoogleAnalyticsV3))).GetComponent<GoogleAnalyticsV3>();
+		ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
 		ga.LogScreen("Page2");
 
 		// Set Initial Bloom Object Values for iTweening
