@@ -66,7 +66,11 @@ namespace UnityEngine
 		/// <summary>Clears every object, the time, the input and the log; prefs go to a new temp folder.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToList()) go.m_Destroyed = true;
+			foreach (GameObject go in objects.ToList())
+			{
+				go.m_Destroyed = true;
+				foreach (Component c in go.m_Components) c.m_Destroyed = true;
+			}
 			objects.Clear(); coroutines.Clear(); destroys.Clear(); scenes.Clear(); log.Clear(); exceptions.Clear();
 			touches.Clear(); keysDown.Clear(); keysHeld.Clear(); keysUp.Clear();
 			mouseDown = new bool[3]; mouseHeld = new bool[3]; mouseUp = new bool[3];
@@ -322,7 +326,8 @@ namespace UnityEngine
 
 		internal static Type FindType(string name)
 		{
-			return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
+			var types = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).ToList();
+			return types.FirstOrDefault(t => t.FullName == name) ?? types.FirstOrDefault(t => t.Name == name);
 		}
 
 		// Destroy.
