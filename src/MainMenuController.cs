@@ -35,12 +35,15 @@ public class MainMenuController : MonoBehaviour {
 	public void invokeCheckMicrophone () {
 		if (microphone != null) {
 			// Polls every 0.2 seconds, first after 0.2 seconds, until cancelled.
+			microphone.startBlowCheck = true;
 			microphone.InvokeRepeating("checkMicrophone",0.2f, 0.2f);
+			StartCoroutine("bendByLoudness");
 		}
 	}
 	
 	public void cancelInvokeCheckMicrophone () {
 		if (microphone != null) {
+			microphone.startBlowCheck = false;
 			microphone.CancelInvoke("checkMicrophone");
 		}
 	}

@@ -136,6 +136,12 @@ namespace UnityEngine
 			if (down) { keysDown.Add(key); keysHeld.Add(key); } else { keysUp.Add(key); keysHeld.Remove(key); }
 		}
 
+		/// <summary>The device pauses or resumes the app: OnApplicationPause goes to every active object.</summary>
+		public static void ApplicationPause(bool paused)
+		{
+			foreach (GameObject go in objects.Where(g => g.activeInHierarchy).ToList()) Send(go, "OnApplicationPause", paused);
+		}
+
 		/// <summary>Runs frames for the given seconds of game time, 1/60 s a frame.</summary>
 		public static void Run(float seconds)
 		{

@@ -161,19 +161,23 @@ namespace UnityEngine
 
 	public class Mesh : Object
 	{
-		public Vector3[] vertices = new Vector3[0], normals = new Vector3[0];
-		public Vector2[] uv = new Vector2[0];
-		public int[] triangles = new int[0];
-		public Color[] colors = new Color[0];
+		// Arrays go in and out as copies, as in Unity.
+		Vector3[] m_Vertices = new Vector3[0], m_Normals = new Vector3[0];
+		Vector2[] m_Uv = new Vector2[0];
+		int[] m_Triangles = new int[0];
+		public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = (Vector3[])value.Clone(); } }
+		public Vector3[] normals { get { return (Vector3[])m_Normals.Clone(); } set { m_Normals = (Vector3[])value.Clone(); } }
+		public Vector2[] uv { get { return (Vector2[])m_Uv.Clone(); } set { m_Uv = (Vector2[])value.Clone(); } }
+		public int[] triangles { get { return (int[])m_Triangles.Clone(); } set { m_Triangles = (int[])value.Clone(); } }
 		public Bounds bounds;
 		public void RecalculateBounds()
 		{
-			if (vertices.Length == 0) { bounds = new Bounds(); return; }
-			var b = new Bounds(vertices[0], Vector3.zero);
-			foreach (Vector3 v in vertices) b.Encapsulate(v);
+			if (m_Vertices.Length == 0) { bounds = new Bounds(); return; }
+			var b = new Bounds(m_Vertices[0], Vector3.zero);
+			foreach (Vector3 v in m_Vertices) b.Encapsulate(v);
 			bounds = b;
 		}
-		public void RecalculateNormals() { normals = vertices.Select(v => Vector3.back).ToArray(); }
+		public void RecalculateNormals() { m_Normals = m_Vertices.Select(v => Vector3.back).ToArray(); }
 		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; normals = new Vector3[0]; }
 	}
 
@@ -187,7 +191,7 @@ namespace UnityEngine
 			{
 				if (m_Mesh == null)
 				{
-					m_Mesh = m_SharedMesh == null ? new Mesh() : new Mesh { vertices = (Vector3[])m_SharedMesh.vertices.Clone(), uv = (Vector2[])m_SharedMesh.uv.Clone(), triangles = (int[])m_SharedMesh.triangles.Clone(), normals = (Vector3[])m_SharedMesh.normals.Clone(), name = m_SharedMesh.name };
+					m_Mesh = m_SharedMesh == null ? new Mesh() : new Mesh { vertices = m_SharedMesh.vertices, uv = m_SharedMesh.uv, triangles = m_SharedMesh.triangles, normals = m_SharedMesh.normals, name = m_SharedMesh.name };
 					m_SharedMesh = m_Mesh;
 				}
 				return m_Mesh;

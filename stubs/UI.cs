@@ -48,7 +48,7 @@ namespace UnityEngine.Events
 namespace UnityEngine.UI
 {
 	[RequireComponent(typeof(RectTransform))]
-	public class Graphic : Behaviour
+	public class Graphic : MonoBehaviour
 	{
 		public Color color = Color.white;
 		public Material material;
@@ -76,7 +76,7 @@ namespace UnityEngine.UI
 		public Texture texture;
 	}
 
-	public class Selectable : Behaviour
+	public class Selectable : MonoBehaviour
 	{
 		public bool interactable = true;
 		public Graphic targetGraphic;
@@ -110,13 +110,24 @@ namespace UnityEngine.UI
 		public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, minValue, maxValue); } }
 	}
 
-	public class ScrollRect : Behaviour
+	/// <summary>Out of a drag, the content keeps moving by its velocity, which decays while inertia is on.</summary>
+	public class ScrollRect : MonoBehaviour
 	{
+		public float decelerationRate = 0.135f;
 		public enum MovementType { Unrestricted, Elastic, Clamped }
 		public MovementType movementType = MovementType.Elastic;
 		public RectTransform content;
 		public bool horizontal = true, vertical = true, inertia = true;
 		public Vector2 velocity, normalizedPosition;
 		public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition.x = value; } }
+
+		void LateUpdate()
+		{
+			if (content == null || velocity == Vector2.zero) return;
+			if (!inertia) { velocity = Vector2.zero; return; }
+			content.localPosition += (Vector3)(velocity * Time.deltaTime);
+			velocity *= Mathf.Pow(decelerationRate, Time.deltaTime);
+			if (velocity.magnitude < 1) velocity = Vector2.zero;
+		}
 	}
 }

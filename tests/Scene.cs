@@ -16,16 +16,21 @@ public abstract class Scene
 		Player.echo = false;
 	}
 
-	/// <summary>Stands in for the inspector: fills a component's unset public references with fresh objects.</summary>
+	/// <summary>Stands in for the inspector: fills a component's unset public references with fresh objects, arrays with four.</summary>
 	public static T Fill<T>(T component) where T : Component
 	{
 		foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
-			if (f.GetValue(component) is UnityEngine.Object o && o) continue;
 			Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-			if (!typeof(UnityEngine.Object).IsAssignableFrom(type) || f.GetValue(component) is Array a && a.Length > 0) continue;
-			Func<UnityEngine.Object> make = () => Make(type, f.Name);
-			f.SetValue(component, f.FieldType.IsArray ? ToArray(type, Enumerable.Range(0, 3).Select(i => make()).ToArray()) : make());
+			if (!typeof(UnityEngine.Object).IsAssignableFrom(type)) continue;
+			if (!f.FieldType.IsArray)
+			{
+				if (!(f.GetValue(component) as UnityEngine.Object)) f.SetValue(component, Make(type, f.Name));
+				continue;
+			}
+			var a = f.GetValue(component) as Array ?? Array.CreateInstance(type, 4);
+			for (int i = 0; i < a.Length; i++) if (!(a.GetValue(i) as UnityEngine.Object)) a.SetValue(Make(type, f.Name + i), i);
+			f.SetValue(component, a);
 		}
 		return component;
 	}
@@ -33,7 +38,8 @@ public abstract class Scene
 	static UnityEngine.Object Make(Type type, string name)
 	{
 		if (type == typeof(GameObject)) return new GameObject(name);
-		if (typeof(Component).IsAssignableFrom(type)) return type == typeof(Transform) ? new GameObject(name).transform : new GameObject(name).AddComponent(type);
+		if (type == typeof(Transform)) return new GameObject(name).transform;
+		if (typeof(Component).IsAssignableFrom(type)) return new GameObject(name).AddComponent(type);
 		if (type == typeof(Sprite)) return new Sprite { name = name, texture = new Texture2D(100, 100) };
 		if (type == typeof(Material)) return new Material((Shader)null) { name = name };
 		var o = (UnityEngine.Object)Activator.CreateInstance(type, true);
@@ -41,10 +47,9 @@ public abstract class Scene
 		return o;
 	}
 
-	static Array ToArray(Type type, UnityEngine.Object[] items)
+	/// <summary>The device's microphone hears a tone: loud and low-pitched is a blow.</summary>
+	protected static void Hear(float hertz, float amplitude)
 	{
-		Array a = Array.CreateInstance(type, items.Length);
-		Array.Copy(items, a, items.Length);
-		return a;
+		Player.microphone = Enumerable.Range(0, 16384).Select(i => amplitude * Mathf.Sin(2 * Mathf.PI * hertz * i / 11024)).ToArray();
 	}
 }
