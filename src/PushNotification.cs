@@ -111,24 +111,24 @@ public class PushNotification : MonoBehaviour
 	private void DidLaunchWithLocalNotificationEvent (CrossPlatformNotification _notification)
 	{
 		if(Debug.isDebugBuild)
-			Debug.Log("Received DidReceiveRemoteNotificationEvent : " + _notification.ToString());
+			Debug.Log("Received DidLaunchWithLocalNotificationEvent : " + _notification.ToString());
 	}
 	
 	private void DidLaunchWithRemoteNotificationEvent (CrossPlatformNotification _notification)
 	{
 		if(Debug.isDebugBuild)
-			Debug.Log("Received DidReceiveLocalNotificationEvent : " + _notification.ToString());
+			Debug.Log("Received DidLaunchWithRemoteNotificationEvent : " + _notification.ToString());
 	}
 	
 	private void DidReceiveLocalNotificationEvent (CrossPlatformNotification _notification)
 	{
 		if(Debug.isDebugBuild)
-			Debug.Log("Received DidReceiveRemoteNotificationEvent : " + _notification.ToString());
+			Debug.Log("Received DidReceiveLocalNotificationEvent : " + _notification.ToString());
 	}
 	
 	private void DidReceiveRemoteNotificationEvent (CrossPlatformNotification _notification)
 	{
 		if(Debug.isDebugBuild)
-			Debug.Log("Received DidReceiveLocalNotificationEvent : " + _notification.ToString());
+			Debug.Log("Received DidReceiveRemoteNotificationEvent : " + _notification.ToString());
 	}
 }

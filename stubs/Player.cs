@@ -17,6 +17,7 @@ namespace UnityEngine
 		internal static List<GameObject> objects = new List<GameObject>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
+		static List<KeyValuePair<Action, float>> later = new List<KeyValuePair<Action, float>>();
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static Dictionary<Tuple<Type, string>, MethodInfo> methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
 		static object pendingLevel;
@@ -71,7 +72,7 @@ namespace UnityEngine
 				go.m_Destroyed = true;
 				foreach (Component c in go.m_Components) c.m_Destroyed = true;
 			}
-			objects.Clear(); coroutines.Clear(); destroys.Clear(); scenes.Clear(); log.Clear(); exceptions.Clear();
+			objects.Clear(); coroutines.Clear(); destroys.Clear(); later.Clear(); scenes.Clear(); log.Clear(); exceptions.Clear();
 			touches.Clear(); keysDown.Clear(); keysHeld.Clear(); keysUp.Clear();
 			mouseDown = new bool[3]; mouseHeld = new bool[3]; mouseUp = new bool[3];
 			pendingLevel = null; quit = false;
@@ -169,6 +170,7 @@ namespace UnityEngine
 				if (!b.m_Started && b.m_Enabled) { b.m_Started = true; Call(b, "Start", null); }
 			Each("Update");
 			RunInvokes();
+			foreach (var a in later.Where(a => a.Value <= time).ToList()) { later.Remove(a); a.Key(); }
 			phase++;
 			Resume(Ready);
 			Each("LateUpdate");
@@ -335,6 +337,9 @@ namespace UnityEngine
 			var types = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).ToList();
 			return types.FirstOrDefault(t => t.FullName == name) ?? types.FirstOrDefault(t => t.Name == name);
 		}
+
+		/// <summary>An outside service answers after the given seconds of game time.</summary>
+		internal static void After(float seconds, Action answer) { later.Add(new KeyValuePair<Action, float>(answer, time + seconds)); }
 
 		// Destroy.
 		internal static void ScheduleDestroy(Object o, float at) { destroys.Add(new KeyValuePair<Object, float>(o, at)); }

@@ -37,7 +37,8 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; }
 		public static RuntimePlatform platform { get { return Player.platform; } }
 		public static SystemLanguage systemLanguage { get { return Player.language; } }
-		public static string persistentDataPath { get { return Player.persistentDataPath; } }
+		// The folder is there whenever it is asked for, as on a device.
+		public static string persistentDataPath { get { return Directory.CreateDirectory(Player.persistentDataPath).FullName; } }
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static bool isEditor { get { return platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor; } }
 		public static void LoadLevel(string name) { Player.LoadLevel(name); }
@@ -86,6 +87,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static bool isDebugBuild = false;
+		static void ResetStatics() { isDebugBuild = false; }
 		public static void Log(object message) { Write(message, "", LogType.Log); }
 		public static void LogWarning(object message) { Write(message, "", LogType.Warning); }
 		public static void LogError(object message) { Write(message, "", LogType.Error); }
@@ -126,7 +128,6 @@ namespace UnityEngine
 		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void Save()
 		{
-			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllLines(File_, Values.Select(p => p.Key + "=" + p.Value));
 		}
 	}

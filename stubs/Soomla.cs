@@ -1,6 +1,7 @@
-// Stand-in for the Soomla.Store billing plug-in. It answers unpaid: a purchase ends in
-// OnMarketPurchaseCancelled and the balance stays 0; restoring finds nothing. Only a test's own call
-// to StoreInventory.GiveItem gives an item.
+// Stand-in for the Soomla.Store billing plug-in. It answers unpaid, a second after it is asked, as
+// a market dialog would: a purchase ends in OnMarketPurchaseCancelled and the balance stays 0;
+// restoring finds nothing (OnRestoreTransactionsFinished(false)). Only a test's own call to
+// StoreInventory.GiveItem gives an item.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -81,7 +82,7 @@ namespace Soomla.Store
 			Initialized = true;
 			StoreEvents.Initialized();
 		}
-		public static void RestoreTransactions() { StoreEvents.Restored(true); }
+		public static void RestoreTransactions() { UnityEngine.Player.After(1, () => StoreEvents.Restored(false)); }
 	}
 
 	public static class StoreInventory
@@ -94,7 +95,7 @@ namespace Soomla.Store
 		{
 			VirtualGood item = SoomlaStore.assets == null ? null : SoomlaStore.assets.GetGoods().FirstOrDefault(g => g.ItemId == itemId);
 			UnityEngine.Player.Log("Store: buy " + itemId);
-			if (item == null) StoreEvents.Error(0); else StoreEvents.Cancelled(item);
+			UnityEngine.Player.After(1, () => { if (item == null) StoreEvents.Error(0); else StoreEvents.Cancelled(item); });
 		}
 	}
 }
