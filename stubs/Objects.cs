@@ -149,6 +149,7 @@ namespace UnityEngine
 				return t;
 			}
 			m_Components.Add(c);
+			if (c is MonoBehaviour) Player.Serialized(c);
 			c.OnAdded();
 			var b = c as Behaviour;
 			if (b != null && activeInHierarchy)

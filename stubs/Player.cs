@@ -420,6 +420,19 @@ namespace UnityEngine
 			return go;
 		}
 
+		/// <summary>Unity's serializer leaves no serialized string, array or list null.</summary>
+		internal static void Serialized(Component c)
+		{
+			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (f.DeclaringType.Assembly == typeof(Player).Assembly || f.IsNotSerialized || !f.IsPublic && !f.IsDefined(typeof(SerializeField), false) || f.GetValue(c) != null) continue;
+				Type t = f.FieldType;
+				if (t == typeof(string)) f.SetValue(c, "");
+				else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+			}
+		}
+
 		// Instantiate: copies the hierarchy and its components; references inside point at the copies.
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{

@@ -6,33 +6,6 @@ using Xunit;
 
 public class PauseMenuTests : Scene
 {
-	/// <summary>A text group: a panel holding lines and their sprite backgrounds.</summary>
-	static List<Text> Group(string name, int lines)
-	{
-		var panel = new GameObject(name).AddComponent<RectTransform>();
-		new GameObject(name + " background").AddComponent<SpriteRenderer>().transform.SetParent(panel);
-		return Enumerable.Range(0, lines).Select(i =>
-		{
-			var text = new GameObject(name + i).AddComponent<Text>();
-			text.transform.SetParent(panel);
-			return text;
-		}).ToList();
-	}
-
-	static VoiceoverTextController Narration()
-	{
-		var narration = new GameObject("VoiceoverText").AddComponent<VoiceoverTextController>();
-		narration.textGroup1 = Group("group1", 2);
-		narration.textGroup1time = new List<float> { 1, 1 };
-		narration.textGroup2 = Group("group2", 1);
-		narration.textGroup2time = new List<float> { 1 };
-		narration.textGroup3 = new List<Text>();
-		narration.voiceOver1 = AudioClip.Create("voice1", 44100 * 3, 1, 44100, false);
-		narration.voiceOver2 = AudioClip.Create("voice2", 44100 * 2, 1, 44100, false);
-		narration.voiceOver3 = AudioClip.Create("voice3", 44100 * 2, 1, 44100, false);
-		return narration;
-	}
-
 	[Fact]
 	public void NarrationPlaysTheGroupsInTurnThenFadesThemOut()
 	{
@@ -68,24 +41,6 @@ public class PauseMenuTests : Scene
 		Player.Run(5.4f);
 		Assert.True(narration.textAnimsComplete);
 		Assert.Equal(0f, narration.textGroup3[0].color.a, 3);
-	}
-
-	static BloomManager Bloom(VoiceoverTextController narration)
-	{
-		var menu = Fill(new GameObject("SceneMenu").AddComponent<SceneMenu>());
-		var bloomObject = new GameObject("Bloom");
-		bloomObject.AddComponent<Button>();
-		bloomObject.AddComponent<AudioSource>();
-		var bloom = bloomObject.AddComponent<BloomManager>();
-		bloom.sceneMenu = menu.gameObject;
-		bloom.voiceOverText = narration;
-		bloom.largeHint = new GameObject("largeHint", typeof(RectTransform), typeof(Button));
-		bloom.hint = new GameObject("hint", typeof(RectTransform));
-		new GameObject("hint image").AddComponent<Image>().transform.SetParent(bloom.hint.transform);
-		Fill(bloom);
-		bloom.fader.gameObject.AddComponent<Button>();
-		for (int i = 0; i < 4; i++) bloom.buttonPath4[i].position = new Vector3(0, i + 1, 0);
-		return bloom;
 	}
 
 	[Fact]

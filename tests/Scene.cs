@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine's state is static: one test at a time.
@@ -28,7 +30,8 @@ public abstract class Scene
 				if (!(f.GetValue(component) as UnityEngine.Object)) f.SetValue(component, Make(type, f.Name));
 				continue;
 			}
-			var a = f.GetValue(component) as Array ?? Array.CreateInstance(type, 4);
+			var a = f.GetValue(component) as Array;
+			if (a == null || a.Length == 0) a = Array.CreateInstance(type, 4);
 			for (int i = 0; i < a.Length; i++) if (!(a.GetValue(i) as UnityEngine.Object)) a.SetValue(Make(type, f.Name + i), i);
 			f.SetValue(component, a);
 		}
@@ -38,13 +41,95 @@ public abstract class Scene
 	static UnityEngine.Object Make(Type type, string name)
 	{
 		if (type == typeof(GameObject)) return new GameObject(name);
-		if (type == typeof(Transform)) return new GameObject(name).transform;
+		if (type == typeof(Transform)) return new GameObject(name, typeof(RectTransform)).transform;
 		if (typeof(Component).IsAssignableFrom(type)) return new GameObject(name).AddComponent(type);
 		if (type == typeof(Sprite)) return new Sprite { name = name, texture = new Texture2D(100, 100) };
 		if (type == typeof(Material)) return new Material((Shader)null) { name = name };
 		var o = (UnityEngine.Object)Activator.CreateInstance(type, true);
 		o.name = name;
 		return o;
+	}
+
+	/// <summary>A text group: a panel holding lines and their sprite backgrounds.</summary>
+	protected static List<Text> Group(string name, int lines)
+	{
+		var panel = new GameObject(name).AddComponent<RectTransform>();
+		new GameObject(name + " background").AddComponent<SpriteRenderer>().transform.SetParent(panel);
+		return Enumerable.Range(0, lines).Select(i =>
+		{
+			var text = new GameObject(name + i).AddComponent<Text>();
+			text.transform.SetParent(panel);
+			return text;
+		}).ToList();
+	}
+
+	protected static VoiceoverTextController Narration()
+	{
+		var narration = new GameObject("VoiceoverText").AddComponent<VoiceoverTextController>();
+		narration.textGroup1 = Group("group1", 2);
+		narration.textGroup1time = new List<float> { 1, 1 };
+		narration.textGroup2 = Group("group2", 1);
+		narration.textGroup2time = new List<float> { 1 };
+		narration.textGroup3 = new List<Text>();
+		narration.voiceOver1 = AudioClip.Create("voice1", 44100 * 3, 1, 44100, false);
+		narration.voiceOver2 = AudioClip.Create("voice2", 44100 * 2, 1, 44100, false);
+		narration.voiceOver3 = AudioClip.Create("voice3", 44100 * 2, 1, 44100, false);
+		return narration;
+	}
+
+	protected static BloomManager Bloom(VoiceoverTextController narration)
+	{
+		var menu = Fill(new GameObject("SceneMenu").AddComponent<SceneMenu>());
+		var bloomObject = new GameObject("Bloom");
+		bloomObject.AddComponent<Button>();
+		bloomObject.AddComponent<AudioSource>();
+		var bloom = bloomObject.AddComponent<BloomManager>();
+		bloom.sceneMenu = menu.gameObject;
+		bloom.voiceOverText = narration;
+		bloom.largeHint = new GameObject("largeHint", typeof(RectTransform), typeof(Button));
+		bloom.hint = new GameObject("hint", typeof(RectTransform));
+		new GameObject("hint image").AddComponent<Image>().transform.SetParent(bloom.hint.transform);
+		Fill(bloom);
+		bloom.fader.gameObject.AddComponent<Button>();
+		for (int i = 0; i < 4; i++) bloom.buttonPath4[i].position = new Vector3(0, i + 1, 0);
+		return bloom;
+	}
+
+	/// <summary>A component as a scene holds it: its references are set before it wakes.</summary>
+	protected static T Build<T>(Action<T> set = null) where T : MonoBehaviour
+	{
+		var go = new GameObject(typeof(T).Name);
+		go.SetActive(false);
+		T component = go.AddComponent<T>();
+		if (set != null) set(component);
+		Fill(component);
+		go.SetActive(true);
+		return component;
+	}
+
+	/// <summary>A page's scene: the controller with its narration, and the flower menu inside the scene menu.</summary>
+	protected static T Page<T>(string scene, Action<T> set = null) where T : MonoBehaviour
+	{
+		Player.Load(scene);
+		BloomManager bloom = Bloom(Narration());
+		bloom.transform.SetParent(bloom.sceneMenu.transform);
+		return Build<T>(page =>
+		{
+			foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+			{
+				if (f.FieldType == typeof(VoiceoverTextController)) f.SetValue(page, bloom.voiceOverText);
+				if (f.Name == "BloomTransform") f.SetValue(page, bloom.transform);
+				if (f.Name == "bloom" && f.FieldType == typeof(GameObject)) f.SetValue(page, bloom.gameObject);
+			}
+			if (set != null) set(page);
+		});
+	}
+
+	/// <summary>How far a sign leans from upright, in degrees either way.</summary>
+	protected static float Upright(GameObject sign)
+	{
+		float z = sign.transform.eulerAngles.z;
+		return z > 180 ? z - 360 : z;
 	}
 
 	/// <summary>The device's microphone hears a tone: loud and low-pitched is a blow.</summary>

@@ -1,0 +1,86 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class EarlyPageTests : Scene
+{
+
+	static GameObject Page1Daisy(int i)
+	{
+		var daisy = new GameObject("daisy" + i, typeof(Animator), typeof(AudioSource), typeof(BoxCollider2D));
+		daisy.tag = "daisy";
+		daisy.transform.position = new Vector3(-5 + 2 * i, -2, 0);
+		Fill(daisy.AddComponent<Page1DaisyController>());
+		for (int c = 0; c < 5; c++) new GameObject("part" + c, typeof(SpriteRenderer)).transform.SetParent(daisy.transform, false);
+		return daisy;
+	}
+
+	[Fact]
+	public void Page1CollectsTheDaisiesAndSavesProgress()
+	{
+		GameObject buttercup = null;
+		Page1Controller page = Page<Page1Controller>("Page1", p =>
+		{
+			buttercup = new GameObject("Buttercup", typeof(Animator), typeof(AudioSource));
+			Camera.main.gameObject.AddComponent<SmoothCamera2D>();
+			p.daisiesAlternate = Enumerable.Range(0, 6).Select(Page1Daisy).ToArray();
+			p.particles = Player.Prefab("particles", typeof(ParticleSystem));
+			p.buttercupAnim2 = buttercup.GetComponent<Animator>();
+			p.moveCameraScript = new GameObject("camera control").AddComponent<MoveCameraByTouch>();
+			p.moveCameraScript.LevelMax = 10;
+			p.squirrel2TargetTree = new GameObject("tree2").transform;
+			p.squirrel2TargetTree.SetParent(new GameObject("forest").transform);
+		});
+		var character = buttercup.AddComponent<Page1CharacterController>();
+		character.levelController = page;
+		Fill(character);
+		var leaf = new GameObject("leaf", typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(AudioSource));
+		leaf.GetComponent<Rigidbody2D>().gravityScale = 0;
+		leaf.GetComponent<BoxCollider2D>().isTrigger = true;
+		leaf.transform.position = new Vector3(3, 2, 0);
+		var leafController = Fill(leaf.AddComponent<treeLeafController>());
+		leafController.leafSFX = leaf.GetComponent<AudioSource>();
+		var ground = new GameObject("leaf ground collider", typeof(BoxCollider2D));
+		ground.transform.position = new Vector3(3, -3, 0);
+
+		Player.Run(1.2f);
+		Assert.Contains("Screen: Page1", Player.log);
+		Assert.True(page.daisiesAlternate[0].GetComponent<Animator>().GetBool("grow"));
+		Assert.True(page.daisiesAlternate[0].GetComponent<Collider2D>().enabled);
+		Assert.False(page.daisiesAlternate[1].GetComponent<Collider2D>().enabled);
+
+		Player.TapWorld(leaf.transform.position);
+		Player.Run(3);
+		Assert.InRange(leaf.transform.position.y, -2.8f, -1.5f);
+		Assert.Equal(Vector2.zero, leaf.GetComponent<Rigidbody2D>().velocity);
+
+		for (int i = 0; i < 3; i++) Player.Drag(new Vector2(900, 600), new Vector2(100, 600), 8);
+		Player.Run(1);
+		Assert.Equal(10f, Camera.main.transform.position.x);
+		for (int i = 0; i < 3; i++) Player.Drag(new Vector2(100, 600), new Vector2(900, 600), 8);
+		Player.Run(1);
+		Assert.Equal(0f, Camera.main.transform.position.x);
+
+		buttercup.SendMessage("enableGame");
+		for (int i = 1; i < 6; i++)
+		{
+			Assert.True(page.daisiesAlternate[i].GetComponent<Animator>().GetBool("grow"));
+			buttercup.GetComponent<Animator>().SetFloat("speed", 0);
+			Player.TapWorld(page.daisiesAlternate[i].transform.position);
+			Assert.Same(page.daisiesAlternate[i], page.currentDaisyClicked);
+			Player.Run(2);
+			Assert.Equal(1f, buttercup.GetComponent<Animator>().GetFloat("speed"));
+			buttercup.SendMessage("enableGame");
+		}
+		Assert.Equal(6, page.daisiesCollected);
+		Assert.False(page.daisyGameEnabled);
+		Player.Run(8);
+		Assert.Equal(2, PlayerPrefs.GetInt("gameProgress"));
+
+		buttercup.SendMessage("throwFinalDaisy");
+		Player.Run(4);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		Assert.False(page.daisiesAlternate[5].GetComponentInChildren<SpriteRenderer>().enabled);
+		foreach (var e in Player.exceptions) System.Console.WriteLine("EXC " + e.Message + e.StackTrace.Split('\n')[0]);
+	}
+}
