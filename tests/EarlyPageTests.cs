@@ -81,6 +81,65 @@ public class EarlyPageTests : Scene
 		Player.Run(4);
 		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 		Assert.False(page.daisiesAlternate[5].GetComponentInChildren<SpriteRenderer>().enabled);
-		foreach (var e in Player.exceptions) System.Console.WriteLine("EXC " + e.Message + e.StackTrace.Split('\n')[0]);
+	}
+
+	static GameObject Page2Daisy(string name)
+	{
+		var daisy = new GameObject(name, typeof(Animator), typeof(AudioSource), typeof(SpriteRenderer));
+		daisy.transform.SetParent(new GameObject(name + " holder").transform);
+		new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(daisy.transform);
+		Fill(daisy.AddComponent<page2DaisyController>());
+		return daisy;
+	}
+
+	static void Flick(Component daisy)
+	{
+		Vector2 start = Camera.main.WorldToScreenPoint(daisy.transform.position);
+		Player.Drag(start, start + new Vector2(0, 100), 5);
+	}
+
+	[Fact]
+	public void Page2FlicksTheDaisiesIntoAChain()
+	{
+		Page2Controller page = Page<Page2Controller>("Page2", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			p.firstDaisyFlick = Page2Daisy("first");
+			p.secondDaisyGameObject = Page2Daisy("second");
+			p.thirdDaisyGameObject = Page2Daisy("third");
+			p.finalDaisy = Page2Daisy("final");
+			p.particles = Player.Prefab("particles", typeof(ParticleSystem));
+			p.buttercup = new GameObject("Buttercup", typeof(Animator), typeof(AudioSource), typeof(page2ButtercupController)).GetComponent<Animator>();
+		});
+		page.firstDaisyTrigger.transform.position = new Vector3(-4, 0, 0);
+		page.thirdDaisyTrigger.transform.position = new Vector3(4, 0, 0);
+		Player.Run(1.5f);
+		Assert.Contains("Screen: Page2", Player.log);
+		Assert.False(page.secondDaisyGameObject.GetComponent<SpriteRenderer>().enabled);
+
+		Flick(page.secondDaisyTrigger);
+		Assert.False(page.buttercup.GetBool("grab2"));
+		Flick(page.firstDaisyTrigger);
+		Assert.True(page.buttercup.GetBool("grab1"));
+		Assert.Equal(0f, page.firstDaisyFlick.GetComponent<Animator>().speed);
+		Player.Run(5.5f);
+		Assert.True(page.buttercup.GetBool("nod1"));
+		Player.Run(3);
+		Assert.True(page.secondDaisyGameObject.GetComponent<SpriteRenderer>().enabled);
+		Assert.Equal(4, page.daisyParentContainer.childCount);
+
+		Flick(page.secondDaisyTrigger);
+		Player.Run(6.5f);
+		Assert.True(page.thirdDaisyGameObject.GetComponent<SpriteRenderer>().enabled);
+		Flick(page.thirdDaisyTrigger);
+		Player.Run(6);
+		Assert.Equal(12, page.daisyParentContainer.childCount);
+		Assert.Equal(2, page.daisiesRevealed);
+		Player.Run(6);
+		Assert.False(page.finalDaisy.GetComponent<SpriteRenderer>().enabled);
+		Assert.Equal(Vector3.one, page.BloomTransform.localScale);
+		Assert.Equal(0f, Upright(page.prevPageSign), 2);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		Assert.Equal(3, PlayerPrefs.GetInt("gameProgress"));
 	}
 }

@@ -120,6 +120,12 @@ public abstract class Scene
 				if (f.FieldType == typeof(VoiceoverTextController)) f.SetValue(page, bloom.voiceOverText);
 				if (f.Name == "BloomTransform") f.SetValue(page, bloom.transform);
 				if (f.Name == "bloom" && f.FieldType == typeof(GameObject)) f.SetValue(page, bloom.gameObject);
+				if (f.Name.EndsWith("PageSign"))
+				{
+					var sign = new GameObject(f.Name);
+					new GameObject("sparkles").AddComponent<ParticleSystem>().transform.SetParent(sign.transform);
+					f.SetValue(page, sign);
+				}
 			}
 			if (set != null) set(page);
 		});
