@@ -142,4 +142,75 @@ public class EarlyPageTests : Scene
 		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 		Assert.Equal(3, PlayerPrefs.GetInt("gameProgress"));
 	}
+
+	[Fact]
+	public void Page3ClearsTheRubbishThenThrowsTheDaisy()
+	{
+		Page3Controller page = Page<Page3Controller>("Page3", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			p.rubbishScrunched = Player.Prefab("scrunched", typeof(AudioSource), typeof(BoxCollider2D), typeof(Rigidbody2D));
+			p.rubbishScrunched.GetComponent<Rigidbody2D>().gravityScale = 0;
+			p.daisy = Player.Prefab("daisy", typeof(Animator), typeof(AudioSource), typeof(SpriteRenderer), typeof(BoxCollider2D));
+			p.daisy.tag = "daisy";
+			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(p.daisy.transform);
+			p.gameArea = new GameObject("gameArea", typeof(BoxCollider2D), typeof(Page3GameArea)).GetComponent<Collider2D>();
+			p.gameArea.transform.position = new Vector3(50, 0, 0);
+			p.roundabout = new GameObject("roundabout", typeof(Animator), typeof(BoxCollider2D), typeof(Page3RoundaboutController));
+			p.roundabout.transform.position = new Vector3(4, -3, 0);
+			p.buttercup = new GameObject("Buttercup", typeof(Animator));
+			p.buttercup.AddComponent<Page3ButtercupController>().levelController = p;
+		});
+		GameObject[] tissues = { page.tissueEntranceTopLeft, page.tissueEntranceLeftPole, page.tissueEntranceTopRight, page.tissueEntranceRightPole, page.tissueToiletRoll, page.tissueGroundLeft, page.tissueGroundRight, page.tissueSlide, page.tissueSeesaw };
+		for (int i = 0; i < tissues.Length; i++)
+		{
+			tissues[i].AddComponent<SpriteRenderer>();
+			tissues[i].AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+			tissues[i].transform.position = new Vector3(-5 + 1.25f * i, 2, 0);
+		}
+		var ripple = new GameObject("ripple", typeof(MeshFilter), typeof(MeshRenderer));
+		ripple.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.one } };
+		ripple.transform.SetParent(page.tissueEntranceTopLeft.transform);
+		DistortBottom distort = ripple.AddComponent<DistortBottom>();
+		new GameObject("holder").transform.SetParent(new GameObject("scene").transform);
+		page.tissueEntranceTopLeft.transform.SetParent(GameObject.Find("holder").transform, true);
+		new GameObject("sparkles", typeof(ParticleSystem)).transform.SetParent(page.tissueEntranceTopLeft.transform);
+		Player.Run(1.5f);
+		Assert.Contains("Screen: Page2", Player.log);
+		Assert.NotEqual(Vector3.one, ripple.GetComponent<MeshFilter>().mesh.vertices[1]);
+
+		Player.TapWorld(page.roundabout.transform.position);
+		Assert.True(page.roundabout.GetComponent<Animator>().GetBool("shake"));
+
+		foreach (GameObject tissue in tissues)
+		{
+			Vector2 start = Camera.main.WorldToScreenPoint(tissue.transform.position);
+			Player.TouchBegin(0, start);
+			Player.Frame();
+			Assert.False(tissue.GetComponent<SpriteRenderer>().enabled);
+			GameObject scrunched = page.instantiatedScrunched;
+			Assert.Equal((Vector2)tissue.transform.position, (Vector2)scrunched.transform.position);
+			Player.TouchMove(0, start - new Vector2(0, 150));
+			Player.Frame();
+			Assert.Equal((Vector2)Camera.main.ScreenToWorldPoint(start - new Vector2(0, 150)), (Vector2)scrunched.transform.position);
+			Player.TouchEnd(0);
+			Player.Run(0.5f);
+			Assert.True(scrunched.GetComponent<Rigidbody2D>().velocity.magnitude > 1);
+			Assert.False(tissue);
+		}
+		Assert.Equal(0f, distort.scale);
+		Assert.Empty(page.rubbishCollectedList);
+		Player.Run(3);
+		Assert.Null(GameObject.Find("scrunched(Clone)"));
+		GameObject daisy = GameObject.Find("daisy(Clone)");
+		Assert.True(daisy.GetComponent<Animator>().GetBool("grow"));
+
+		Player.TapWorld(daisy.transform.position);
+		Assert.True(page.buttercup.GetComponent<Animator>().GetBool("walkToDaisy"));
+		page.buttercup.SendMessage("walkToDaisyComplete");
+		Player.Run(6);
+		Assert.False(daisy.GetComponent<SpriteRenderer>().enabled);
+		Assert.Equal(0f, Upright(page.prevPageSign), 2);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+	}
 }

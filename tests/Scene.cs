@@ -40,6 +40,7 @@ public abstract class Scene
 
 	static UnityEngine.Object Make(Type type, string name)
 	{
+		if (type.IsAbstract) type = type.Assembly.GetTypes().First(t => type.IsAssignableFrom(t) && !t.IsAbstract);
 		if (type == typeof(GameObject)) return new GameObject(name);
 		if (type == typeof(Transform)) return new GameObject(name, typeof(RectTransform)).transform;
 		if (typeof(Component).IsAssignableFrom(type)) return new GameObject(name).AddComponent(type);
