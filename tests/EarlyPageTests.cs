@@ -213,4 +213,65 @@ public class EarlyPageTests : Scene
 		Assert.Equal(0f, Upright(page.prevPageSign), 2);
 		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 	}
+
+	[Fact]
+	public void Page4PutsEachDaisyOnItsOutline()
+	{
+		var area = new BoxCollider2D[1];
+		Page4Controller page = Page<Page4Controller>("Page4", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			area[0] = new GameObject("dontSpawnArea").AddComponent<BoxCollider2D>();
+			area[0].size = new Vector2(4, 3);
+			p.levelArea = new GameObject("levelArea").AddComponent<BoxCollider2D>();
+			((BoxCollider2D)p.levelArea).size = new Vector2(13, 10);
+			p.levelArea.transform.position = new Vector3(0, 0, 5);
+			p.endGameParticles = Player.Prefab("endGameParticles", typeof(ParticleSystem));
+			p.finalDaisyParticleTrail = Player.Prefab("trail", typeof(ParticleSystem));
+			for (int i = 0; i < 14; i++)
+			{
+				var daisy = new GameObject("daisy" + i, typeof(SpriteRenderer), typeof(AudioSource), typeof(BoxCollider2D), typeof(Rigidbody2D));
+				daisy.tag = "shape" + i;
+				daisy.GetComponent<BoxCollider2D>().isTrigger = true;
+				daisy.GetComponent<Rigidbody2D>().isKinematic = true;
+				daisy.GetComponent<SpriteRenderer>().enabled = false;
+				var spread = daisy.AddComponent<SpreadDaisies>();
+				spread.levelController = p;
+				spread.dontSpawnArea = area[0];
+				spread.matchParticles = Player.Prefab("match", typeof(ParticleSystem));
+				Fill(spread);
+				p.daisies.Add(spread);
+				var outline = new GameObject("outline" + i, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(colliderController));
+				outline.tag = daisy.tag;
+				outline.transform.position = new Vector3(-4.5f + 1.5f * (i % 7), i < 7 ? 0.8f : -0.8f, 0);
+			}
+		});
+		Player.Run(1.5f);
+		Assert.Contains("Screen: Page17", Player.log);
+		Assert.Equal(10, page.daisies.Count);
+		foreach (SpreadDaisies daisy in page.daisies)
+		{
+			Assert.True(daisy.renderer.enabled);
+			Assert.NotEqual(Vector2.zero, (Vector2)daisy.transform.position);
+		}
+
+		while (page.daisies.Any(d => d.GetComponent<Collider2D>().enabled))
+		{
+			SpreadDaisies next = page.daisies.First(d => d.GetComponent<Collider2D>().enabled);
+			Player.TouchBegin(0, Camera.main.WorldToScreenPoint(next.transform.position));
+			Player.Run(0.2f);
+			Collider2D dragged = page.dragObject;
+			GameObject outline = GameObject.FindGameObjectsWithTag(dragged.tag).First(o => o != dragged.gameObject);
+			Player.TouchMove(0, Camera.main.WorldToScreenPoint(outline.transform.position));
+			Player.Run(0.1f);
+			Player.TouchEnd(0);
+			Player.Run(1.5f);
+			Assert.False(dragged.enabled);
+			Assert.Equal((Vector2)outline.transform.position, (Vector2)dragged.transform.position);
+		}
+		Assert.NotNull(GameObject.Find("endGameParticles(Clone)"));
+		Player.Run(12);
+		Assert.Equal(0f, Upright(page.prevPageSign), 2);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+	}
 }
