@@ -274,4 +274,50 @@ public class EarlyPageTests : Scene
 		Assert.Equal(0f, Upright(page.prevPageSign), 2);
 		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 	}
+
+	[Fact]
+	public void Page5LightsEachDaisyOnceUnderTheFinger()
+	{
+		Page5Controller page = Page<Page5Controller>("Page5", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			p.daisyGroup = new GameObject[2];
+			for (int g = 0; g < 2; g++)
+			{
+				p.daisyGroup[g] = new GameObject("group" + g);
+				for (int i = 0; i < 3; i++)
+				{
+					var daisy = new GameObject("daisy" + g + i, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(AudioSource));
+					daisy.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+					daisy.transform.position = new Vector3(g * 4 - 3 + i, 0, 0);
+					daisy.transform.SetParent(p.daisyGroup[g].transform);
+				}
+				p.promptSpawnPosition.Add(new GameObject("prompt" + g).transform);
+			}
+			p.smile = new GameObject("smile", typeof(Animator), typeof(AudioSource)).GetComponent<Animator>();
+			p.endGameParticleTrails = new GameObject("trails");
+			var trails = p.endGameParticleTrails.AddComponent<MoveParticleAlongPath>();
+			trails.trail = Player.Prefab("trail", typeof(ParticleSystem));
+			Fill(trails);
+			p.finalDaisyPrefab = Player.Prefab("finalDaisy", typeof(AudioSource), typeof(SpriteRenderer));
+			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(p.finalDaisyPrefab.transform);
+		});
+		SpriteRenderer[] daisies = page.daisyGroup.SelectMany(g => g.GetComponentsInChildren<SpriteRenderer>()).ToArray();
+		Player.Run(3);
+		Assert.Contains("Screen: Page4", Player.log);
+		Assert.All(daisies, d => Assert.Equal(0.25f, d.color.a, 2));
+
+		for (int pass = 0; pass < 2; pass++)
+			Player.Drag(Camera.main.WorldToScreenPoint(new Vector3(-3.5f, 0, 0)), Camera.main.WorldToScreenPoint(new Vector3(3.5f, 0, 0)), 60);
+		Assert.Equal(6, Player.log.Count(l => l.StartsWith("Sound: daisyTouchSFX")));
+		Assert.All(daisies, d => Assert.Equal(1f, d.color.a, 1));
+		Assert.Equal(1f, page.smile.speed);
+		Assert.NotNull(page.endGameParticleTrails.GetComponent<MoveParticleAlongPath>().clonedTrail);
+		Player.Run(3.5f);
+		Assert.Equal(1f, page.grass.color.a, 1);
+		Player.Run(10);
+		Assert.False(GameObject.Find("finalDaisy(Clone)").GetComponent<SpriteRenderer>().enabled);
+		Assert.Equal(0f, Upright(page.prevPageSign), 2);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+	}
 }
