@@ -538,7 +538,7 @@ public class Page6Controller : MonoBehaviour {
           particeTrailCopy.transform.SetParent(ropeDaisies[1], true);
         }
         else if(totalWinCount == 3) {
-          buttercupTextCounter.text = "||";
+          buttercupTextCounter.text = "|||";
           GameObject particeTrailCopy = Instantiate(daisyParticleTrail, ropeDaisies[2].position, Quaternion.identity) as GameObject;
           particeTrailCopy.transform.SetParent(ropeDaisies[2], true);
           StartCoroutine(scaleStrikeThrough(buttercupTextCounterStrikethrough));

@@ -262,6 +262,8 @@ public class EarlyPageTests : Scene
 			Player.Run(0.2f);
 			Collider2D dragged = page.dragObject;
 			GameObject outline = GameObject.FindGameObjectsWithTag(dragged.tag).First(o => o != dragged.gameObject);
+			Player.TouchMove(0, Camera.main.WorldToScreenPoint(new Vector3(0, -4.5f, 0)));
+			Player.Run(0.1f);
 			Player.TouchMove(0, Camera.main.WorldToScreenPoint(outline.transform.position));
 			Player.Run(0.1f);
 			Player.TouchEnd(0);
@@ -317,6 +319,78 @@ public class EarlyPageTests : Scene
 		Assert.Equal(1f, page.grass.color.a, 1);
 		Player.Run(10);
 		Assert.False(GameObject.Find("finalDaisy(Clone)").GetComponent<SpriteRenderer>().enabled);
+		Assert.Equal(0f, Upright(page.prevPageSign), 2);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+	}
+
+	/// <summary>Watches the petals flash, as the player does, until the game waits for taps.</summary>
+	static GameObject[] Pattern(Page6Controller page)
+	{
+		var seen = new System.Collections.Generic.List<GameObject>();
+		Player.Run(0.4f);
+		for (int i = 0; i < 600 && (seen.Count == 0 || !page.gameEnabled); i++)
+		{
+			Player.Frame();
+			seen.AddRange(page.petals.Where(p => p.transform.localScale.x > 1.01f && !seen.Contains(p)));
+		}
+		return seen.ToArray();
+	}
+
+	[Fact]
+	public void Page6RepeatsThePatternThreeTimesToDropTheRope()
+	{
+		Page6Controller page = Page<Page6Controller>("Page6", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			p.petals = Enumerable.Range(0, 5).Select(i =>
+			{
+				var petal = new GameObject("petal" + i, typeof(BoxCollider2D), typeof(AudioSource), typeof(SpriteRenderer));
+				petal.transform.position = new Vector3(-4 + 2 * i, 1, 0);
+				return petal;
+			}).ToArray();
+			p.daisyAnim = new GameObject("daisyTimer", typeof(Animator), typeof(AudioSource), typeof(SpriteRenderer)).GetComponent<Animator>();
+			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(p.daisyAnim.transform);
+			p.daisyAnim.gameObject.AddComponent<Page6DaisyTimerAnim>().levelController = p;
+			p.ropeRenderer = new GameObject("Rope", typeof(LineRenderer)).AddComponent<RopeRenderer>();
+			p.ropeRenderer.linePoints = Enumerable.Range(0, 9).Select(i =>
+			{
+				var point = new GameObject("point" + i, typeof(Rigidbody2D));
+				point.GetComponent<Rigidbody2D>().isKinematic = true;
+				point.transform.position = new Vector3(-4 + i, -2, 0);
+				return point.transform;
+			}).ToArray();
+			p.daisyParticleTrail = Player.Prefab("trail", typeof(ParticleSystem));
+			p.buttercupTextCounterStrikethrough = new GameObject("strike", typeof(SpriteRenderer));
+		});
+		Player.Run(1.5f);
+		Assert.Contains("Screen: Page5", Player.log);
+		Assert.Equal(new Vector3(-4, -2, 0), page.ropeRenderer.GetComponent<LineRenderer>().GetPosition(0));
+
+		page.daisyAnim.SendMessage("animInComplete");
+		foreach (string tally in new[] { "|", "||", "|||" })
+		{
+			GameObject[] pattern = Pattern(page);
+			Assert.Equal(3, pattern.Length);
+			if (tally == "||")
+			{
+				Player.TapWorld(page.petals.First(p => p != pattern[0]).transform.position);
+				Assert.False(page.gameEnabled);
+				pattern = Pattern(page);
+			}
+			foreach (GameObject petal in pattern)
+			{
+				Player.TapWorld(petal.transform.position);
+				Player.Run(0.3f);
+			}
+			Assert.Equal(tally, page.buttercupTextCounter.text);
+		}
+		Player.Run(2);
+		Rigidbody2D end = page.ropeRenderer.linePoints[8].GetComponent<Rigidbody2D>();
+		Assert.False(end.isKinematic);
+		Assert.True(end.transform.position.y < -2.5f);
+		Assert.True(page.buttercupAnim.GetBool("drop"));
+		Player.Run(8);
+		Assert.False(page.daisyAnim.GetComponent<SpriteRenderer>().enabled);
 		Assert.Equal(0f, Upright(page.prevPageSign), 2);
 		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 	}
