@@ -484,10 +484,18 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsNotSerialized || f.IsInitOnly) continue;
-					if (!engine && t.Assembly != typeof(Player).Assembly && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+					if (!engine && t.Assembly != typeof(Player).Assembly && (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false) || !Serializable(f.FieldType))) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
 			to.OnCloned(from);
+		}
+
+		// The kinds of field Unity's serializer keeps; the others start afresh in a copy.
+		static bool Serializable(Type t)
+		{
+			if (t.IsArray) return Serializable(t.GetElementType());
+			if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]);
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsValueType && t.Namespace == "UnityEngine" || t.IsDefined(typeof(SerializableAttribute), false);
 		}
 
 		static object Remap(object v, Dictionary<Object, Object> map)

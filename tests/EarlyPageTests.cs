@@ -394,4 +394,87 @@ public class EarlyPageTests : Scene
 		Assert.Equal(0f, Upright(page.prevPageSign), 2);
 		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 	}
+
+	static GameObject Photo(int camera, Vector3 from)
+	{
+		var holder = Player.Prefab("photo" + camera, typeof(AudioSource));
+		var photo = new GameObject("photo", typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider), typeof(DynamicObjectProperties));
+		photo.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-0.5f, -0.5f, 0), new Vector3(0.5f, 0.5f, 0) } };
+		photo.transform.SetParent(holder.transform);
+		var move = photo.AddComponent<PhotoMove>();
+		move.myPhotoEmitCameraPosition = (PhotoMove.PhotoEmitCameraPosition)camera;
+		move.waypointArray = new[] { from, from + new Vector3(0, 1, 0), from + new Vector3(0, 2, 0) }.Select(v => new GameObject("waypoint") { transform = { position = v } }.transform).ToArray();
+		foreach (string side in new[] { "PhotoRipLeft", "PhotoRipRight" }) new GameObject(side, typeof(SpriteRenderer)).transform.SetParent(photo.transform);
+		return holder;
+	}
+
+	[Fact]
+	public void Page7SlicesThePhotosUntilEveryCameraBreaks()
+	{
+		Vector3[] spawn = { new Vector3(-3, 1, 0), new Vector3(3, 1, 0), new Vector3(-3, -3, 0), new Vector3(3, -3, 0) };
+		Page7Controller page = Page<Page7Controller>("Page7", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			p.photoCount = 3;
+			p.touchTrail = new GameObject("touchTrail", typeof(TrailRenderer));
+			p.touchTrailParticles = new GameObject("touchTrailParticles", typeof(ParticleSystem));
+			p.photos = Enumerable.Range(0, 4).Select(i => Photo(i, spawn[i])).ToArray();
+			p.photoTopLeftSpawnPos = new GameObject("topLeftSpawn") { transform = { position = spawn[0] } }.transform;
+			p.photoTopRightSpawnPos = new GameObject("topRightSpawn") { transform = { position = spawn[1] } }.transform;
+			p.photoBottomLeftSpawnPos = new GameObject("bottomLeftSpawn") { transform = { position = spawn[2] } }.transform;
+			p.photoBottomRightSpawnPos = new GameObject("bottomRightSpawn") { transform = { position = spawn[3] } }.transform;
+			Animator Camera(string name)
+			{
+				var camera = new GameObject(name, typeof(Animator), typeof(AudioSource), typeof(SpriteRenderer));
+				camera.GetComponent<SpriteRenderer>().sprite = new Sprite { texture = new Texture2D(100, 100) };
+				return camera.GetComponent<Animator>();
+			}
+			p.photoTopLeftCamera = Camera("topLeftCamera");
+			p.photoTopRightCamera = Camera("topRightCamera");
+			p.photoBottomLeftCamera = Camera("bottomLeftCamera");
+			p.photoBottomRightCamera = Camera("bottomRightCamera");
+			p.daisies = Enumerable.Range(0, 2).Select(i =>
+			{
+				var daisy = Player.Prefab("daisy", typeof(AudioSource), typeof(SpriteRenderer), typeof(PositionRelativeToScreen), typeof(Animator), typeof(Page7DaisyAnimator));
+				new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(daisy.transform);
+				return daisy;
+			}).ToArray();
+		});
+		Player.Run(1.2f);
+		Assert.Contains("Screen: Page6", Player.log);
+		Assert.Equal(new Vector3(-7, -2, 0), page.photoBottomLeftCamera.transform.localPosition);
+		Player.Run(7);
+		Assert.Equal(Vector3.zero, page.photoBottomLeftCamera.transform.localPosition);
+		Assert.Equal(new Vector3(-6, -2, 0), page.photoTopLeftCamera.transform.localPosition);
+
+		bool first = true;
+		for (int i = 0; i < 300 && page.photoTopLeftCounter + page.photoTopRightCounter < 6; i++)
+		{
+			Player.Run(0.1f);
+			PhotoMove photo = Object.FindObjectsOfType<PhotoMove>().FirstOrDefault(m => !m.isBroken);
+			if (photo == null) continue;
+			Player.TouchBegin(0, Vector2.zero);
+			Player.Frame();
+			Player.TouchMove(0, Camera.main.WorldToScreenPoint(photo.transform.position));
+			Player.Frame();
+			Player.TouchEnd(0);
+			Player.Frame();
+			Assert.True(photo.isBroken);
+			Assert.False(photo.renderer.enabled);
+			Assert.True(photo.transform.GetChild(0).renderer.enabled && photo.transform.GetChild(1).renderer.enabled);
+			if (first && page.photoBottomLeftCounter + page.photoBottomRightCounter == 6)
+			{
+				first = false;
+				Assert.True(page.photoBottomLeftCamera.GetBool("malfunctionEnd"));
+				Assert.Equal(0, page.photoTopLeftCounter + page.photoTopRightCounter);
+			}
+		}
+		Assert.False(first);
+		Assert.Equal(3, page.photoTopLeftCounter);
+		Assert.Equal(3, page.photoTopRightCounter);
+		Player.Run(12);
+		Assert.False(page.finalDaisy.GetComponent<SpriteRenderer>().enabled);
+		Assert.Equal(0f, Upright(page.prevPageSign), 2);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+	}
 }

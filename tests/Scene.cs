@@ -120,6 +120,7 @@ public abstract class Scene
 			{
 				if (f.FieldType == typeof(VoiceoverTextController)) f.SetValue(page, bloom.voiceOverText);
 				if (f.Name == "BloomTransform") f.SetValue(page, bloom.transform);
+				if (f.FieldType == typeof(SceneMenu)) f.SetValue(page, bloom.sceneMenu.GetComponent<SceneMenu>());
 				if (f.Name == "bloom" && f.FieldType == typeof(GameObject)) f.SetValue(page, bloom.gameObject);
 				if (f.Name.EndsWith("PageSign"))
 				{
