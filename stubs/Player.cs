@@ -47,6 +47,9 @@ namespace UnityEngine
 		internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
 		internal static bool[] mouseDown = new bool[3], mouseHeld = new bool[3], mouseUp = new bool[3];
 		internal static Vector3 mousePosition;
+		static float lastTapEnd = -1;
+		static Vector2 lastTapPosition;
+		static int lastTapCount;
 
 		static Player()
 		{
@@ -75,7 +78,7 @@ namespace UnityEngine
 			objects.Clear(); coroutines.Clear(); destroys.Clear(); later.Clear(); scenes.Clear(); log.Clear(); exceptions.Clear();
 			touches.Clear(); keysDown.Clear(); keysHeld.Clear(); keysUp.Clear();
 			mouseDown = new bool[3]; mouseHeld = new bool[3]; mouseUp = new bool[3];
-			pendingLevel = null; quit = false;
+			pendingLevel = null; quit = false; lastTapEnd = -1;
 			time = fixedTime = deltaTime = levelLoadTime = 0; frameCount = 0; timeScale = 1;
 			platform = RuntimePlatform.Android; screenWidth = 1024; screenHeight = 768; dpi = 132;
 			acceleration = new Vector3(0, 0, -1); microphone = new float[0];
@@ -106,6 +109,10 @@ namespace UnityEngine
 			t.deltaPosition = position - t.position;
 			t.position = position;
 			t.phase = phase;
+			// Quick taps in one place count up; a touch that moves is no tap.
+			if (phase == TouchPhase.Began) t.tapCount = time - lastTapEnd < 0.5f && (position - lastTapPosition).magnitude < 50 ? lastTapCount + 1 : 1;
+			if (phase == TouchPhase.Moved) t.tapCount = 0;
+			if (phase == TouchPhase.Ended) { lastTapEnd = time; lastTapPosition = position; lastTapCount = t.tapCount; }
 			t.deltaTime = Time.deltaTime;
 			if (i < 0) touches.Add(t); else touches[i] = t;
 			// Unity mirrors the first touch to the mouse.

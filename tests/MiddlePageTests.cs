@@ -72,4 +72,53 @@ public class MiddlePageTests : Scene
 		Assert.Equal(0f, Upright(page.prevPageSign), 2);
 		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 	}
+
+	[Fact]
+	public void Page9TapsRaiseTheFlowersUntilTheSeventhLights()
+	{
+		Page9Controller page = Page<Page9Controller>("Page9", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			p.daisy1Sprites = Enumerable.Range(0, 6).Select(i => new Sprite { name = "d1-" + i }).ToArray();
+			p.daisy2Sprites = Enumerable.Range(0, 12).Select(i => new Sprite { name = "d2-" + i }).ToArray();
+			p.daisy3Sprites = Enumerable.Range(0, 12).Select(i => new Sprite { name = "d3-" + i }).ToArray();
+			var trail = Player.Prefab("trail", typeof(ParticleSystem));
+			SpriteRenderer[] flowers = Enumerable.Range(1, 7).Select(i =>
+			{
+				var flower = new GameObject("daisy" + i, typeof(SpriteRenderer), typeof(Animator), typeof(AudioSource));
+				var move = flower.AddComponent<Page9MoveParticleAlongPath>();
+				move.trail = trail;
+				Fill(move);
+				p.daisies.Add(flower.GetComponent<Animator>());
+				return flower.GetComponent<SpriteRenderer>();
+			}).ToArray();
+			p.daisy1 = flowers[0]; p.daisy2 = flowers[1]; p.daisy3 = flowers[2]; p.daisy4 = flowers[3];
+			p.daisy5 = flowers[4]; p.daisy6 = flowers[5]; p.daisy7 = flowers[6];
+			p.buttercupCry = new GameObject("Buttercup", typeof(Animator), typeof(BoxCollider2D)).GetComponent<Animator>();
+			p.buttercupCry.gameObject.AddComponent<Page9CharacterController>().levelController = p;
+		});
+		Player.Run(1.5f);
+		Assert.Contains("Screen: Page8", Player.log);
+		Assert.True(page.buttercupCry.GetBool("cry"));
+
+		int lit = 0;
+		for (int tap = 0; tap < 8 && lit < 7; tap++)
+		{
+			Player.TouchBegin(0, new Vector2(500, 400));
+			Player.Run(0.3f);
+			Player.TouchEnd(0);
+			Player.Run(0.05f);
+			int now = Player.log.Count(l => l == "Sound: daisyLightUpSFX");
+			Assert.True(now >= lit);
+			lit = now;
+			if (tap == 0) Assert.Equal(0, lit);
+		}
+		Assert.Equal(7, lit);
+		Assert.All(page.daisies, d => Assert.NotNull(d.GetComponent<Page9MoveParticleAlongPath>().clonedTrail));
+		Assert.True(page.armpatAnim.GetBool("ended"));
+		Player.Run(10);
+		Assert.Equal(1, page.daisies.Count(d => !d.GetComponent<SpriteRenderer>().enabled));
+		Assert.Equal(0f, Upright(page.prevPageSign), 2);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+	}
 }
