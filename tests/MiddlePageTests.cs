@@ -121,4 +121,76 @@ public class MiddlePageTests : Scene
 		Assert.Equal(0f, Upright(page.prevPageSign), 2);
 		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 	}
+
+	static void Shake()
+	{
+		for (int i = 0; i < 6; i++)
+		{
+			Player.acceleration = new Vector3(i % 2 == 0 ? 1.5f : 0, 0, -1);
+			Player.Frame();
+		}
+		Player.acceleration = new Vector3(0, 0, -1);
+	}
+
+	[Fact]
+	public void Page10ShakesOrTapsTheDandelionInThreeStages()
+	{
+		Page10Controller page = Page<Page10Controller>("Page10", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			p.dandelionHead = new GameObject("dandelionHead", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+			new GameObject("seeds", typeof(SpriteRenderer)).transform.SetParent(p.dandelionHead.transform);
+			p.dandelionCollider = p.dandelionHead.gameObject.AddComponent<BoxCollider2D>();
+			Animator Daisy(string name)
+			{
+				var daisy = new GameObject(name, typeof(Animator), typeof(SpriteRenderer));
+				daisy.AddComponent<Page10DaisyController>().levelController = p;
+				return daisy.GetComponent<Animator>();
+			}
+			p.daisy1 = Daisy("daisy1");
+			p.daisy2 = Daisy("daisy2");
+			p.daisy3 = Daisy("daisy3");
+			p.benjaminAnim = new GameObject("Benjamin", typeof(Animator), typeof(AudioSource)).GetComponent<Animator>();
+			p.playerPromptShakePrefab = new GameObject("shakePrompt", typeof(PositionRelativeToScreen));
+			p.particleTrail = Player.Prefab("trail", typeof(ParticleSystem));
+			p.finalDaisy = new GameObject("finalDaisy", typeof(AudioSource), typeof(SpriteRenderer), typeof(Animator));
+			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(p.finalDaisy.transform);
+		});
+		Player.Run(1.5f);
+		Assert.Contains("Screen: Page9", Player.log);
+		Assert.False(page.daisy2.GetComponent<SpriteRenderer>().enabled);
+
+		Shake();
+		Assert.True(page.benjaminAnim.GetBool("blow"));
+		Player.Run(1);
+		Assert.True(page.dandelionParticles1.isPlaying);
+		Player.Run(3);
+		Assert.True(page.daisy1.GetBool("shake"));
+		page.daisy1.SendMessage("daisyShakeComplete");
+		Assert.True(page.daisy2.GetComponent<SpriteRenderer>().enabled);
+		Assert.NotNull(GameObject.Find("trail(Clone)"));
+		Player.TapWorld(page.dandelionHead.transform.position);
+		Player.Run(1);
+		Assert.False(page.dandelionParticles2.isPlaying);
+
+		Player.Run(1.5f);
+		Player.TapWorld(page.dandelionHead.transform.position);
+		Player.Run(4);
+		Assert.True(page.dandelionParticles2.isPlaying && page.daisy2.GetBool("shake"));
+		page.daisy2.SendMessage("daisyShakeComplete");
+		Assert.True(page.daisy3.GetComponent<SpriteRenderer>().enabled);
+
+		Player.Run(2);
+		Shake();
+		Player.Run(1);
+		Assert.True(page.dandelionParticles3.isPlaying);
+		Assert.False(page.dandelionHead.enabled);
+		Player.Run(5);
+		Assert.True(page.benjaminAnim.GetBool("blowfinish"));
+		Assert.True(page.endDaisiesGlow[0].color.a > 0.5f);
+		Player.Run(8);
+		Assert.False(page.finalDaisy.GetComponent<SpriteRenderer>().enabled);
+		Assert.Equal(0f, Upright(page.prevPageSign), 2);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+	}
 }
