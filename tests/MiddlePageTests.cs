@@ -193,4 +193,63 @@ public class MiddlePageTests : Scene
 		Assert.Equal(0f, Upright(page.prevPageSign), 2);
 		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 	}
+
+	static void Swipe(float dy)
+	{
+		Player.Drag(new Vector2(500, 384), new Vector2(500, 384 + dy), 6);
+	}
+
+	[Fact]
+	public void Page11GrowsTheRowsThenThreeJumpsLightTheBulb()
+	{
+		Page11Controller page = Page<Page11Controller>("Page11", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			BoxCollider2D Trigger(string name, float x)
+			{
+				var trigger = new GameObject(name, typeof(BoxCollider2D), typeof(Animator), typeof(Page11DaisyController));
+				trigger.transform.position = new Vector3(x, 0, 0);
+				new GameObject("glow", typeof(SpriteRenderer), typeof(Animator)).transform.SetParent(trigger.transform, false);
+				return trigger.GetComponent<BoxCollider2D>();
+			}
+			p.daisyTrigger1 = Trigger("daisyTrigger1", -3);
+			p.daisyTrigger2 = Trigger("daisyTrigger2", 3);
+			p.lightbulbGlow = new GameObject("bulb", typeof(SpriteRenderer), typeof(BoxCollider2D));
+			p.lightbulbGlow.transform.position = new Vector3(0, 4, 0);
+			p.groundGlow.Add(new GameObject("glow", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>());
+			p.randomTriggerPos.Add(new GameObject("prompt").transform);
+			for (int i = 0; i < 3; i++) p.daisies.Add(new GameObject("grow" + i, typeof(Animator)).GetComponent<Animator>());
+			p.buttercup = new GameObject("Buttercup", typeof(Animator)).GetComponent<Animator>();
+			p.buttercup.gameObject.AddComponent<Page11ButtercupController>().levelController = p;
+		});
+		page.buttercupTrigger = page.daisiesLeft[1];
+		page.bulbTrigger = page.daisiesRight[3];
+		Player.Run(1.5f);
+		Assert.Contains("Screen: Page11", Player.log);
+
+		Player.TapWorld(page.daisyTrigger1.transform.position);
+		Assert.False(page.daisyTrigger1.enabled || page.daisyTrigger2.enabled);
+		Player.Run(2);
+		Assert.True(page.buttercup.GetBool("lookup"));
+		Assert.False(page.enableTouch);
+		Player.Run(5);
+		Assert.True(page.enableTouch);
+		Assert.Equal(12, page.daisyParentContainer.childCount);
+
+		Swipe(-200);
+		Assert.Equal(0, page.jumpCounter);
+		for (int jump = 1; jump <= 3; jump++)
+		{
+			Swipe(200);
+			Assert.Equal(jump, page.jumpCounter);
+			Assert.True(page.buttercup.GetBool("jump"));
+			page.buttercup.SetBool("jump", false);
+			Player.Run(1.2f);
+			Assert.Equal(3 - jump, page.daisies.Count);
+			page.buttercup.SendMessage("enableTouch");
+		}
+		Assert.Equal(1f, page.lightbulbGlow.GetComponent<SpriteRenderer>().color.a);
+		Player.Run(6);
+		Assert.Equal("Page12", Application.loadedLevelName);
+	}
 }
