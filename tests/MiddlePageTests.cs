@@ -252,4 +252,48 @@ public class MiddlePageTests : Scene
 		Player.Run(6);
 		Assert.Equal("Page12", Application.loadedLevelName);
 	}
+
+	[Fact]
+	public void Page12BlowsTheClocksIntoThreeThoughts()
+	{
+		GameObject benjamin = null;
+		Page12Controller page = Page<Page12Controller>("Page12", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			benjamin = new GameObject("Benjamin", typeof(Animator), typeof(AudioSource), typeof(BoxCollider2D));
+			benjamin.AddComponent<Page12CharacterController>().levelController = p;
+			p.benAnim = benjamin.GetComponent<Animator>();
+			p.playerPromptBlow = new GameObject("blowPrompt", typeof(PositionRelativeToScreen));
+			p.finalDaisyPrefabs = new[] { Player.Prefab("finalDaisy", typeof(AudioSource), typeof(SpriteRenderer)) };
+			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(p.finalDaisyPrefabs[0].transform);
+		});
+		Player.Run(1.5f);
+		Assert.Contains("Screen: Page10", Player.log);
+		Assert.True(page.benAnim.GetBool("blowstart"));
+		SpriteRenderer[] thoughts = { page.dandelionThought1, page.dandelionThought2, page.dandelionThought3 };
+		ParticleSystem[] emitters = { page.dandelionEmitter1, page.dandelionEmitter2, page.dandelionEmitter3 };
+		for (int stage = 0; stage < 3; stage++)
+		{
+			benjamin.SendMessage("enableBlow");
+			Hear(200, 0.05f);
+			Player.Run(0.5f);
+			Assert.False(page.benAnim.GetBool("blow"));
+			if (stage == 1) Player.TapWorld(benjamin.transform.position);
+			else Hear(200, 0.9f);
+			Player.Run(0.2f);
+			Assert.True(page.benAnim.GetBool("blow"));
+			Player.microphone = new float[0];
+			benjamin.SendMessage("blowDandelions");
+			Assert.True(emitters[stage].isPlaying);
+			Player.Run(4.7f);
+			Assert.Equal(1f, thoughts[stage].color.a);
+			Assert.True(page.buttercupAnim.GetBool("point"));
+			Player.Run(2.8f);
+			Assert.Equal(0f, thoughts[stage].color.a);
+		}
+		Player.Run(8);
+		Assert.False(GameObject.Find("finalDaisy(Clone)").GetComponent<SpriteRenderer>().enabled);
+		Assert.Equal(0f, Upright(page.prevPageSign), 2);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+	}
 }
