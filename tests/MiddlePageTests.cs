@@ -296,4 +296,66 @@ public class MiddlePageTests : Scene
 		Assert.Equal(0f, Upright(page.prevPageSign), 2);
 		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 	}
+
+	[Fact]
+	public void Page13TappingEachCrowDropsItsPhoto()
+	{
+		var ground = new GameObject[1];
+		Page13Controller page = Page<Page13Controller>("Page13", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			GameObject Crow(int i)
+			{
+				var sky = new GameObject("sky" + i);
+				var flock = new GameObject("flock" + i);
+				flock.transform.SetParent(sky.transform);
+				var holder = new GameObject("crow holder" + i);
+				holder.transform.SetParent(flock.transform);
+				var crow = new GameObject("crow" + i, typeof(Animator), typeof(SpriteRenderer), typeof(BoxCollider2D));
+				crow.GetComponent<BoxCollider2D>().isTrigger = true;
+				crow.transform.SetParent(holder.transform);
+				var photo = new GameObject("photo" + i, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer));
+				photo.transform.SetParent(crow.transform);
+				var controller = crow.AddComponent<Page13CharacterController>();
+				controller.levelController = p;
+				controller.photo = photo.GetComponent<Rigidbody2D>();
+				controller.waypoints = new[] { -5f, 0f, 5f }.Select(x => new GameObject("waypoint") { transform = { position = new Vector3(x + 3 * i - 6, 3, 0) } }.transform).ToArray();
+				Fill(controller);
+				return crow;
+			}
+			p.crow1 = Crow(1);
+			p.crow2 = Crow(2);
+			p.crow3 = Crow(3);
+			for (int i = 0; i < 3; i++)
+			{
+				p.daisies.Add(new GameObject("daisy" + i, typeof(Animator)).GetComponent<Animator>());
+				p.daisyglows.Add(new GameObject("glow" + i, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>());
+			}
+			ground[0] = new GameObject("ground", typeof(BoxCollider2D), typeof(Page13PhotoController));
+			ground[0].GetComponent<BoxCollider2D>().size = new Vector2(20, 1);
+			ground[0].transform.position = new Vector3(0, -4, 0);
+		});
+		Player.Run(1.5f);
+		Assert.Contains("Screen: Page13", Player.log);
+		GameObject[] crows = { page.crow1, page.crow2, page.crow3 };
+		for (int i = 0; i < 3; i++)
+		{
+			var controller = crows[i].GetComponent<Page13CharacterController>();
+			Assert.True(controller.activeCrow);
+			Assert.True(crows[i].GetComponent<Animator>().GetBool("fly"));
+			Player.Run(1);
+			Player.TapWorld(crows[i].transform.position);
+			Assert.False(controller.activeCrow);
+			Assert.Equal(i + 1, page.crowCount);
+			Player.Run(4);
+			Rigidbody2D photo = controller.photo;
+			Assert.True(photo.isKinematic && photo.IsSleeping());
+			Assert.InRange(photo.transform.position.y, -3.6f, -3f);
+		}
+		Player.Run(2);
+		Assert.True(page.buttercupAnim.GetBool("lookup"));
+		Assert.All(page.daisies, d => Assert.True(d.GetBool("grow")));
+		Player.Run(8);
+		Assert.Equal("Page14", Application.loadedLevelName);
+	}
 }
