@@ -17,7 +17,7 @@ public class MiddlePageTests : Scene
 			p.buttercupChains = Enumerable.Range(0, 5).Select(i =>
 			{
 				var chain = new GameObject("chain" + i, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(AudioSource));
-				chain.transform.position = new Vector3(-4 + 2 * i, 2, 0);
+				chain.transform.position = new Vector3(-6 + 1.5f * i, 2, 0);
 				chain.GetComponent<BoxCollider2D>().isTrigger = true;
 				chain.GetComponent<Rigidbody2D>().gravityScale = 0;
 				var sparkle = new GameObject("sparkle", typeof(ParticleSystem));
@@ -28,8 +28,12 @@ public class MiddlePageTests : Scene
 				Fill(fall);
 				return chain.GetComponent<Rigidbody2D>();
 			}).ToArray();
-			benjamin = new GameObject("Benjamin", typeof(Animator), typeof(BoxCollider2D), typeof(Page8benjaminController));
-			benjamin.transform.position = new Vector3(3, -2, 0);
+			benjamin = new GameObject("Benjamin", typeof(Animator), typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(Page8benjaminController));
+			benjamin.GetComponent<Rigidbody2D>().isKinematic = true;
+			benjamin.transform.position = new Vector3(4, -2, 0);
+			p.benjaminStopCollider = new GameObject("stop").AddComponent<BoxCollider2D>();
+			p.benjaminStopCollider.isTrigger = true;
+			p.benjaminStopCollider.transform.position = new Vector3(2.5f, -2, 0);
 			benjamin.AddComponent<Page8CharacterController>().levelController = p;
 			p.benjaminAnim = benjamin.GetComponent<Animator>();
 			p.buttercupAnim = new GameObject("Buttercup", typeof(Animator), typeof(AudioSource)).GetComponent<Animator>();
@@ -357,5 +361,100 @@ public class MiddlePageTests : Scene
 		Assert.All(page.daisies, d => Assert.True(d.GetBool("grow")));
 		Player.Run(8);
 		Assert.Equal("Page14", Application.loadedLevelName);
+	}
+
+	static Page14CharacterController Walker(Page14Controller page, string name, float x)
+	{
+		var walker = new GameObject(name, typeof(Animator), typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(AudioSource));
+		walker.transform.position = new Vector3(x, 0, 0);
+		walker.GetComponent<BoxCollider2D>().isTrigger = true;
+		walker.GetComponent<BoxCollider2D>().size = new Vector2(0.4f, 1);
+		walker.GetComponent<Rigidbody2D>().isKinematic = true;
+		var controller = walker.AddComponent<Page14CharacterController>();
+		controller.levelController = page;
+		controller.walkingSFXList.Add(new AudioClip { name = "step" });
+		controller.grabSFXList.Add(new AudioClip { name = "grab" });
+		return controller;
+	}
+
+	static BoxCollider2D Page14Photo(Page14Controller page, string name, float x)
+	{
+		var frame = new GameObject(name + " frame");
+		var holder = new GameObject(name + " holder");
+		holder.transform.SetParent(frame.transform);
+		var photo = new GameObject(name, typeof(BoxCollider2D), typeof(Animator));
+		photo.transform.SetParent(holder.transform);
+		photo.transform.position = new Vector3(x, 0, 0);
+		photo.GetComponent<BoxCollider2D>().isTrigger = true;
+		photo.GetComponent<BoxCollider2D>().size = new Vector2(0.4f, 1);
+		photo.AddComponent<Page14PhotoController>().levelController = page;
+		page.allPhotoChoices.Add(photo.GetComponent<BoxCollider2D>());
+		return photo.GetComponent<BoxCollider2D>();
+	}
+
+	/// <summary>Waits for the walker to reach its photo, then sends the grab events its animators would.</summary>
+	static void Grab(Page14CharacterController walker)
+	{
+		for (int i = 0; i < 900 && !walker.GetComponent<Animator>().GetBool("reach1"); i++) Player.Frame();
+		Assert.True(walker.GetComponent<Animator>().GetBool("reach1"));
+		walker.GetComponent<Animator>().SetBool("reach1", false);
+		Page14PhotoController photo = walker.currentPhoto;
+		walker.SendMessage("timelineGrabbingPhoto");
+		Assert.False(photo.collider2D.enabled);
+		photo.SendMessage("deletePhoto");
+		Player.Frame();
+		Assert.False(photo);
+	}
+
+	[Fact]
+	public void Page14CollectsThePhotosInTurns()
+	{
+		Page14Controller page = Page<Page14Controller>("Page14", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			p.cameraMoveScript = Camera.main.gameObject.AddComponent<SmoothCamera2D>();
+			p.benjaminAnim = Walker(p, "Benjamin", -9).GetComponent<Animator>();
+			p.buttercupAnim = Walker(p, "Buttercup", -2).GetComponent<Animator>();
+			p.buttercupAnim.GetComponent<Page14CharacterController>().walkSpeed = 0;
+			p.startPhotoBenChoices.Add(Page14Photo(p, "benIntro", -7));
+			p.buttercupPhotoChoices.AddRange(new[] { 0f, 1.5f, 3f, 4.5f }.Select((x, i) => Page14Photo(p, "wave1-" + i, x)));
+			p.startPhotoButtercupRandomChoice = p.buttercupPhotoChoices[0];
+			p.benPhotoChoice1.Add(Page14Photo(p, "ben1", -8));
+			p.buttercupPhotoChoicesWave2.AddRange(new[] { 2f, 5.5f }.Select((x, i) => Page14Photo(p, "wave2-" + i, x)));
+			p.benPhotoChoice2.Add(Page14Photo(p, "ben2", -9.5f));
+			p.daisy = new GameObject("daisy", typeof(Animator), typeof(AudioSource), typeof(BoxCollider2D), typeof(SpriteRenderer));
+			Fill(p.daisy.AddComponent<Page1DaisyController>());
+			for (int c = 0; c < 5; c++) new GameObject("part" + c, typeof(SpriteRenderer)).transform.SetParent(p.daisy.transform);
+			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(p.daisy.transform);
+			p.particle = Player.Prefab("glow", typeof(ParticleSystem));
+		});
+		Page14CharacterController buttercup = page.buttercupCharController, benjamin = page.benjaminCharController;
+		Player.Run(1.5f);
+		Assert.Contains("Screen: Page11", Player.log);
+		buttercup.walkSpeed = 0.024f;
+
+		Grab(benjamin);
+		Grab(buttercup);
+		Assert.True(page.gameEnabled);
+		for (int i = 1; i < 4; i++)
+		{
+			Player.TapWorld(page.buttercupPhotoChoices[i].transform.position);
+			Assert.Same(page.buttercupPhotoChoices[i], page.currentTargetPhoto);
+			Grab(buttercup);
+		}
+		Assert.Same(page.benjaminAnim.gameObject, page.characterInFocus);
+		Grab(benjamin);
+		foreach (BoxCollider2D photo in page.buttercupPhotoChoicesWave2.ToArray())
+		{
+			Player.TapWorld(photo.transform.position);
+			Grab(buttercup);
+		}
+		Grab(benjamin);
+		Assert.Empty(page.allPhotoChoices);
+		Assert.True(page.daisy.GetComponent<Animator>().GetBool("grow"));
+		Player.Run(8);
+		Assert.False(page.daisy.GetComponent<SpriteRenderer>().enabled);
+		Assert.Equal(0f, Upright(page.prevPageSign), 2);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 	}
 }

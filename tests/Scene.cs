@@ -122,6 +122,7 @@ public abstract class Scene
 				if (f.Name == "BloomTransform") f.SetValue(page, bloom.transform);
 				if (f.FieldType == typeof(SceneMenu)) f.SetValue(page, bloom.sceneMenu.GetComponent<SceneMenu>());
 				if (f.Name == "bloom" && f.FieldType == typeof(GameObject)) f.SetValue(page, bloom.gameObject);
+				if (f.FieldType == typeof(BloomManager)) f.SetValue(page, bloom);
 				if (f.Name.EndsWith("PageSign"))
 				{
 					var sign = new GameObject(f.Name);
