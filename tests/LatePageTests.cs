@@ -56,4 +56,95 @@ public class LatePageTests : Scene
 		Assert.Equal(0f, Upright(page.prevPageSign), 2);
 		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 	}
+
+	static T At<T>(string name, float x, float y) where T : Component
+	{
+		var go = new GameObject(name);
+		go.transform.position = new Vector3(x, y, 0);
+		return go.AddComponent<T>();
+	}
+
+	/// <summary>Runs until the animator's trigger is set, as the clip would start.</summary>
+	static void Until(Animator anim, string trigger)
+	{
+		for (int i = 0; i < 600 && !anim.GetBool(trigger); i++) Player.Frame();
+		Assert.True(anim.GetBool(trigger));
+		anim.SetBool(trigger, false);
+	}
+
+	[Fact]
+	public void Page16ThrowsThreeDaisiesThenLiftsTheSwingSeats()
+	{
+		Page16Controller page = Page<Page16Controller>("Page16", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			var buttercup = At<Animator>("Buttercup", 4, 0);
+			buttercup.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 1);
+			buttercup.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
+			buttercup.gameObject.AddComponent<AudioSource>();
+			buttercup.gameObject.AddComponent<Page16CharacterController>().levelController = p;
+			p.buttercupAnim = buttercup;
+			p.buttercupStop = At<BoxCollider2D>("buttercupStop", 2, 0);
+			p.seatLeftTrigger = At<BoxCollider2D>("seatLeftTrigger", -1, 0);
+			p.seatRightTrigger1 = At<BoxCollider2D>("seatRightTrigger1", 2.5f, 0);
+			p.seatRightTrigger2 = At<BoxCollider2D>("seatRightTrigger2", 4.5f, 0);
+			p.seatLeftCollider = At<BoxCollider2D>("seatLeft", -1, 3);
+			p.seatRightCollider = At<BoxCollider2D>("seatRight", 3.5f, 3);
+			foreach (Collider2D trigger in new Collider2D[] { p.buttercupStop, p.seatLeftTrigger, p.seatRightTrigger1, p.seatRightTrigger2 }) trigger.isTrigger = true;
+			p.throwPath1Daisy = new GameObject("throw1", typeof(AudioSource));
+			p.throwPath2Daisy = new GameObject("throw2", typeof(AudioSource));
+			p.throwPath3Daisy = new GameObject("throw3", typeof(AudioSource));
+			p.throwDaisyInHand1 = new GameObject("hand1", typeof(SpriteRenderer));
+			p.throwDaisyInHand2 = new GameObject("hand2", typeof(SpriteRenderer));
+			p.throwDaisyInHand3 = new GameObject("hand3", typeof(SpriteRenderer));
+			p.daisiesGround.AddRange(Enumerable.Range(0, 3).Select(i => new GameObject("ground daisy" + i)));
+			p.finalDaisy = new GameObject("finalDaisy", typeof(AudioSource), typeof(SpriteRenderer));
+			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(p.finalDaisy.transform);
+		});
+		Animator buttercup = page.buttercupAnim;
+		Player.Run(1.5f);
+		Assert.Contains("Screen: Page13", Player.log);
+
+		Until(buttercup, "kneel");
+		foreach (int click in new[] { 1, 2, 3 })
+		{
+			if (click > 1)
+			{
+				Player.TapWorld(buttercup.transform.position);
+				Assert.Equal(click, page.countClicks);
+			}
+			buttercup.SendMessage("revealDaisyInHand");
+			buttercup.SendMessage("triggerThrowDaisy");
+			Player.Run(2);
+			Assert.True(new[] { page.throwPath1Anim, page.throwPath2Anim, page.throwPath3Anim }[click - 1].GetBool("unravel"));
+			buttercup.SendMessage("throwDaisyComplete");
+		}
+		Assert.True(buttercup.GetBool("getup"));
+
+		Collider2D[] seats = { page.seatLeftCollider, page.seatRightCollider, page.seatRightCollider };
+		string[] lifts = { "liftleft", "liftrightleft", "liftrightright" };
+		for (int lift = 0; lift < 3; lift++)
+		{
+			Player.TapWorld(seats[lift].transform.position);
+			Assert.Same(seats[lift].gameObject, page.targetSeat);
+			if (lift == 1) Until(buttercup, "crouchlift2");
+			else
+			{
+				Until(buttercup, "turnr2l");
+				buttercup.SendMessage("triggerCrouchLift");
+				Until(buttercup, "crouchlift1");
+			}
+			buttercup.SendMessage("liftSeat");
+			Animator seat = lift == 0 ? page.seatLeftAnim : page.seatRightAnim;
+			Assert.True(seat.GetBool(lifts[lift]));
+			buttercup.SendMessage("liftComplete");
+		}
+		Player.Run(1);
+		Assert.Equal(3, page.daisiesGroundParent.childCount);
+		Assert.Equal(1, page.daisiesVinesParentBackLeft.childCount);
+		Player.Run(9);
+		Assert.False(page.finalDaisy.GetComponent<SpriteRenderer>().enabled);
+		Assert.Equal(0f, Upright(page.prevPageSign), 2);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+	}
 }
