@@ -64,6 +64,7 @@ namespace UnityEngine
 		[NonSerialized] internal Vector2 m_Force;
 		[NonSerialized] internal float m_Torque;
 		[NonSerialized] internal bool m_Sleeping;
+		[NonSerialized] internal float m_Still;
 		public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
 		public float rotation { get { return transform.eulerAngles.z; } set { transform.eulerAngles = new Vector3(0, 0, value); } }
 		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
@@ -193,12 +194,19 @@ namespace UnityEngine
 					now.Add(Tuple.Create(a, b));
 					if (!a.isTrigger && !b.isTrigger) { PushOut(a, ra, b, rbb); PushOut(b, rbb, a, ra); }
 				}
+			// A dynamic body that has stayed still for half a second falls asleep, as in Unity.
+			foreach (Rigidbody2D rb in Player.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.m_Components.OfType<Rigidbody2D>()).Where(r => !r.isKinematic && !r.m_Sleeping).ToList())
+			{
+				rb.m_Still = rb.velocity.sqrMagnitude < 1e-4f && Math.Abs(rb.angularVelocity) < 2 ? rb.m_Still + dt : 0;
+				if (rb.m_Still >= 0.5f) rb.Sleep();
+			}
 			foreach (var p in now) Message(p, touching.Contains(p) ? "Stay" : "Enter");
 			foreach (var p in touching.Where(p => !now.Contains(p)).ToList()) if (Object.Alive(p.Item1) && Object.Alive(p.Item2)) Message(p, "Exit");
 			touching = now;
 		}
 
-		// A dynamic body leaves what it hits along the shorter way out and loses its speed that way.
+		// A dynamic body leaves what it hits along the shorter way out, loses its speed that way and is slowed by
+		// friction.
 		static void PushOut(Collider2D a, Rigidbody2D ra, Collider2D b, Rigidbody2D rb)
 		{
 			if (ra == null || ra.isKinematic || rb != null && !rb.isKinematic && rb.GetInstanceID() < ra.GetInstanceID()) return;
@@ -206,7 +214,8 @@ namespace UnityEngine
 			float dx = x.center.x < y.center.x ? y.min.x - x.max.x : y.max.x - x.min.x;
 			float dy = x.center.y < y.center.y ? y.min.y - x.max.y : y.max.y - x.min.y;
 			if (Math.Abs(dx) < Math.Abs(dy)) { ra.transform.position += new Vector3(dx, 0, 0); ra.velocity = new Vector2(0, ra.velocity.y); }
-			else { ra.transform.position += new Vector3(0, dy, 0); ra.velocity = new Vector2(ra.velocity.x, 0); }
+			else { ra.transform.position += new Vector3(0, dy, 0); ra.velocity = new Vector2(ra.velocity.x * 0.5f, 0); }
+			ra.angularVelocity *= 0.5f;
 		}
 
 		static void Message(Tuple<Collider2D, Collider2D> p, string stage)

@@ -157,7 +157,7 @@ public class EarlyPageTests : Scene
 			p.gameArea = new GameObject("gameArea", typeof(BoxCollider2D), typeof(Page3GameArea)).GetComponent<Collider2D>();
 			p.gameArea.transform.position = new Vector3(50, 0, 0);
 			p.roundabout = new GameObject("roundabout", typeof(Animator), typeof(BoxCollider2D), typeof(Page3RoundaboutController));
-			p.roundabout.transform.position = new Vector3(4, -3, 0);
+			p.roundabout.transform.position = new Vector3(5.5f, 3.5f, 0);
 			p.buttercup = new GameObject("Buttercup", typeof(Animator));
 			p.buttercup.AddComponent<Page3ButtercupController>().levelController = p;
 		});

@@ -147,4 +147,68 @@ public class LatePageTests : Scene
 		Assert.Equal(0f, Upright(page.prevPageSign), 2);
 		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 	}
+
+	[Fact]
+	public void Page17CatchesFiveDaisiesInTheBag()
+	{
+		Page17Controller page = Page<Page17Controller>("Page17", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			p.minMax = new Vector2(-5, 2.5f);
+			p.daisyScoreArray = Enumerable.Range(0, 5).Select(i => new GameObject("score" + i, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>()).ToArray();
+			p.daisyScoreArrayGlow = Enumerable.Range(0, 5).Select(i => new GameObject("glow" + i, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>()).ToArray();
+			p.buttercupAnim = new GameObject("Buttercup", typeof(Animator)).GetComponent<Animator>();
+			var bag = At<BoxCollider2D>("bag", 0, -2);
+			bag.isTrigger = true;
+			bag.size = new Vector2(2, 0.5f);
+			bag.transform.SetParent(p.buttercupAnim.transform, true);
+			var catcher = bag.gameObject.AddComponent<Page17BagCollider>();
+			catcher.levelController = p;
+			catcher.bagTransform = bag.transform;
+			var floor = At<BoxCollider2D>("floor", 0, -4);
+			floor.size = new Vector2(20, 1);
+			floor.gameObject.AddComponent<Page17FloorCollider>().levelController = p;
+			p.bully1Anim = At<Animator>("bully", 3, 1);
+			p.bully1Anim.gameObject.AddComponent<Page17CharacterController>().levelController = p;
+			p.daisySpawnPos = At<Transform>("hand", 3, 1);
+			p.daisyPrefab = Player.Prefab("daisy", typeof(AudioSource));
+			var body = new GameObject("body", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Page17DaisyCollider));
+			body.GetComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
+			body.transform.SetParent(p.daisyPrefab.transform);
+			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(body.transform);
+			p.finalDaisy = new GameObject("unused final daisy");
+		});
+		Player.Run(2.2f);
+		Assert.Contains("Screen: Page14", Player.log);
+		Assert.True(page.bully1Anim.GetBool("throw"));
+
+		Player.acceleration = new Vector3(-0.5f, 0, -1);
+		Player.Run(1);
+		Assert.Equal(-5f, page.buttercupAnim.transform.localPosition.x);
+		page.bully1Anim.SendMessage("throwDaisy");
+		GameObject missed = page.currentDaisy;
+		Player.Run(7);
+		Assert.False(missed);
+		Assert.Equal(0, page.currentCaughtDaisies);
+
+		Player.acceleration = new Vector3(0.5f, 0, -1);
+		Player.Run(1.5f);
+		Assert.Equal(2.5f, page.buttercupAnim.transform.localPosition.x);
+		for (int caught = 1; caught <= 5; caught++)
+		{
+			page.bully1Anim.SendMessage("throwDaisy");
+			Player.Run(2);
+			Assert.Equal(caught, page.currentCaughtDaisies);
+			Assert.Equal(caught, page.buttercupAnim.transform.GetChild(0).childCount);
+		}
+		Player.Run(1);
+		Assert.Equal(1f, page.daisyScoreArray[4].color.a);
+		Player.Run(6);
+		Assert.True(page.bully1Anim.GetBool("shocked"));
+		page.bully1Anim.SendMessage("throwFinalDaisy");
+		Player.Run(5);
+		Assert.False(page.finalDaisy.GetComponentInChildren<SpriteRenderer>().enabled);
+		Assert.Equal(0f, Upright(page.prevPageSign), 2);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+	}
 }
