@@ -201,7 +201,8 @@ namespace UnityEngine
 				if (rb.m_Still >= 0.5f) rb.Sleep();
 			}
 			foreach (var p in now) Message(p, touching.Contains(p) ? "Stay" : "Enter");
-			foreach (var p in touching.Where(p => !now.Contains(p)).ToList()) if (Object.Alive(p.Item1) && Object.Alive(p.Item2)) Message(p, "Exit");
+			// A collider switched off or gone sends no exit, as in Unity 4.
+			foreach (var p in touching.Where(p => !now.Contains(p)).ToList()) if (p.Item1.Live && p.Item2.Live) Message(p, "Exit");
 			touching = now;
 		}
 

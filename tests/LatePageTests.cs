@@ -211,4 +211,81 @@ public class LatePageTests : Scene
 		Assert.Equal(0f, Upright(page.prevPageSign), 2);
 		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 	}
+
+	/// <summary>A downward swipe of the given share of the wind-up distance (4 units), then release.</summary>
+	static void WindUp(float share)
+	{
+		Vector2 start = new Vector2(300, 600);
+		Player.Drag(start, start - new Vector2(0, share * 4 * 76.8f), 10);
+	}
+
+	[Fact]
+	public void Page18ThrowsDaisiesOntoTheFourTargets()
+	{
+		Physics2D.IgnoreLayerCollision(9, 9);
+		Page18Controller page = Page<Page18Controller>("Page18", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			p.buttercup = At<Animator>("Buttercup", -4, 0);
+			p.buttercup.gameObject.AddComponent<AudioSource>();
+			p.buttercup.gameObject.AddComponent<Page18CharacterController>().levelController = p;
+			p.daisySpawnPos = At<Transform>("hand", -4, 0);
+			p.daisy = Player.Prefab("daisy", typeof(AudioSource));
+			var body = new GameObject("body", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer));
+			body.layer = 9;
+			body.GetComponent<Rigidbody2D>().mass = 0.2f;
+			body.GetComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
+			body.transform.SetParent(p.daisy.transform);
+			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(body.transform);
+			p.slider = new GameObject("slider").AddComponent<UnityEngine.UI.Slider>();
+			p.slider.handleRect = new GameObject("handle").AddComponent<RectTransform>();
+			var area = At<BoxCollider2D>("gameArea", 0, 0);
+			area.isTrigger = true;
+			area.size = new Vector2(12, 10);
+			area.gameObject.AddComponent<Page18GameArea>();
+			p.bullyAnims = Enumerable.Range(0, 4).Select(i => At<Animator>("bully" + i, new[] { -1.8f, -1.5f, -1.25f, -1.05f }[i], -1.25f - i)).ToArray();
+			foreach (Animator bully in p.bullyAnims)
+			{
+				var target = At<BoxCollider2D>("target", bully.transform.position.x, bully.transform.position.y);
+				target.size = new Vector2(1, 0.5f);
+				target.transform.SetParent(bully.transform, true);
+				target.gameObject.AddComponent<Page18ColliderController>().levelController = p;
+				var headband = new GameObject("headband", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+				headband.transform.SetParent(target.transform);
+				p.targetColliders.Add(target);
+				p.headbands.Add(headband);
+			}
+			p.hands = new GameObject("hands", typeof(SpriteRenderer));
+		});
+		Animator buttercup = page.buttercup;
+		Player.Run(1.5f);
+		Assert.Contains("Screen: Page15", Player.log);
+
+		WindUp(0.15f);
+		Assert.False(buttercup.GetBool("throwtest"));
+		Player.Run(0.5f);
+		Assert.Equal(0f, buttercup.GetFloat("throw"));
+
+		for (int throws = 0; throws < 5; throws++)
+		{
+			WindUp(throws == 0 ? 0.27f : 0.6f);
+			Assert.True(buttercup.GetBool("throwtest"));
+			buttercup.SetBool("throwtest", false);
+			buttercup.Play("buttercup-throw");
+			Player.Frame();
+			buttercup.Play("buttercup-idle");
+			GameObject thrown = page.currentDaisy;
+			Player.Run(3);
+			Assert.False(thrown);
+			Assert.Equal(throws == 0 ? 4 : 4 - throws, page.targetColliders.Count);
+			if (throws > 0) Assert.True(page.bullyAnims[throws - 1].GetBool("reaction"));
+		}
+		Assert.False(page.hands.renderer.enabled);
+		Player.Run(2.5f);
+		Assert.True(buttercup.GetBool("throwFinalDaisy"));
+		buttercup.SendMessage("throwFinalDaisy");
+		Player.Run(5);
+		Assert.Equal(0f, Upright(page.prevPageSign), 2);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+	}
 }
