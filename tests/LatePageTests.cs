@@ -288,4 +288,71 @@ public class LatePageTests : Scene
 		Assert.Equal(0f, Upright(page.prevPageSign), 2);
 		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 	}
+
+	static Page19DragController Piece(Page19Controller page, string name, Page19DragController.bully choice, bool draggable, float x, float y)
+	{
+		var piece = At<SpriteRenderer>(name, x, y).gameObject;
+		piece.AddComponent<BoxCollider2D>().isTrigger = true;
+		piece.AddComponent<Rigidbody2D>().isKinematic = true;
+		piece.AddComponent<AudioSource>();
+		var drag = piece.AddComponent<Page19DragController>();
+		drag.levelController = page;
+		drag.bullyChoice = choice;
+		drag.isDraggable = draggable;
+		drag.targetScale = 1;
+		drag.bullyswap = Player.Prefab("swap", typeof(SpriteRenderer));
+		return drag;
+	}
+
+	static void DragTo(Component piece, Vector3 to)
+	{
+		Player.TouchBegin(0, Camera.main.WorldToScreenPoint(piece.transform.position));
+		Player.Run(0.2f);
+		Player.TouchMove(0, Camera.main.WorldToScreenPoint(to));
+		Player.Run(0.1f);
+		Player.TouchEnd(0);
+		Player.Frame();
+	}
+
+	[Fact]
+	public void Page19SnapsEachPieceOntoItsOwnSpot()
+	{
+		Page19DragController[] pieces = null, spots = null;
+		Page19Controller page = Page<Page19Controller>("Page19", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			p.cameraMoveScript = Camera.main.gameObject.AddComponent<SmoothCamera2D>();
+			p.levelArea = At<BoxCollider2D>("levelArea", 0, 0);
+			((BoxCollider2D)p.levelArea).size = new Vector2(13, 10);
+			p.levelArea.transform.position = new Vector3(0, 0, 5);
+			pieces = new[] { Piece(p, "piece1", Page19DragController.bully.bully1, true, -4, -3), Piece(p, "piece2", Page19DragController.bully.bully2, true, -2, -3) };
+			spots = new[] { Piece(p, "spot1", Page19DragController.bully.bully1, false, 2, 2), Piece(p, "spot2", Page19DragController.bully.bully2, false, 4, 2) };
+			p.bullyOutlines.AddRange(spots.Select(s => s.renderer as SpriteRenderer));
+			p.finalDaisy = new GameObject("finalDaisy", typeof(SpriteRenderer), typeof(AudioSource));
+			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(p.finalDaisy.transform);
+		});
+		Player.Run(1.5f);
+		Assert.Contains("Screen: Page16", Player.log);
+
+		DragTo(pieces[1], spots[0].transform.position);
+		Player.Run(1.5f);
+		Assert.Equal(new Vector3(-2, -3, 0), pieces[1].transform.position);
+		Assert.True(spots[0].collider2D.enabled);
+
+		for (int i = 0; i < 2; i++)
+		{
+			DragTo(pieces[i], spots[i].transform.position);
+			Assert.Same(spots[i].transform, pieces[i].transform.parent);
+			Player.Run(1.5f);
+			Assert.Equal(Vector3.zero, pieces[i].transform.localPosition);
+			Assert.False(pieces[i].renderer.enabled);
+			Assert.Equal(2, spots[i].transform.childCount);
+			Assert.Equal(i + 1, page.currentMatches);
+		}
+		Player.Run(1);
+		Assert.True(page.buttercupAnim.GetBool("raisearms"));
+		Player.Run(8);
+		Assert.Equal(0f, Upright(page.prevPageSign), 2);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+	}
 }
