@@ -92,12 +92,6 @@ public class EarlyPageTests : Scene
 		return daisy;
 	}
 
-	static void Flick(Component daisy)
-	{
-		Vector2 start = Camera.main.WorldToScreenPoint(daisy.transform.position);
-		Player.Drag(start, start + new Vector2(0, 100), 5);
-	}
-
 	[Fact]
 	public void Page2FlicksTheDaisiesIntoAChain()
 	{

@@ -1,4 +1,5 @@
 using System.Linq;
+using Object = UnityEngine.Object;
 using UnityEngine;
 using Xunit;
 
@@ -352,6 +353,57 @@ public class LatePageTests : Scene
 		Player.Run(1);
 		Assert.True(page.buttercupAnim.GetBool("raisearms"));
 		Player.Run(8);
+		Assert.Equal(0f, Upright(page.prevPageSign), 2);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+	}
+
+	[Fact]
+	public void Page20SpellsLoveWithFourFlicksOnTheBag()
+	{
+		Page20Controller page = Page<Page20Controller>("Page20", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			p.bag = At<BoxCollider2D>("bag", 0, -3).transform;
+			p.loveManager = Build<LoveManager>(love =>
+			{
+				love.gameObject.AddComponent<AudioSource>();
+				love.levelController = p;
+				love.bag = p.bag;
+				love.bloom = Object.FindObjectOfType<BloomManager>().gameObject;
+				love.daisies = Enumerable.Range(0, 4).Select(i =>
+				{
+					var daisy = new GameObject("daisy" + i, typeof(SpriteRenderer), typeof(AudioSource));
+					new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(daisy.transform);
+					return daisy;
+				}).ToArray();
+				love.finalDaisy = new GameObject("finalDaisy", typeof(SpriteRenderer), typeof(AudioSource));
+				new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(love.finalDaisy.transform);
+				love.particle = Player.Prefab("trail", typeof(ParticleSystem));
+			});
+		});
+		LoveManager love = page.loveManager;
+		Player.Run(1.5f);
+		Assert.Contains("Screen: Page18", Player.log);
+		Assert.All(love.love, letter => Assert.False(letter.gameObject.activeSelf));
+		Player.Run(16);
+		Assert.NotNull(GameObject.Find("playerPromptPrefab(Clone)"));
+
+		for (int letter = 0; letter < 4; letter++)
+		{
+			Flick(page.bag);
+			Assert.False(love.daisyGameEnabled);
+			Flick(page.bag);
+			Player.Run(3.2f);
+			Assert.True(love.love[letter].gameObject.activeSelf);
+			Assert.Equal(1f, love.love[letter].color.a, 1);
+			Assert.All(love.love.Skip(letter + 1), l => Assert.False(l.gameObject.activeSelf));
+		}
+		Assert.False(love.daisyGameEnabled);
+		Player.Run(4.5f);
+		Assert.True(love.lGlows.Concat(love.eGlows).All(g => g.gameObject.activeSelf));
+		Assert.True(GameObject.Find("trail(Clone)"));
+		Player.Run(8);
+		Assert.False(love.finalDaisy.GetComponent<SpriteRenderer>().enabled);
 		Assert.Equal(0f, Upright(page.prevPageSign), 2);
 		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 	}

@@ -141,6 +141,13 @@ public abstract class Scene
 		return z > 180 ? z - 360 : z;
 	}
 
+	/// <summary>An upward flick that starts on the object.</summary>
+	protected static void Flick(Component target)
+	{
+		Vector2 start = Camera.main.WorldToScreenPoint(target.transform.position);
+		Player.Drag(start, start + new Vector2(0, 100), 5);
+	}
+
 	/// <summary>The device's microphone hears a tone: loud and low-pitched is a blow.</summary>
 	protected static void Hear(float hertz, float amplitude)
 	{
