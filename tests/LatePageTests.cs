@@ -407,4 +407,73 @@ public class LatePageTests : Scene
 		Assert.Equal(0f, Upright(page.prevPageSign), 2);
 		Assert.Equal(0f, Upright(page.nextPageSign), 2);
 	}
+
+	[Fact]
+	public void Page21PlaysThePlaygroundAndSkipsSevenTimes()
+	{
+		Page21Controller page = Page<Page21Controller>("Page21", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			BoxCollider2D Thing(string name, float x)
+			{
+				var thing = At<BoxCollider2D>(name, x, 0);
+				thing.gameObject.AddComponent<AudioSource>().clip = new AudioClip { name = name + " sound" };
+				new GameObject(name + " art", typeof(Animator)).transform.SetParent(thing.transform);
+				return thing;
+			}
+			p.swingCollider = Thing("swing", -4);
+			p.slideCollider = Thing("slide", 0);
+			p.skippingCollider = Thing("rope", 4);
+			p.skippingCollider.gameObject.AddComponent<Animator>();
+			p.skippingCollider.gameObject.AddComponent<Page21SkipStop>();
+			p.glowManager = Build<GlowManager>(glow =>
+			{
+				glow.gameObject.AddComponent<AudioSource>();
+				glow.levelController = p;
+				glow.voiceoverText = Object.FindObjectOfType<VoiceoverTextController>();
+				glow.bloom = Object.FindObjectOfType<BloomManager>().gameObject;
+				glow.target = new GameObject("playground", typeof(Animator));
+				glow.particle = Player.Prefab("trail", typeof(ParticleSystem));
+				glow.particleSelfDelete = Player.Prefab("burst", typeof(ParticleSystem));
+				glow.finalDaisies = Enumerable.Range(0, 5).Select(i =>
+				{
+					var daisy = new GameObject("finalDaisy" + i, typeof(SpriteRenderer), typeof(AudioSource));
+					new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(daisy.transform);
+					return daisy;
+				}).ToArray();
+				glow.finalDaisyParticleSpawnPos = glow.finalDaisies.Select(d => d.transform).ToArray();
+				glow.animationPath = "end";
+			});
+		});
+		GlowManager glows = page.glowManager;
+		Player.Run(1.5f);
+		Assert.Contains("Screen: Page19", Player.log);
+
+		Player.TapWorld(page.swingCollider.transform.position);
+		Player.TapWorld(page.swingCollider.transform.position);
+		Player.TapWorld(page.slideCollider.transform.position);
+		Assert.True(page.swingCollider.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("SwingPivot"));
+		Assert.True(page.slideCollider.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("BullySlide20"));
+		Assert.Single(Player.log, "Sound: swing sound");
+
+		for (int skip = 1; skip <= 7; skip++)
+		{
+			Player.TapWorld(page.skippingCollider.transform.position);
+			Assert.True(page.skippingCollider.GetComponent<Animator>().GetBool("skip"));
+			page.skippingCollider.GetComponent<Animator>().SetBool("skip", false);
+			Player.Run(1);
+			Assert.Equal(skip, glows.iterator);
+			Assert.True(glows.glows[3 * (skip - 1)].color.a >= 1);
+			Assert.False(glows.glows[Mathf.Min(3 * skip, 21)].gameObject.activeSelf && skip < 7);
+		}
+		Assert.True(glows.glows[21].gameObject.activeSelf);
+		Assert.True(glows.target.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("end"));
+		Assert.True(GameObject.Find("trail(Clone)"));
+		Player.TapWorld(page.skippingCollider.transform.position);
+		Assert.Equal(7, glows.iterator);
+		Player.Run(14);
+		Assert.Equal(1f, glows.fin.color.a, 1);
+		Assert.Equal(0f, Upright(page.prevPageSign), 2);
+		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+	}
 }
