@@ -427,7 +427,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		/// <summary>Unity's serializer leaves no serialized string, array or list null.</summary>
+		/// <summary>Unity's serializer leaves no serialized string, array, list or plain class null.</summary>
 		internal static void Serialized(Component c)
 		{
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
@@ -437,6 +437,7 @@ namespace UnityEngine
 				if (t == typeof(string)) f.SetValue(c, "");
 				else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+				else if (t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(t));
 			}
 		}
 

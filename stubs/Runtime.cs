@@ -179,8 +179,8 @@ namespace UnityEngine
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 	}
 
-	public class GUIStyleState { public Color textColor; }
-	public class GUIStyle { public GUIStyleState normal = new GUIStyleState(); public int fontSize; }
+	[Serializable] public class GUIStyleState { public Color textColor; }
+	[Serializable] public class GUIStyle { public GUIStyleState normal = new GUIStyleState(); public int fontSize; }
 
 	// Immediate-mode GUI draws nothing here; controls return what they are given.
 	public static class GUI

@@ -69,8 +69,8 @@ public class iTween : MonoBehaviour
 		tween.args = h;
 		tween.tweenName = h["name"] as string;
 		tween.delay = h.Contains("delay") ? Num(h["delay"]) : 0;
-		tween.ease = h.Contains("easetype") ? (h["easetype"] is EaseType ? (EaseType)h["easetype"] : (EaseType)Enum.Parse(typeof(EaseType), h["easetype"].ToString())) : EaseType.easeOutExpo;
-		tween.loop = h.Contains("looptype") ? (h["looptype"] is LoopType ? (LoopType)h["looptype"] : (LoopType)Enum.Parse(typeof(LoopType), h["looptype"].ToString())) : LoopType.none;
+		tween.ease = h.Contains("easetype") ? (h["easetype"] is EaseType ? (EaseType)h["easetype"] : (EaseType)Enum.Parse(typeof(EaseType), h["easetype"].ToString(), true)) : EaseType.easeOutExpo;
+		tween.loop = h.Contains("looptype") ? (h["looptype"] is LoopType ? (LoopType)h["looptype"] : (LoopType)Enum.Parse(typeof(LoopType), h["looptype"].ToString(), true)) : LoopType.none;
 		tween.duration = h.Contains("time") ? Num(h["time"]) : 1;
 		// From-tweens jump to the given state at once and tween back.
 		if (method == "from") tween.Begin();

@@ -369,6 +369,7 @@ public class LatePageTests : Scene
 				love.gameObject.AddComponent<AudioSource>();
 				love.levelController = p;
 				love.bag = p.bag;
+				love.voiceoverText = Object.FindObjectOfType<VoiceoverTextController>();
 				love.bloom = Object.FindObjectOfType<BloomManager>().gameObject;
 				love.daisies = Enumerable.Range(0, 4).Select(i =>
 				{

@@ -103,13 +103,16 @@ public class PauseMenuTests : Scene
 	public void CreditsScrollFadeAndReturnToTheMainMenu()
 	{
 		Player.Load("Credits");
-		var credits = new GameObject("CreditsManager").AddComponent<CreditsManager>();
-		Image cover = credits.gameObject.AddComponent<Image>();
-		var line = new GameObject("line").AddComponent<Text>();
-		line.transform.SetParent(credits.transform);
-		credits.fade = true;
-		credits.delay = 1;
-		Fill(credits);
+		Text line = null;
+		var credits = Build<CreditsManager>(c =>
+		{
+			c.gameObject.AddComponent<Image>();
+			line = new GameObject("line").AddComponent<Text>();
+			line.transform.SetParent(c.transform);
+			c.fade = true;
+			c.delay = 1;
+		});
+		Image cover = credits.GetComponent<Image>();
 		var trigger = new GameObject("trigger").AddComponent<BoxCollider2D>();
 		trigger.isTrigger = true;
 		trigger.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;

@@ -10,21 +10,24 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Each test starts from a cleared player: no objects, time 0, no input, new prefs.</summary>
-public abstract class Scene
+public abstract class Scene : IDisposable
 {
+	/// <summary>The player logs what the game's code throws and goes on; a test fails on it.</summary>
+	public void Dispose() { Assert.Empty(Player.exceptions); }
+
 	protected Scene()
 	{
 		Player.Reset();
 		Player.echo = false;
 	}
 
-	/// <summary>Stands in for the inspector: fills a component's unset public references with fresh objects, arrays with four.</summary>
+	/// <summary>Stands in for the inspector: fills a component's unset, shown public references with fresh objects, arrays with four.</summary>
 	public static T Fill<T>(T component) where T : Component
 	{
 		foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
 			Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-			if (!typeof(UnityEngine.Object).IsAssignableFrom(type)) continue;
+			if (!typeof(UnityEngine.Object).IsAssignableFrom(type) || f.IsDefined(typeof(HideInInspector), false)) continue;
 			if (!f.FieldType.IsArray)
 			{
 				if (!(f.GetValue(component) as UnityEngine.Object)) f.SetValue(component, Make(type, f.Name));
