@@ -143,6 +143,33 @@ public class StoreTests : Scene
 	}
 
 	[Fact]
+	public void TheStoreWindowClearsPrefsAndDownloadsAPurchasedFilm()
+	{
+		Player.Load("MainMenu");
+		PlayerPrefs.SetInt("voice", 0);
+		var label = new GameObject("testIAPText").AddComponent<Text>();
+		var window = new GameObject("ExampleWindow").AddComponent<ExampleWindow>();
+		Player.Frame();
+		Assert.False(PlayerPrefs.HasKey("voice"));
+		Assert.True(SoomlaStore.Initialized);
+		window.buyShortFilm();
+		Player.Run(1.5f);
+		Assert.Contains("Store: buy short_film_item_id", Player.log);
+		Assert.False(window.shortfilmIAPOwned);
+
+		byte[] film = { 1, 2, 3, 4 };
+		using (HttpListener server = Serve(film))
+		{
+			StoreInventory.GiveItem("short_film_item_id", 1);
+			window.onItemPurchased(ExampleAssets.SHORT_FILM, "");
+			Assert.True(window.shortfilmIAPOwned);
+			for (int i = 0; i < 600 && label.text != "download complete!"; i++) { Player.Frame(); Thread.Sleep(5); }
+		}
+		Assert.Equal("download complete!", label.text);
+		Assert.Equal(film, File.ReadAllBytes(Application.persistentDataPath + "/daisychain-shortfilm.mp4"));
+	}
+
+	[Fact]
 	public void NotificationsReachTheirOwnHandlersOnlyWhileEnabled()
 	{
 		Debug.isDebugBuild = true;
