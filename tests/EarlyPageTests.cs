@@ -97,7 +97,6 @@ public class EarlyPageTests : Scene
 	{
 		Page2Controller page = Page<Page2Controller>("Page2", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			p.firstDaisyFlick = Page2Daisy("first");
 			p.secondDaisyGameObject = Page2Daisy("second");
 			p.thirdDaisyGameObject = Page2Daisy("third");
@@ -132,8 +131,7 @@ public class EarlyPageTests : Scene
 		Player.Run(6);
 		Assert.False(page.finalDaisy.GetComponent<SpriteRenderer>().enabled);
 		Assert.Equal(Vector3.one, page.BloomTransform.localScale);
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 		Assert.Equal(3, PlayerPrefs.GetInt("gameProgress"));
 	}
 
@@ -142,7 +140,6 @@ public class EarlyPageTests : Scene
 	{
 		Page3Controller page = Page<Page3Controller>("Page3", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			p.rubbishScrunched = Player.Prefab("scrunched", typeof(AudioSource), typeof(BoxCollider2D), typeof(Rigidbody2D));
 			p.rubbishScrunched.GetComponent<Rigidbody2D>().gravityScale = 0;
 			p.daisy = Player.Prefab("daisy", typeof(Animator), typeof(AudioSource), typeof(SpriteRenderer), typeof(BoxCollider2D));
@@ -204,8 +201,7 @@ public class EarlyPageTests : Scene
 		page.buttercup.SendMessage("walkToDaisyComplete");
 		Player.Run(6);
 		Assert.False(daisy.GetComponent<SpriteRenderer>().enabled);
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 
 	[Fact]
@@ -214,7 +210,6 @@ public class EarlyPageTests : Scene
 		var area = new BoxCollider2D[1];
 		Page4Controller page = Page<Page4Controller>("Page4", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			area[0] = new GameObject("dontSpawnArea").AddComponent<BoxCollider2D>();
 			area[0].size = new Vector2(4, 3);
 			p.levelArea = new GameObject("levelArea").AddComponent<BoxCollider2D>();
@@ -267,8 +262,7 @@ public class EarlyPageTests : Scene
 		}
 		Assert.NotNull(GameObject.Find("endGameParticles(Clone)"));
 		Player.Run(12);
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 
 	[Fact]
@@ -276,7 +270,6 @@ public class EarlyPageTests : Scene
 	{
 		Page5Controller page = Page<Page5Controller>("Page5", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			p.daisyGroup = new GameObject[2];
 			for (int g = 0; g < 2; g++)
 			{
@@ -295,8 +288,7 @@ public class EarlyPageTests : Scene
 			var trails = p.endGameParticleTrails.AddComponent<MoveParticleAlongPath>();
 			trails.trail = Player.Prefab("trail", typeof(ParticleSystem));
 			Fill(trails);
-			p.finalDaisyPrefab = Player.Prefab("finalDaisy", typeof(AudioSource), typeof(SpriteRenderer));
-			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(p.finalDaisyPrefab.transform);
+			p.finalDaisyPrefab = Sparkling(Player.Prefab("finalDaisy", typeof(AudioSource), typeof(SpriteRenderer)));
 		});
 		SpriteRenderer[] daisies = page.daisyGroup.SelectMany(g => g.GetComponentsInChildren<SpriteRenderer>()).ToArray();
 		Player.Run(3);
@@ -313,8 +305,7 @@ public class EarlyPageTests : Scene
 		Assert.Equal(1f, page.grass.color.a, 1);
 		Player.Run(10);
 		Assert.False(GameObject.Find("finalDaisy(Clone)").GetComponent<SpriteRenderer>().enabled);
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 
 	/// <summary>Watches the petals flash, as the player does, until the game waits for taps.</summary>
@@ -335,15 +326,13 @@ public class EarlyPageTests : Scene
 	{
 		Page6Controller page = Page<Page6Controller>("Page6", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			p.petals = Enumerable.Range(0, 5).Select(i =>
 			{
 				var petal = new GameObject("petal" + i, typeof(BoxCollider2D), typeof(AudioSource), typeof(SpriteRenderer));
 				petal.transform.position = new Vector3(-4 + 2 * i, 1, 0);
 				return petal;
 			}).ToArray();
-			p.daisyAnim = new GameObject("daisyTimer", typeof(Animator), typeof(AudioSource), typeof(SpriteRenderer)).GetComponent<Animator>();
-			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(p.daisyAnim.transform);
+			p.daisyAnim = Sparkling(new GameObject("daisyTimer", typeof(Animator), typeof(AudioSource), typeof(SpriteRenderer))).GetComponent<Animator>();
 			p.daisyAnim.gameObject.AddComponent<Page6DaisyTimerAnim>().levelController = p;
 			p.ropeRenderer = new GameObject("Rope", typeof(LineRenderer)).AddComponent<RopeRenderer>();
 			p.ropeRenderer.linePoints = Enumerable.Range(0, 9).Select(i =>
@@ -385,8 +374,7 @@ public class EarlyPageTests : Scene
 		Assert.True(page.buttercupAnim.GetBool("drop"));
 		Player.Run(8);
 		Assert.False(page.daisyAnim.GetComponent<SpriteRenderer>().enabled);
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 
 	static GameObject Photo(int camera, Vector3 from)
@@ -408,7 +396,6 @@ public class EarlyPageTests : Scene
 		Vector3[] spawn = { new Vector3(-3, 1, 0), new Vector3(3, 1, 0), new Vector3(-3, -3, 0), new Vector3(3, -3, 0) };
 		Page7Controller page = Page<Page7Controller>("Page7", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			p.photoCount = 3;
 			p.touchTrail = new GameObject("touchTrail", typeof(TrailRenderer));
 			p.touchTrailParticles = new GameObject("touchTrailParticles", typeof(ParticleSystem));
@@ -429,8 +416,7 @@ public class EarlyPageTests : Scene
 			p.photoBottomRightCamera = Camera("bottomRightCamera");
 			p.daisies = Enumerable.Range(0, 2).Select(i =>
 			{
-				var daisy = Player.Prefab("daisy", typeof(AudioSource), typeof(SpriteRenderer), typeof(PositionRelativeToScreen), typeof(Animator), typeof(Page7DaisyAnimator));
-				new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(daisy.transform);
+				var daisy = Sparkling(Player.Prefab("daisy", typeof(AudioSource), typeof(SpriteRenderer), typeof(PositionRelativeToScreen), typeof(Animator), typeof(Page7DaisyAnimator)));
 				return daisy;
 			}).ToArray();
 		});
@@ -468,7 +454,6 @@ public class EarlyPageTests : Scene
 		Assert.Equal(3, page.photoTopRightCounter);
 		Player.Run(12);
 		Assert.False(page.finalDaisy.GetComponent<SpriteRenderer>().enabled);
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 }

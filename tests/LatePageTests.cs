@@ -10,7 +10,6 @@ public class LatePageTests : Scene
 	{
 		Page15Controller page = Page<Page15Controller>("Page15", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			string[] names = { "lamp", "snowglobe", "flowerLeft", "flowerRight", "teddy", "daisiesBackLeft", "daisiesBackRight", "daisiesFront" };
 			BoxCollider2D[] things = names.Select((n, i) =>
 			{
@@ -24,8 +23,7 @@ public class LatePageTests : Scene
 			p.glowStartColor = new Color(1, 1, 1, 0);
 			p.glowEndColor = Color.white;
 			p.buttercupArm = new GameObject("arm", typeof(Animator), typeof(AudioSource)).GetComponent<Animator>();
-			var finalDaisy = new GameObject("finalDaisy", typeof(AudioSource), typeof(SpriteRenderer));
-			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(finalDaisy.transform);
+			var finalDaisy = Sparkling(new GameObject("finalDaisy", typeof(AudioSource), typeof(SpriteRenderer)));
 			p.finalDaisiesList.Add(finalDaisy);
 		});
 		Player.Run(1.5f);
@@ -54,8 +52,7 @@ public class LatePageTests : Scene
 		Assert.True(page.buttercupArm.GetBool("point"));
 		Player.Run(8);
 		Assert.False(page.finalDaisiesList[0].GetComponent<SpriteRenderer>().enabled);
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 
 	static T At<T>(string name, float x, float y) where T : Component
@@ -78,7 +75,6 @@ public class LatePageTests : Scene
 	{
 		Page16Controller page = Page<Page16Controller>("Page16", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			var buttercup = At<Animator>("Buttercup", 4, 0);
 			buttercup.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 1);
 			buttercup.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
@@ -99,8 +95,7 @@ public class LatePageTests : Scene
 			p.throwDaisyInHand2 = new GameObject("hand2", typeof(SpriteRenderer));
 			p.throwDaisyInHand3 = new GameObject("hand3", typeof(SpriteRenderer));
 			p.daisiesGround.AddRange(Enumerable.Range(0, 3).Select(i => new GameObject("ground daisy" + i)));
-			p.finalDaisy = new GameObject("finalDaisy", typeof(AudioSource), typeof(SpriteRenderer));
-			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(p.finalDaisy.transform);
+			p.finalDaisy = Sparkling(new GameObject("finalDaisy", typeof(AudioSource), typeof(SpriteRenderer)));
 		});
 		Animator buttercup = page.buttercupAnim;
 		Player.Run(1.5f);
@@ -145,8 +140,7 @@ public class LatePageTests : Scene
 		Assert.Equal(1, page.daisiesVinesParentBackLeft.childCount);
 		Player.Run(9);
 		Assert.False(page.finalDaisy.GetComponent<SpriteRenderer>().enabled);
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 
 	[Fact]
@@ -154,7 +148,6 @@ public class LatePageTests : Scene
 	{
 		Page17Controller page = Page<Page17Controller>("Page17", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			p.minMax = new Vector2(-5, 2.5f);
 			p.daisyScoreArray = Enumerable.Range(0, 5).Select(i => new GameObject("score" + i, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>()).ToArray();
 			p.daisyScoreArrayGlow = Enumerable.Range(0, 5).Select(i => new GameObject("glow" + i, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>()).ToArray();
@@ -209,8 +202,7 @@ public class LatePageTests : Scene
 		page.bully1Anim.SendMessage("throwFinalDaisy");
 		Player.Run(5);
 		Assert.False(page.finalDaisy.GetComponentInChildren<SpriteRenderer>().enabled);
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 
 	/// <summary>A downward swipe of the given share of the wind-up distance (4 units), then release.</summary>
@@ -226,7 +218,6 @@ public class LatePageTests : Scene
 		Physics2D.IgnoreLayerCollision(9, 9);
 		Page18Controller page = Page<Page18Controller>("Page18", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			p.buttercup = At<Animator>("Buttercup", -4, 0);
 			p.buttercup.gameObject.AddComponent<AudioSource>();
 			p.buttercup.gameObject.AddComponent<Page18CharacterController>().levelController = p;
@@ -286,8 +277,7 @@ public class LatePageTests : Scene
 		Assert.True(buttercup.GetBool("throwFinalDaisy"));
 		buttercup.SendMessage("throwFinalDaisy");
 		Player.Run(5);
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 
 	static Page19DragController Piece(Page19Controller page, string name, Page19DragController.bully choice, bool draggable, float x, float y)
@@ -321,7 +311,6 @@ public class LatePageTests : Scene
 		Page19DragController[] pieces = null, spots = null;
 		Page19Controller page = Page<Page19Controller>("Page19", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			p.cameraMoveScript = Camera.main.gameObject.AddComponent<SmoothCamera2D>();
 			p.levelArea = At<BoxCollider2D>("levelArea", 0, 0);
 			((BoxCollider2D)p.levelArea).size = new Vector2(13, 10);
@@ -329,8 +318,7 @@ public class LatePageTests : Scene
 			pieces = new[] { Piece(p, "piece1", Page19DragController.bully.bully1, true, -4, -3), Piece(p, "piece2", Page19DragController.bully.bully2, true, -2, -3) };
 			spots = new[] { Piece(p, "spot1", Page19DragController.bully.bully1, false, 2, 2), Piece(p, "spot2", Page19DragController.bully.bully2, false, 4, 2) };
 			p.bullyOutlines.AddRange(spots.Select(s => s.renderer as SpriteRenderer));
-			p.finalDaisy = new GameObject("finalDaisy", typeof(SpriteRenderer), typeof(AudioSource));
-			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(p.finalDaisy.transform);
+			p.finalDaisy = Sparkling(new GameObject("finalDaisy", typeof(SpriteRenderer), typeof(AudioSource)));
 		});
 		Player.Run(1.5f);
 		Assert.Contains("Screen: Page16", Player.log);
@@ -353,8 +341,7 @@ public class LatePageTests : Scene
 		Player.Run(1);
 		Assert.True(page.buttercupAnim.GetBool("raisearms"));
 		Player.Run(8);
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 
 	[Fact]
@@ -362,7 +349,6 @@ public class LatePageTests : Scene
 	{
 		Page20Controller page = Page<Page20Controller>("Page20", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			p.bag = At<BoxCollider2D>("bag", 0, -3).transform;
 			p.loveManager = Build<LoveManager>(love =>
 			{
@@ -373,12 +359,10 @@ public class LatePageTests : Scene
 				love.bloom = Object.FindObjectOfType<BloomManager>().gameObject;
 				love.daisies = Enumerable.Range(0, 4).Select(i =>
 				{
-					var daisy = new GameObject("daisy" + i, typeof(SpriteRenderer), typeof(AudioSource));
-					new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(daisy.transform);
+					var daisy = Sparkling(new GameObject("daisy" + i, typeof(SpriteRenderer), typeof(AudioSource)));
 					return daisy;
 				}).ToArray();
-				love.finalDaisy = new GameObject("finalDaisy", typeof(SpriteRenderer), typeof(AudioSource));
-				new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(love.finalDaisy.transform);
+				love.finalDaisy = Sparkling(new GameObject("finalDaisy", typeof(SpriteRenderer), typeof(AudioSource)));
 				love.particle = Player.Prefab("trail", typeof(ParticleSystem));
 			});
 		});
@@ -405,8 +389,7 @@ public class LatePageTests : Scene
 		Assert.True(GameObject.Find("trail(Clone)"));
 		Player.Run(8);
 		Assert.False(love.finalDaisy.GetComponent<SpriteRenderer>().enabled);
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 
 	[Fact]
@@ -414,7 +397,6 @@ public class LatePageTests : Scene
 	{
 		Page21Controller page = Page<Page21Controller>("Page21", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			BoxCollider2D Thing(string name, float x)
 			{
 				var thing = At<BoxCollider2D>(name, x, 0);
@@ -438,8 +420,7 @@ public class LatePageTests : Scene
 				glow.particleSelfDelete = Player.Prefab("burst", typeof(ParticleSystem));
 				glow.finalDaisies = Enumerable.Range(0, 5).Select(i =>
 				{
-					var daisy = new GameObject("finalDaisy" + i, typeof(SpriteRenderer), typeof(AudioSource));
-					new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(daisy.transform);
+					var daisy = Sparkling(new GameObject("finalDaisy" + i, typeof(SpriteRenderer), typeof(AudioSource)));
 					return daisy;
 				}).ToArray();
 				glow.finalDaisyParticleSpawnPos = glow.finalDaisies.Select(d => d.transform).ToArray();
@@ -474,7 +455,6 @@ public class LatePageTests : Scene
 		Assert.Equal(7, glows.iterator);
 		Player.Run(14);
 		Assert.Equal(1f, glows.fin.color.a, 1);
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 }

@@ -10,7 +10,6 @@ public class MiddlePageTests : Scene
 		GameObject benjamin = null;
 		Page8Controller page = Page<Page8Controller>("Page8", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			var floor = new GameObject("floor").AddComponent<BoxCollider2D>();
 			floor.transform.position = new Vector3(0, -4, 0);
 			floor.size = new Vector2(20, 1);
@@ -73,8 +72,7 @@ public class MiddlePageTests : Scene
 		Assert.Equal(5, page.buttercupChains.Count(c => c.transform.position.y < 1));
 		Player.Run(10);
 		Assert.Equal(1, page.buttercupChains.Count(c => !c.GetComponent<SpriteRenderer>().enabled));
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 
 	[Fact]
@@ -82,7 +80,6 @@ public class MiddlePageTests : Scene
 	{
 		Page9Controller page = Page<Page9Controller>("Page9", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			p.daisy1Sprites = Enumerable.Range(0, 6).Select(i => new Sprite { name = "d1-" + i }).ToArray();
 			p.daisy2Sprites = Enumerable.Range(0, 12).Select(i => new Sprite { name = "d2-" + i }).ToArray();
 			p.daisy3Sprites = Enumerable.Range(0, 12).Select(i => new Sprite { name = "d3-" + i }).ToArray();
@@ -122,8 +119,7 @@ public class MiddlePageTests : Scene
 		Assert.True(page.armpatAnim.GetBool("ended"));
 		Player.Run(10);
 		Assert.Equal(1, page.daisies.Count(d => !d.GetComponent<SpriteRenderer>().enabled));
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 
 	static void Shake()
@@ -141,7 +137,6 @@ public class MiddlePageTests : Scene
 	{
 		Page10Controller page = Page<Page10Controller>("Page10", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			p.dandelionHead = new GameObject("dandelionHead", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
 			new GameObject("seeds", typeof(SpriteRenderer)).transform.SetParent(p.dandelionHead.transform);
 			p.dandelionCollider = p.dandelionHead.gameObject.AddComponent<BoxCollider2D>();
@@ -157,8 +152,7 @@ public class MiddlePageTests : Scene
 			p.benjaminAnim = new GameObject("Benjamin", typeof(Animator), typeof(AudioSource)).GetComponent<Animator>();
 			p.playerPromptShakePrefab = new GameObject("shakePrompt", typeof(PositionRelativeToScreen));
 			p.particleTrail = Player.Prefab("trail", typeof(ParticleSystem));
-			p.finalDaisy = new GameObject("finalDaisy", typeof(AudioSource), typeof(SpriteRenderer), typeof(Animator));
-			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(p.finalDaisy.transform);
+			p.finalDaisy = Sparkling(new GameObject("finalDaisy", typeof(AudioSource), typeof(SpriteRenderer), typeof(Animator)));
 		});
 		Player.Run(1.5f);
 		Assert.Contains("Screen: Page9", Player.log);
@@ -194,8 +188,7 @@ public class MiddlePageTests : Scene
 		Assert.True(page.endDaisiesGlow[0].color.a > 0.5f);
 		Player.Run(8);
 		Assert.False(page.finalDaisy.GetComponent<SpriteRenderer>().enabled);
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 
 	static void Swipe(float dy)
@@ -208,7 +201,6 @@ public class MiddlePageTests : Scene
 	{
 		Page11Controller page = Page<Page11Controller>("Page11", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			BoxCollider2D Trigger(string name, float x)
 			{
 				var trigger = new GameObject(name, typeof(BoxCollider2D), typeof(Animator), typeof(Page11DaisyController));
@@ -263,13 +255,11 @@ public class MiddlePageTests : Scene
 		GameObject benjamin = null;
 		Page12Controller page = Page<Page12Controller>("Page12", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			benjamin = new GameObject("Benjamin", typeof(Animator), typeof(AudioSource), typeof(BoxCollider2D));
 			benjamin.AddComponent<Page12CharacterController>().levelController = p;
 			p.benAnim = benjamin.GetComponent<Animator>();
 			p.playerPromptBlow = new GameObject("blowPrompt", typeof(PositionRelativeToScreen));
-			p.finalDaisyPrefabs = new[] { Player.Prefab("finalDaisy", typeof(AudioSource), typeof(SpriteRenderer)) };
-			new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(p.finalDaisyPrefabs[0].transform);
+			p.finalDaisyPrefabs = new[] { Sparkling(Player.Prefab("finalDaisy", typeof(AudioSource), typeof(SpriteRenderer))) };
 		});
 		Player.Run(1.5f);
 		Assert.Contains("Screen: Page10", Player.log);
@@ -297,8 +287,7 @@ public class MiddlePageTests : Scene
 		}
 		Player.Run(8);
 		Assert.False(GameObject.Find("finalDaisy(Clone)").GetComponent<SpriteRenderer>().enabled);
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 
 	[Fact]
@@ -307,7 +296,6 @@ public class MiddlePageTests : Scene
 		var ground = new GameObject[1];
 		Page13Controller page = Page<Page13Controller>("Page13", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			GameObject Crow(int i)
 			{
 				var sky = new GameObject("sky" + i);
@@ -411,7 +399,6 @@ public class MiddlePageTests : Scene
 	{
 		Page14Controller page = Page<Page14Controller>("Page14", p =>
 		{
-			p.gameObject.AddComponent<AudioSource>();
 			p.cameraMoveScript = Camera.main.gameObject.AddComponent<SmoothCamera2D>();
 			p.benjaminAnim = Walker(p, "Benjamin", -9).GetComponent<Animator>();
 			p.buttercupAnim = Walker(p, "Buttercup", -2).GetComponent<Animator>();
@@ -454,7 +441,6 @@ public class MiddlePageTests : Scene
 		Assert.True(page.daisy.GetComponent<Animator>().GetBool("grow"));
 		Player.Run(8);
 		Assert.False(page.daisy.GetComponent<SpriteRenderer>().enabled);
-		Assert.Equal(0f, Upright(page.prevPageSign), 2);
-		Assert.Equal(0f, Upright(page.nextPageSign), 2);
+		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}
 }

@@ -119,6 +119,7 @@ public abstract class Scene : IDisposable
 		bloom.transform.SetParent(bloom.sceneMenu.transform);
 		return Build<T>(page =>
 		{
+			page.gameObject.AddComponent<AudioSource>();
 			foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
 				if (f.FieldType == typeof(VoiceoverTextController)) f.SetValue(page, bloom.voiceOverText);
@@ -137,11 +138,25 @@ public abstract class Scene : IDisposable
 		});
 	}
 
+	/// <summary>Both page signs have swung upright.</summary>
+	protected static void SignsUpright(GameObject prev, GameObject next)
+	{
+		Assert.Equal(0f, Upright(prev), 2);
+		Assert.Equal(0f, Upright(next), 2);
+	}
+
 	/// <summary>How far a sign leans from upright, in degrees either way.</summary>
 	protected static float Upright(GameObject sign)
 	{
 		float z = sign.transform.eulerAngles.z;
 		return z > 180 ? z - 360 : z;
+	}
+
+	/// <summary>A daisy with its sparkle, the particle system the pages throw it with.</summary>
+	protected static GameObject Sparkling(GameObject daisy)
+	{
+		new GameObject("sparkle", typeof(ParticleSystem)).transform.SetParent(daisy.transform);
+		return daisy;
 	}
 
 	/// <summary>An upward flick that starts on the object.</summary>
