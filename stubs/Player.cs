@@ -42,7 +42,8 @@ namespace UnityEngine
 		public static float dpi = 132;
 		public static Vector3 acceleration = new Vector3(0, 0, -1);
 		public static float[] microphone = new float[0];
-		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "player-data");
+		static readonly string devicePath = Path.Combine(Path.GetTempPath(), "player-data");
+		public static string persistentDataPath = devicePath;
 		internal static List<Touch> touches = new List<Touch>();
 		internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
 		internal static bool[] mouseDown = new bool[3], mouseHeld = new bool[3], mouseUp = new bool[3];
@@ -82,6 +83,7 @@ namespace UnityEngine
 			time = fixedTime = deltaTime = levelLoadTime = 0; frameCount = 0; timeScale = 1;
 			platform = RuntimePlatform.Android; screenWidth = 1024; screenHeight = 768; dpi = 132;
 			acceleration = new Vector3(0, 0, -1); microphone = new float[0];
+			if (persistentDataPath != devicePath && Directory.Exists(persistentDataPath)) Directory.Delete(persistentDataPath, true);
 			persistentDataPath = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
 			Application.loadedLevelName = ""; Application.loadedLevel = 0;
 			Application.openedURLs.Clear();

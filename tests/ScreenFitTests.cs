@@ -57,7 +57,9 @@ public class ScreenFitTests : Scene
 		Near(-w / 2, Fit<PositionRelativeToScreen>(f => f.xPositionMultiplier = -0.5f).transform.position.x);
 		var edge = Fit<ScreenRelativePosition>(f => { f.screenEdge = ScreenRelativePosition.ScreenEdge.RIGHT; f.xOffset = -1; });
 		var top = Fit<ScreenRelativePosition>(f => { f.screenEdge = ScreenRelativePosition.ScreenEdge.TOP; f.yOffset = -1; });
+		var plane = Fit<PlaneSize>();
 		Player.Frame();
+		Near(w, plane.BGSize.x);
 		Near(w / 2 - 1, edge.transform.position.x);
 		Near(4, top.transform.position.y);
 	}
