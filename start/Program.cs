@@ -27,9 +27,7 @@ static class Program
 		Player.Run(3);
 		GameObject.Find("ReadToMeButton").GetComponent<Button>().onClick.Invoke();
 		Player.Run(3);
-		Player.Key(KeyCode.Escape, true);
-		Player.Frame();
-		Player.Key(KeyCode.Escape, false);
+		Player.KeyUp(KeyCode.Escape);
 		Player.Run(3);
 		return 0;
 	}

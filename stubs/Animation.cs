@@ -7,8 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class RuntimeAnimatorController : Object { }
-
 	public struct AnimatorStateInfo
 	{
 		internal string m_Name;
@@ -25,31 +23,24 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public float speed = 1;
-		public RuntimeAnimatorController runtimeAnimatorController;
-		public bool applyRootMotion;
 		[NonSerialized] internal Dictionary<string, object> m_Params = new Dictionary<string, object>();
 		[NonSerialized] internal string m_State;
 		[NonSerialized] float m_StateStart;
 
 		public void SetTrigger(string name) { m_Params[name] = true; }
-		public void ResetTrigger(string name) { m_Params[name] = false; }
 		public void SetBool(string name, bool value) { m_Params[name] = value; }
 		public void SetFloat(string name, float value) { m_Params[name] = value; }
-		public void SetInteger(string name, int value) { m_Params[name] = value; }
 		public bool GetBool(string name) { object v; return m_Params.TryGetValue(name, out v) && v is bool && (bool)v; }
 		public float GetFloat(string name) { object v; return m_Params.TryGetValue(name, out v) && v is float ? (float)v : 0; }
-		public int GetInteger(string name) { object v; return m_Params.TryGetValue(name, out v) && v is int ? (int)v : 0; }
 
 		public void Play(string state) { Play(state, -1, 0); }
 		public void Play(string state, int layer) { Play(state, layer, 0); }
 		public void Play(string state, int layer, float normalizedTime) { m_State = state; m_StateStart = Time.time - normalizedTime; }
-		public void CrossFade(string state, float duration) { Play(state); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
 		{
 			return new AnimatorStateInfo { m_Name = m_State, normalizedTime = (Time.time - m_StateStart) * speed, length = 1 };
 		}
 		public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layer) { return new AnimatorTransitionInfo(); }
-		public void Rebind() { m_Params.Clear(); m_State = null; }
 	}
 
 	public class Animation : Behaviour

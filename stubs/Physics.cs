@@ -77,8 +77,6 @@ namespace UnityEngine
 		public void Sleep() { m_Sleeping = true; velocity = Vector2.zero; angularVelocity = 0; }
 		public void WakeUp() { m_Sleeping = false; }
 		public bool IsSleeping() { return m_Sleeping; }
-		public bool IsAwake() { return !m_Sleeping; }
-		public void MovePosition(Vector2 p) { position = p; }
 	}
 
 	public struct RaycastHit2D
@@ -235,12 +233,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true, isTrigger;
 		public abstract Bounds bounds { get; }
-	}
-
-	public class BoxCollider : Collider
-	{
-		public Vector3 center, size = Vector3.one;
-		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } }
 	}
 
 	public class MeshCollider : Collider

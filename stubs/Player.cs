@@ -45,8 +45,8 @@ namespace UnityEngine
 		static readonly string devicePath = Path.Combine(Path.GetTempPath(), "player-data");
 		public static string persistentDataPath = devicePath;
 		internal static List<Touch> touches = new List<Touch>();
-		internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
-		internal static bool[] mouseDown = new bool[3], mouseHeld = new bool[3], mouseUp = new bool[3];
+		internal static HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
+		internal static bool[] mouseDown = new bool[3];
 		internal static Vector3 mousePosition;
 		static float lastTapEnd = -1;
 		static Vector2 lastTapPosition;
@@ -77,8 +77,8 @@ namespace UnityEngine
 				foreach (Component c in go.m_Components) c.m_Destroyed = true;
 			}
 			objects.Clear(); coroutines.Clear(); destroys.Clear(); later.Clear(); scenes.Clear(); log.Clear(); exceptions.Clear();
-			touches.Clear(); keysDown.Clear(); keysHeld.Clear(); keysUp.Clear();
-			mouseDown = new bool[3]; mouseHeld = new bool[3]; mouseUp = new bool[3];
+			touches.Clear(); keysUp.Clear();
+			mouseDown = new bool[3];
 			pendingLevel = null; quit = false; lastTapEnd = -1;
 			time = fixedTime = deltaTime = levelLoadTime = 0; frameCount = 0; timeScale = 1;
 			platform = RuntimePlatform.Android; screenWidth = 1024; screenHeight = 768; dpi = 132;
@@ -121,8 +121,7 @@ namespace UnityEngine
 			if (touches[0].fingerId == fingerId)
 			{
 				mousePosition = position;
-				if (phase == TouchPhase.Began) { mouseDown[0] = true; mouseHeld[0] = true; }
-				if (phase == TouchPhase.Ended) { mouseUp[0] = true; mouseHeld[0] = false; }
+				if (phase == TouchPhase.Began) mouseDown[0] = true;
 			}
 		}
 		/// <summary>A tap: the touch begins, a frame runs, it ends, a frame runs.</summary>
@@ -136,15 +135,8 @@ namespace UnityEngine
 			for (int i = 1; i <= frames; i++) { TouchMove(0, Vector2.Lerp(from, to, (float)i / frames)); Frame(); }
 			TouchEnd(0); Frame();
 		}
-		public static void MouseButton(int button, bool down, Vector2 position)
-		{
-			mousePosition = position;
-			if (down) { mouseDown[button] = true; mouseHeld[button] = true; } else { mouseUp[button] = true; mouseHeld[button] = false; }
-		}
-		public static void Key(KeyCode key, bool down)
-		{
-			if (down) { keysDown.Add(key); keysHeld.Add(key); } else { keysUp.Add(key); keysHeld.Remove(key); }
-		}
+		/// <summary>A key is released, as the back key is.</summary>
+		public static void KeyUp(KeyCode key) { keysUp.Add(key); }
 
 		/// <summary>The device pauses or resumes the app: OnApplicationPause goes to every active object.</summary>
 		public static void ApplicationPause(bool paused)
@@ -194,8 +186,8 @@ namespace UnityEngine
 				if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) { touches.RemoveAt(i); continue; }
 				t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; touches[i] = t;
 			}
-			keysDown.Clear(); keysUp.Clear();
-			mouseDown = new bool[3]; mouseUp = new bool[3];
+			keysUp.Clear();
+			mouseDown = new bool[3];
 		}
 
 		static bool Ready(Coroutine c)

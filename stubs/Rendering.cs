@@ -11,9 +11,7 @@ namespace UnityEngine
 	{
 		public bool orthographic;
 		public float orthographicSize = 5, fieldOfView = 60, depth, nearClipPlane = 0.3f, farClipPlane = 1000;
-		public Color backgroundColor;
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public int cullingMask = -1;
 
 		public static Camera main
 		{
@@ -21,8 +19,6 @@ namespace UnityEngine
 		}
 		public bool isOrthoGraphic { get { return orthographic; } set { orthographic = value; } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		public Vector3 ViewportToWorldPoint(Vector3 v)
 		{
@@ -41,7 +37,6 @@ namespace UnityEngine
 		{
 			return new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane)), transform.forward);
 		}
-		public Ray ViewportPointToRay(Vector3 v) { return ScreenPointToRay(ViewportToScreenPoint(v)); }
 	}
 
 	public class AudioListener : Behaviour
@@ -61,7 +56,6 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Vector2 mainTextureScale = Vector2.one, mainTextureOffset;
-		public int renderQueue;
 		internal Dictionary<string, object> m_Values = new Dictionary<string, object>();
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
@@ -74,21 +68,13 @@ namespace UnityEngine
 		public void SetFloat(string property, float value) { m_Values[property] = value; }
 		public float GetFloat(string property) { object v; return m_Values.TryGetValue(property, out v) ? (float)v : 0; }
 		public void SetColor(string property, Color value) { if (property == "_Color") color = value; else m_Values[property] = value; }
-		public Color GetColor(string property) { object v; return property == "_Color" ? color : m_Values.TryGetValue(property, out v) ? (Color)v : Color.clear; }
-		public void SetVector(string property, Vector4 value) { m_Values[property] = value; }
-		public void SetTexture(string property, Texture value) { if (property == "_MainTex") mainTexture = value; else m_Values[property] = value; }
 		public bool HasProperty(string property) { return property == "_Color" || m_Values.ContainsKey(property); }
-		public void SetPass(int pass) { }
 	}
 
 	public class Texture : Object
 	{
 		public int width, height;
-		public TextureWrapMode wrapMode;
-		public FilterMode filterMode;
 	}
-	public enum TextureWrapMode { Repeat, Clamp }
-	public enum FilterMode { Point, Bilinear, Trilinear }
 
 	public class Texture2D : Texture
 	{
@@ -145,7 +131,6 @@ namespace UnityEngine
 	{
 		public Vector3[] m_Positions = new Vector3[2];
 		public float startWidth, endWidth;
-		public bool useWorldSpace = true;
 		public void SetVertexCount(int count) { Array.Resize(ref m_Positions, count); }
 		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
 		public Vector3 GetPosition(int index) { return m_Positions[index]; }
@@ -213,7 +198,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_Playing;
 		[NonSerialized] internal int m_Count;
 		public bool isPlaying { get { return m_Playing; } }
-		public bool isStopped { get { return !m_Playing && m_Count == 0; } }
 		public bool isPaused { get; private set; }
 		public int particleCount { get { return m_Count; } }
 		internal override void OnAdded() { m_Playing = playOnAwake; }
@@ -228,6 +212,5 @@ namespace UnityEngine
 		public void Clear() { Clear(true); }
 		public void Clear(bool withChildren) { foreach (ParticleSystem p in With(withChildren)) p.m_Count = 0; }
 		public void Emit(int count) { m_Count = Math.Min(maxParticles, m_Count + count); }
-		public bool IsAlive() { return m_Playing || m_Count > 0; }
 	}
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
 		public static float timeScale { get { return Player.timeScale; } set { Player.timeScale = value; } }
 		public static int frameCount { get { return Player.frameCount; } }
 		public static float timeSinceLevelLoad { get { return Player.time - Player.levelLoadTime; } }
-		public static float realtimeSinceStartup { get { return Player.time; } }
 	}
 
 	public static class Application
@@ -40,7 +39,6 @@ namespace UnityEngine
 		// The folder is there whenever it is asked for, as on a device.
 		public static string persistentDataPath { get { return Directory.CreateDirectory(Player.persistentDataPath).FullName; } }
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static bool isEditor { get { return platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor; } }
 		public static void LoadLevel(string name) { Player.LoadLevel(name); }
 		public static void LoadLevel(int index) { Player.LoadLevel(index); }
 		public static void Quit() { Player.quit = true; Player.Log("Quit"); }
@@ -73,15 +71,10 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { return Player.touches[index]; }
 		public static Vector3 mousePosition { get { return Player.mousePosition; } }
 		public static bool GetMouseButtonDown(int button) { return Player.mouseDown[button]; }
-		public static bool GetMouseButtonUp(int button) { return Player.mouseUp[button]; }
-		public static bool GetMouseButton(int button) { return Player.mouseHeld[button]; }
-		public static bool GetKeyDown(KeyCode key) { return Player.keysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return Player.keysUp.Contains(key); }
-		public static bool GetKey(KeyCode key) { return Player.keysHeld.Contains(key); }
 		// No keyboard axes on a tablet.
 		public static float GetAxis(string axis) { return 0; }
 		public static Vector3 acceleration { get { return Player.acceleration; } }
-		public static bool multiTouchEnabled = true;
 	}
 
 	public static class Debug
@@ -123,7 +116,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue) { string v; return Values.TryGetValue(key, out v) ? int.Parse(v) : defaultValue; }
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(); Save(); }
 		public static string GetString(string key, string defaultValue = "") { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
-		public static void SetString(string key, string value) { Values[key] = value; Save(); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void Save()

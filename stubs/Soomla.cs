@@ -54,7 +54,6 @@ namespace Soomla.Store
 	public class VirtualCategory
 	{
 		public string Name;
-		public List<string> GoodItemIds = new List<string>();
 	}
 
 	public static class StoreEvents

@@ -16,16 +16,10 @@ namespace UnityEngine
 	public class Canvas : Behaviour
 	{
 		public RenderMode renderMode;
-		public Camera worldCamera;
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
 	}
 
-	public class CanvasGroup : Component
-	{
-		public float alpha = 1;
-		public bool interactable = true, blocksRaycasts = true;
-	}
 }
 
 namespace UnityEngine.Events
@@ -34,7 +28,6 @@ namespace UnityEngine.Events
 	{
 		List<Action> listeners = new List<Action>();
 		public void AddListener(Action call) { listeners.Add(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke() { foreach (Action a in listeners.ToArray()) a(); }
 	}
 	public class UnityEvent<T>
@@ -52,10 +45,8 @@ namespace UnityEngine.UI
 	{
 		public Color color = Color.white;
 		public Material material;
-		public bool raycastTarget = true;
 		public bool IsActive() { return isActiveAndEnabled; }
 		public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) { color = useAlpha ? target : new Color(target.r, target.g, target.b, color.a); }
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color = new Color(color.r, color.g, color.b, alpha); }
 	}
 
 	public class Text : Graphic
@@ -67,19 +58,11 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public Sprite sprite, overrideSprite;
-		public float fillAmount = 1;
-		public bool preserveAspect;
-	}
-
-	public class RawImage : Graphic
-	{
-		public Texture texture;
 	}
 
 	public class Selectable : MonoBehaviour
 	{
 		public bool interactable = true;
-		public Graphic targetGraphic;
 		public bool IsActive() { return isActiveAndEnabled; }
 		public Image image { get { return GetComponent<Image>(); } }
 	}
@@ -118,8 +101,7 @@ namespace UnityEngine.UI
 		public MovementType movementType = MovementType.Elastic;
 		public RectTransform content;
 		public bool horizontal = true, vertical = true, inertia = true;
-		public Vector2 velocity, normalizedPosition;
-		public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition.x = value; } }
+		public Vector2 velocity;
 
 		void LateUpdate()
 		{

@@ -55,12 +55,12 @@ public class StartTests : Scene
 
 		foreach (string back in new[] { "Page3", "MainMenu" })
 		{
-			Player.Key(KeyCode.Escape, false);
+			Player.KeyUp(KeyCode.Escape);
 			Player.Run(2.5f);
 			Assert.Equal(back, Application.loadedLevelName);
 		}
 		Assert.False(Player.quit);
-		Player.Key(KeyCode.Escape, false);
+		Player.KeyUp(KeyCode.Escape);
 		Player.Frame();
 		Assert.True(Player.quit);
 	}
