@@ -164,7 +164,7 @@ namespace UnityEngine
 				Each("FixedUpdate");
 				Physics2D.Step(Time.fixedDeltaTime);
 				inFixedUpdate = false;
-				Resume(c => c.m_Wait is WaitForFixedUpdate && c.m_Phase < phase);
+				Resume(c => c.m_Wait is WaitForFixedUpdate);
 				phase++;
 			}
 			foreach (MonoBehaviour b in Behaviours())

@@ -200,6 +200,7 @@ namespace UnityEngine
 		public bool isPlaying { get { return m_Playing; } }
 		public bool isPaused { get; private set; }
 		public int particleCount { get { return m_Count; } }
+		public new Renderer renderer { get { return GetComponent<ParticleSystemRenderer>(); } }
 		internal override void OnAdded() { m_Playing = playOnAwake; }
 		internal override void OnCloned(Component from) { m_Playing = playOnAwake; }
 		IEnumerable<ParticleSystem> With(bool children) { return children ? GetComponentsInChildren<ParticleSystem>() : new[] { this }; }

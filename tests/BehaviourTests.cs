@@ -200,6 +200,7 @@ public class BehaviourTests : Scene
 		Player.Load("Page6");
 		var sparks = new GameObject("sparks", typeof(SpriteRenderer), typeof(ParticleSystem));
 		sparks.GetComponent<SpriteRenderer>().sortingOrder = 7;
+		sparks.GetComponent<SpriteRenderer>().sortingLayerID = 3;
 		sparks.AddComponent<SetParticleRenderLayer>();
 		var plane = new GameObject("plane", typeof(MeshRenderer));
 		plane.AddComponent<ThreeDSortingOrder>().order = 12;
@@ -213,7 +214,8 @@ public class BehaviourTests : Scene
 		shafts.GetComponent<SpriteRenderer>().sharedMaterial = new Material((Shader)null);
 		shafts.AddComponent<sunShafts>();
 		Player.Run(0.4f);
-		Assert.Equal(7, sparks.GetComponent<ParticleSystem>().renderer.sortingOrder);
+		Assert.Equal(7, sparks.GetComponent<ParticleSystemRenderer>().sortingOrder);
+		Assert.Equal(3, sparks.GetComponent<ParticleSystemRenderer>().sortingLayerID);
 		Assert.Equal(12, plane.renderer.sortingOrder);
 		Assert.Equal(20, trail.renderer.sortingOrder);
 		Assert.Equal(RenderMode.WorldSpace, canvas.GetComponent<Canvas>().renderMode);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -211,7 +212,7 @@ public class EarlyPageTests : Scene
 		Page4Controller page = Page<Page4Controller>("Page4", p =>
 		{
 			area[0] = new GameObject("dontSpawnArea").AddComponent<BoxCollider2D>();
-			area[0].size = new Vector2(4, 3);
+			area[0].size = new Vector2(11, 3);
 			p.levelArea = new GameObject("levelArea").AddComponent<BoxCollider2D>();
 			((BoxCollider2D)p.levelArea).size = new Vector2(13, 10);
 			p.levelArea.transform.position = new Vector3(0, 0, 5);
@@ -235,13 +236,21 @@ public class EarlyPageTests : Scene
 				outline.transform.position = new Vector3(-4.5f + 1.5f * (i % 7), i < 7 ? 0.8f : -0.8f, 0);
 			}
 		});
-		Player.Run(1.5f);
+		var shown = new Dictionary<SpreadDaisies, Vector3>();
+		for (int f = 0; f < 90; f++)
+		{
+			Player.Frame();
+			foreach (SpreadDaisies daisy in page.daisies.Where(d => d.renderer.enabled && !shown.ContainsKey(d))) shown[daisy] = daisy.transform.position;
+		}
+		Player.Run(1);
 		Assert.Contains("Screen: Page17", Player.log);
 		Assert.Equal(10, page.daisies.Count);
 		foreach (SpreadDaisies daisy in page.daisies)
 		{
-			Assert.True(daisy.renderer.enabled);
-			Assert.NotEqual(Vector2.zero, (Vector2)daisy.transform.position);
+			Assert.Equal(shown[daisy], daisy.transform.position);
+			Bounds shape = daisy.collider2D.bounds, spawnless = area[0].bounds;
+			Assert.True(shape.min.x > spawnless.max.x || shape.max.x < spawnless.min.x || shape.min.y > spawnless.max.y || shape.max.y < spawnless.min.y);
+			Assert.True(daisy.collider2D.enabled);
 		}
 
 		while (page.daisies.Any(d => d.GetComponent<Collider2D>().enabled))
