@@ -43,6 +43,12 @@ public class ButtonEffect : MonoBehaviour {
 	//Activates the effect
 	public void press()
 	{
+		state = true;
+		timer = 0;
+		//shows the pressed sprite
+		image.sprite = sprites[1];
+		//moves button by the offset
+		gameObject.transform.position = gameObject.transform.position + offset;
 	}
 
 	//Serves as a reset.

@@ -207,8 +207,8 @@ public class DataManager : MonoBehaviour
 		if(Input.GetKeyUp (KeyCode.Escape))
 		{
 
-			// The back key is ignored during an AutoFade fade, but backButtonPressed is still set
-			// below.
+			// The back key is ignored during an AutoFade fade, and backButtonPressed is set only
+			// when the key is acted on.
 			if (!AutoFade.Instance.m_Fading)
 			{
 				if(previousLevelProgressList != null && previousLevelProgressList.Count > 0)
@@ -230,8 +230,8 @@ public class DataManager : MonoBehaviour
 				{	
 					Application.Quit();	
 				}
+				backButtonPressed = true;
 			}
-			backButtonPressed = true;
 		}
 		
 	}

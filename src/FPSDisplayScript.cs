@@ -10,7 +10,7 @@ public class FPSDisplayScript : MonoBehaviour
 	
 	void Start () 
 	{
-		timeA = Time.timeSinceLevelLoad;
+		timeA = Time.time;
 		
 		DontDestroyOnLoad(this);
 		
@@ -19,7 +19,7 @@ public class FPSDisplayScript : MonoBehaviour
 	
 	void Update () 
 	{
-		if(Time.timeSinceLevelLoad - timeA <= 1)
+		if(Time.time - timeA <= 1)
 		{
 			fps++;
 		}
@@ -27,7 +27,7 @@ public class FPSDisplayScript : MonoBehaviour
 		{
 			// The frame that crosses the one-second mark is not added to fps, so the +1 counts it.
 			lastFPS = fps + 1;
-			timeA = Time.timeSinceLevelLoad;
+			timeA = Time.time;
 			fps = 0;
 		}
 	}

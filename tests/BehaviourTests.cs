@@ -91,9 +91,12 @@ public class BehaviourTests : Scene
 		button.image = button.gameObject.AddComponent<Image>();
 		button.sprites = new[] { new Sprite { name = "up" }, new Sprite { name = "down" } };
 		button.offset = new Vector3(0, 0.1f, 0);
-		button.reset();
+		button.press();
+		Assert.Same(button.sprites[1], button.image.sprite);
+		Assert.Equal(new Vector3(0, 0.1f, 0), button.transform.position);
+		Player.Run(0.3f);
 		Assert.Same(button.sprites[0], button.image.sprite);
-		Assert.Equal(new Vector3(0, -0.1f, 0), button.transform.position);
+		Assert.Equal(Vector3.zero, button.transform.position);
 
 		var transition = new GameObject("page").AddComponent<ImageTransition>();
 		transition.image = transition.gameObject.AddComponent<Image>();
@@ -139,6 +142,10 @@ public class BehaviourTests : Scene
 		Player.Run(5.1f);
 		Assert.False(burst);
 		Assert.InRange(fps.lastFPS, 60, 62);
+		Player.Load("Page6");
+		fps.lastFPS = 0;
+		Player.Run(2);
+		Assert.InRange(fps.lastFPS, 58, 62);
 	}
 
 	[Fact]

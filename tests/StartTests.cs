@@ -59,6 +59,14 @@ public class StartTests : Scene
 			Player.Run(2.5f);
 			Assert.Equal(back, Application.loadedLevelName);
 		}
+		new GameObject().AddComponent<NavigationButtonController>().GotoPage(4);
+		Player.Run(0.3f);
+		Player.KeyUp(KeyCode.Escape);
+		Player.Run(2.5f);
+		Assert.Equal("Page4", Application.loadedLevelName);
+		Player.KeyUp(KeyCode.Escape);
+		Player.Run(2.5f);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.False(Player.quit);
 		Player.KeyUp(KeyCode.Escape);
 		Player.Frame();
