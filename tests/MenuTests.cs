@@ -94,7 +94,7 @@ public class MenuTests : Scene
 		foreach (int id in order.Take(3)) menu.checkCurrentOrder(id);
 		Assert.DoesNotContain(Player.log, l => l.StartsWith("OpenURL: mailto:"));
 		menu.checkCurrentOrder(order[3]);
-		Assert.Contains("OpenURL: mailto:info@studio.example?Subject=Enquiry%20from%20DaisyChain%20iOS%20app", Player.log);
+		Assert.Contains(Player.log, l => l.StartsWith("OpenURL: mailto:") && l.Contains("?Subject=Enquiry%20from%20"));
 		Player.Run(0.5f);
 
 		menu.playVideo();

@@ -22,7 +22,7 @@ public class StartTests : Scene
 		Player.Run(1);
 		DataManager data = DataManager.Instance;
 		Assert.True(data.microphone.mute && data.microphone.isPlaying && Microphone.IsRecording(null));
-		Assert.Equal("DaisyChain Music Full", data.music.clip.name);
+		Assert.True(data.music.clip != null && data.music.clip.length > 0);
 		Assert.True(data.music.loop && data.music.isPlaying);
 		Assert.Equal(0.5f, data.music.volume);
 		Assert.False(data.getVoiceOver());

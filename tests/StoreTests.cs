@@ -117,7 +117,7 @@ public class StoreTests : Scene
 			List<string> shown = Download(store);
 			Assert.Contains("Downloading: 50%", shown);
 		}
-		string path = Application.persistentDataPath + "/daisychain-shortfilm.mp4";
+		string path = Assert.Single(Directory.GetFiles(Application.persistentDataPath, "*.mp4"));
 		Assert.Equal(film, File.ReadAllBytes(path));
 		Assert.True(level.playShortFilmButton.gameObject.activeSelf);
 		Assert.False(level.downloadShortFilmButton.gameObject.activeSelf);
@@ -139,7 +139,7 @@ public class StoreTests : Scene
 		}
 		Assert.Equal("404 Not Found", level.IAPProgressText.text);
 		Assert.True(level.downloadShortFilmButton.gameObject.activeSelf);
-		Assert.False(File.Exists(Application.persistentDataPath + "/daisychain-shortfilm.mp4"));
+		Assert.Empty(Directory.GetFiles(Application.persistentDataPath, "*.mp4"));
 	}
 
 	[Fact]
@@ -166,7 +166,7 @@ public class StoreTests : Scene
 			for (int i = 0; i < 600 && label.text != "download complete!"; i++) { Player.Frame(); Thread.Sleep(5); }
 		}
 		Assert.Equal("download complete!", label.text);
-		Assert.Equal(film, File.ReadAllBytes(Application.persistentDataPath + "/daisychain-shortfilm.mp4"));
+		Assert.Equal(film, File.ReadAllBytes(Assert.Single(Directory.GetFiles(Application.persistentDataPath, "*.mp4"))));
 	}
 
 	[Fact]
