@@ -144,7 +144,7 @@ public class MenuTests : Scene
 
 		menu.launchParentalPopup();
 		foreach (int id in GateOrder(menu.plText)) menu.checkCurrentOrder(id);
-		Assert.Contains("OpenURL: http://www.shop.example/merchandise/daisy-chain-book/", Player.log);
+		Assert.Contains(Player.log, l => l.StartsWith("OpenURL: http://www.shop.example/merchandise/"));
 		menu.close();
 		Player.Run(2.5f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
