@@ -399,7 +399,7 @@ namespace UnityEngine
 		internal string m_Name;
 		internal bool m_Done;
 		internal object m_Wait;
-		internal int m_Frame, m_Phase;
+		internal int m_Frame;
 		internal float m_Until;
 	}
 

@@ -21,7 +21,6 @@ namespace UnityEngine
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static Dictionary<Tuple<Type, string>, MethodInfo> methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
 		static object pendingLevel;
-		static int phase;
 		internal static bool inFixedUpdate;
 		internal static float time, fixedTime, deltaTime, timeScale = 1, levelLoadTime;
 		internal static int frameCount;
@@ -165,19 +164,16 @@ namespace UnityEngine
 				Physics2D.Step(Time.fixedDeltaTime);
 				inFixedUpdate = false;
 				Resume(c => c.m_Wait is WaitForFixedUpdate);
-				phase++;
 			}
 			foreach (MonoBehaviour b in Behaviours())
 				if (!b.m_Started && b.m_Enabled) { b.m_Started = true; Call(b, "Start", null); }
 			Each("Update");
 			RunInvokes();
 			foreach (var a in later.Where(a => a.Value <= time).ToList()) { later.Remove(a); a.Key(); }
-			phase++;
 			Resume(Ready);
 			Each("LateUpdate");
 			Each("OnGUI");
-			phase++;
-			Resume(c => c.m_Wait is WaitForEndOfFrame && c.m_Phase < phase);
+			Resume(c => c.m_Wait is WaitForEndOfFrame);
 			foreach (var d in destroys.Where(d => d.Value <= time).ToList()) { destroys.Remove(d); DestroyNow(d.Key); }
 			if (pendingLevel != null) LoadNow();
 			for (int i = touches.Count - 1; i >= 0; i--)
@@ -249,6 +245,7 @@ namespace UnityEngine
 			c.m_Owner.m_Coroutines.Remove(c);
 		}
 
+		// Only what waits when the stage begins resumes, each once: a wait yielded during it goes to the next one.
 		static void Resume(Func<Coroutine, bool> ready)
 		{
 			foreach (Coroutine c in coroutines.ToList())
@@ -269,7 +266,6 @@ namespace UnityEngine
 			if (w is IEnumerator) w = Run(c.m_Owner, (IEnumerator)w, null);
 			c.m_Wait = w;
 			c.m_Frame = frameCount;
-			c.m_Phase = phase;
 			if (w is WaitForSeconds) c.m_Until = time + ((WaitForSeconds)w).m_Seconds;
 		}
 
