@@ -46,7 +46,7 @@ public class BloomManager : MonoBehaviour {
 
 	void Start () 
     {
-        largeHintOriginalPos = largeHint.GetComponent<RectTransform>().TransformPoint(largeHint.transform.position);
+        largeHintOriginalPos = largeHint.transform.position;
         origScaleX = hint.gameObject.transform.localScale.x;
         // Sized to four to match `buttons`; more than four buttons would overrun this array.
         buttonPositions = new Vector3[4];
@@ -263,7 +263,7 @@ public class BloomManager : MonoBehaviour {
     {
         // Floored world y comparison: if the large hint has moved off its rest position, its
         // button is disabled while the scene menu opens.
-        if (Mathf.Floor(largeHint.GetComponent<RectTransform>().TransformPoint(largeHint.transform.position).y) !=
+        if (Mathf.Floor(largeHint.transform.position.y) !=
             Mathf.Floor(largeHintOriginalPos.y))
         { 
             largeHint.GetComponent<Button>().enabled = false;
@@ -405,7 +405,8 @@ public class BloomManager : MonoBehaviour {
                                                               "time", time, "easetype", "easeInOutQuad",
                                                               "oncomplete", "enableBtns", "oncompletetarget",
                                                               this.gameObject));
-            StartCoroutine(fadeFader(0, 0.75f));
+            // A large hint opens the bloom with its fader kept invisible.
+            if (!largeHintIsToggled) StartCoroutine(fadeFader(0, 0.75f));
             DataManager.Instance.isPaused = true;
         }
         

@@ -35,11 +35,11 @@ public class ButtercupController : MonoBehaviour
 			currentPathPercent += (moveSpeed*Time.deltaTime);
 			iTween.PutOnPath(gameObject, waypointArray, currentPathPercent);
 			
-			// Past 98% of the path the speed is cut by deceleration*5 per second, so it drops off
-			// about five times faster than in the later walk.
+			// Past 98% of the path the speed is held to the path left times deceleration*5, so it
+			// eases onto the end about five times faster than in the later walk.
 			if(currentPathPercent >= .98f)
 			{				
-				moveSpeed -= ((moveSpeed*deceleration)*Time.deltaTime)*5f;
+				moveSpeed = Mathf.Min(moveSpeed, (1f - currentPathPercent)*deceleration*5f);
 				// Snaps to the end of the path once speed is near zero or the end is reached, so
 				// the character never stops a little short.
 				if(moveSpeed<=0.00001f || currentPathPercent >= 0.99999f)
@@ -55,11 +55,11 @@ public class ButtercupController : MonoBehaviour
 			currentPathPercent += (moveSpeed*Time.deltaTime);
 			iTween.PutOnPath(gameObject, waypointArray, currentPathPercent);
 			
-			// From 90% the walk slows, and from 92% the animator goes to "stop" while the
-			// character still eases onto the path end.
+			// From 90% the speed is held to the path left times deceleration, and from 92% the
+			// animator goes to "stop" while the character still eases onto the path end.
 			if(currentPathPercent >= .9f)
 			{
-				moveSpeed -= (moveSpeed*deceleration)*Time.deltaTime;
+				moveSpeed = Mathf.Min(moveSpeed, (1f - currentPathPercent)*deceleration);
 				
 				if(currentPathPercent >= 0.92f)
 				{

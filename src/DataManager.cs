@@ -70,6 +70,7 @@ public class DataManager : MonoBehaviour
             instance = this;
         } else {
             Destroy(gameObject);
+            return;
         }
 		
 		levelLog = Application.loadedLevel;
@@ -81,7 +82,7 @@ public class DataManager : MonoBehaviour
 		// The source plays so GetOutputData and GetSpectrumData can read live input. It is muted
 		// so the input is not played back.
 		microphone.mute = true;
-		while(!(Microphone.GetPosition(null) > 0)){}
+		while(Microphone.IsRecording(null) && !(Microphone.GetPosition(null) > 0)){}
 		microphone.Play();
 		iPhoneSpeaker.ForceToSpeaker();
 		
@@ -93,7 +94,7 @@ public class DataManager : MonoBehaviour
 		// fadeInMusic calls Play again and raises volume from 0 to 0.5.
 		StartCoroutine(fadeInMusic());
 		isPaused = false;
-		ga = Instantiate(Resources.Load("Prefabs/GAv3")) as GoogleAnalyticsV3;
+		ga = (Instantiate(Resources.Load("Prefabs/GAv3")) as GameObject).GetComponent<GoogleAnalyticsV3>();
 		Application.targetFrameRate = 60;
 	}
 	
@@ -154,7 +155,7 @@ public class DataManager : MonoBehaviour
 		microphone.clip = Microphone.Start(null, true, 10, samplerate);
 		microphone.loop = true;
 		microphone.mute = true;
-		while(!(Microphone.GetPosition(null) > 0)){}
+		while(Microphone.IsRecording(null) && !(Microphone.GetPosition(null) > 0)){}
 		microphone.Play();
 		
 		yield return new WaitForEndOfFrame();
@@ -283,8 +284,9 @@ public class DataManager : MonoBehaviour
              	i = j;
          	}
      	}
-    		// Evaluated in ints, so bin 300 gives 300*11024/8192 = 403, with the fraction dropped.
-    		fundamentalFrequency = i*samplerate/8192;
+    		// The bins span half the sample rate. Evaluated in ints, so bin 300 gives
+    		// 300*11024/2/8192 = 201, with the fraction dropped.
+    		fundamentalFrequency = i*samplerate/2/8192;
      	return fundamentalFrequency;
  	}
 	
@@ -332,6 +334,7 @@ public class DataManager : MonoBehaviour
 		
 		music.volume = 0;
 		music.clip = newMusic;
+		music.Play();
 		t = 0.0f;
 		
 		// The new clip fades in over one second after the old one has faded out over one second.

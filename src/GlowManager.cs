@@ -85,10 +85,10 @@ public class GlowManager : MonoBehaviour {
 			if (iterator == 7)
 			{
 				// On step 7 a fourth glow, index 21, fades in after the other three, with factor
-				// 3.
+				// 3, so the step lasts 4 × fadeTimeframe.
 				fadeGlow(ref glows[3 * iterator], 3);
 				
-				if (timer > fadeTimeframe * 3f)
+				if (timer > fadeTimeframe * 4f)
 				{
 					state = false;
 					
@@ -341,9 +341,9 @@ public class GlowManager : MonoBehaviour {
 			                                        "oncomplete", "onCompleteFinalDaisyThrow",
 			                                        "oncompletetarget", gameObject));
 
-			// RotateBy counts in full turns: starting at 90 degrees this gives 0.25 - 1 = -0.75
+			// RotateBy counts in full turns: starting at 90 degrees this gives -0.25 - 1 = -1.25
 			// turns, which ends at 0 degrees.
-			iTween.RotateBy (finalDaisy, iTween.Hash ("z", finalDaisy.transform.localEulerAngles.z / 360f - 1, 
+			iTween.RotateBy (finalDaisy, iTween.Hash ("z", -finalDaisy.transform.localEulerAngles.z / 360f - 1, 
 			                                          "islocal", true, 
 			                                          "time", 2.5f, 
 			                                          "easetype", "easeInOutQuad"));

@@ -146,7 +146,7 @@ public class ReadToMeMenu : MonoBehaviour {
 
 			iTween.ValueTo(plBackboard.gameObject, iTween.Hash("from", 0.0f, "to", originalPlPopupScale, "time", 0.6f, "easetype", "easeOutBack", "onupdate", "updatePlBackboard", "onupdatetarget", this.gameObject));
 
-			ga.LogEvent ("Open", "Touch", "Opened Parental Lock - Read To Me", 1);
+			if (ga) {ga.LogEvent ("Open", "Touch", "Opened Parental Lock - Read To Me", 1);}
 		} else {
 			switchOffButtons();
 
@@ -158,7 +158,7 @@ public class ReadToMeMenu : MonoBehaviour {
 			
 			iTween.ValueTo(plBackboard.gameObject, iTween.Hash("from", originalPlPopupScale, "to", 0.0f, "time", 0.3f, "easetype", "easeOutQuad", "onupdate", "updatePlBackboard", "onupdatetarget", this.gameObject));
 
-			ga.LogEvent ("Close", "Touch", "Closed Parental Lock - Read To Me", 1);
+			if (ga) {ga.LogEvent ("Close", "Touch", "Closed Parental Lock - Read To Me", 1);}
 
 			initialPlPopupVisible = false;
 		}
@@ -273,7 +273,7 @@ public class ReadToMeMenu : MonoBehaviour {
 			currentSpeakerIcon.GetComponent<RectTransform>().anchoredPosition = new Vector2(-5,-62);
 			StartCoroutine("endClipStopButton");
 
-			ga.LogEvent("Interaction","Played Voiceover "+ scrollVoButtons[inputInt-1].name, "Read To Me Voiceover", 1);
+			if (ga) {ga.LogEvent("Interaction","Played Voiceover "+ scrollVoButtons[inputInt-1].name, "Read To Me Voiceover", 1);}
 
 		}else{
 			scrollVoButtons[inputInt-1].GetComponent<Image>().sprite = btnUpSprite[inputInt-1];
@@ -350,7 +350,7 @@ public class ReadToMeMenu : MonoBehaviour {
 			if(currentCount == 4){
 				//Unlock
 				Application.OpenURL ("http://www.shop.example/merchandise/daisy-chain-book/");
-				ga.LogEvent ("Gateway", "Correct Gateway Combination", "Parental Gateway Read To Me", 1);
+				if (ga) {ga.LogEvent ("Gateway", "Correct Gateway Combination", "Parental Gateway Read To Me", 1);}
 				closeParentalPopup();
 				currentCount=0;
 			}

@@ -252,11 +252,11 @@ public class VoiceoverTextController : MonoBehaviour {
         // Waits one fade duration (1 s) before group 2 starts.
         yield return new WaitForSeconds(time);
 
+		currentVoiceover = null;
         if (inputRunAnim2)
         {
         	StartCoroutine(runPageTextAnimIn2(true));
         }
-		currentVoiceover = null;
 		textAnim1Complete = true;
     }
 
@@ -331,9 +331,14 @@ public class VoiceoverTextController : MonoBehaviour {
 			currentVoiceover = null;
 			alreadyPlayedOnce = true;
         }
-        else
+        else if (inputRunAnim2)
         {
             StartCoroutine(runPageTextAnimIn3(true));
+        }
+        else
+        {
+			textAnim2Complete = true;
+			currentVoiceover = null;
         }
     }
     
@@ -408,8 +413,10 @@ public class VoiceoverTextController : MonoBehaviour {
         for (float t = 0.0f; t < 1.0; t += Time.deltaTime * speed)
         {
             a = Mathf.Lerp(startLevel, endLevel, t);
+            textElement.color = new Color(textElement.color.r, textElement.color.g, textElement.color.b, a);
             yield return 0;
         }
+        textElement.color = new Color(textElement.color.r, textElement.color.g, textElement.color.b, endLevel);
     }
 
 	private IEnumerator RestartFadeText(Text textElement, float startLevel, float endLevel, float time, float waitTime)

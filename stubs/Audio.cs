@@ -125,9 +125,11 @@ namespace UnityEngine
 	{
 		static bool recording;
 		static void ResetStatics() { recording = false; }
-		public static string[] devices { get { return new[] { "Built-in Microphone" }; } }
+		// A device without a microphone, or one whose use is denied, has Player.microphone null.
+		public static string[] devices { get { return Player.microphone == null ? new string[0] : new[] { "Built-in Microphone" }; } }
 		public static AudioClip Start(string device, bool loop, int lengthSec, int frequency)
 		{
+			if (Player.microphone == null) return null;
 			recording = true;
 			var clip = AudioClip.Create("Microphone", lengthSec * frequency, 1, frequency, true);
 			clip.m_Microphone = true;

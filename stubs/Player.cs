@@ -40,7 +40,7 @@ namespace UnityEngine
 		public static int screenWidth = 1024, screenHeight = 768;
 		public static float dpi = 132;
 		public static Vector3 acceleration = new Vector3(0, 0, -1);
-		public static float[] microphone = new float[0];
+		public static float[] microphone = new float[0]; // null: no microphone, or its use denied
 		static readonly string devicePath = Path.Combine(Path.GetTempPath(), "player-data");
 		public static string persistentDataPath = devicePath;
 		internal static List<Touch> touches = new List<Touch>();

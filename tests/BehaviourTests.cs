@@ -175,6 +175,11 @@ public class BehaviourTests : Scene
 		Assert.True(buttercup.transform.position.x > 0);
 		Player.Run(1);
 		Assert.Equal(stopped, walker.currentPathPercent);
+		walker.currentPathPercent = 0.9f;
+		walker.moveSpeed = 0.154f;
+		walker.runAnimation = true;
+		Player.Run(1);
+		Assert.InRange(walker.currentPathPercent, 0.99f, 1f);
 	}
 
 	[Fact]

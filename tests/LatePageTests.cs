@@ -454,6 +454,7 @@ public class LatePageTests : Scene
 		Player.TapWorld(page.skippingCollider.transform.position);
 		Assert.Equal(7, glows.iterator);
 		Player.Run(14);
+		Assert.True(glows.glows[21].color.a >= 1);
 		Assert.Equal(1f, glows.fin.color.a, 1);
 		SignsUpright(page.prevPageSign, page.nextPageSign);
 	}

@@ -26,6 +26,7 @@ public class MenuTests : Scene
 		Player.Run(0.5f);
 
 		Hear(200, 0.9f);
+		Assert.InRange(DataManager.Instance.GetFundamentalFrequency(), 195, 205);
 		menu.invokeCheckMicrophone();
 		Player.Run(2);
 		Assert.InRange(menu.stem.force, 0.2f, 0.25f);
@@ -126,6 +127,8 @@ public class MenuTests : Scene
 		foreach (Button b in menu.scrollVoButtons) b.gameObject.AddComponent<Image>();
 		Player.Run(0.2f);
 		Assert.Contains("Screen: Read To Me", Player.log);
+		menu.launchParentalPopup();
+		foreach (int id in GateOrder(menu.plText)) menu.checkCurrentOrder(id);
 		Player.Run(1.8f);
 		Assert.Equal(1f, menu.backboard.transform.localScale.x, 3);
 

@@ -24,8 +24,12 @@ public class PauseMenuTests : Scene
 
 		Player.Run(2.6f);
 		Assert.Equal("voice2", voice.clip.name);
+		Player.ApplicationPause(true);
+		Player.ApplicationPause(false);
+		Player.Run(0.2f);
+		Assert.True(voice.isPlaying);
 		Assert.False(narration.textAnimsComplete);
-		Player.Run(2.2f);
+		Player.Run(2);
 		Assert.True(narration.textAnimsComplete);
 		Assert.All(narration.textGroup1.Concat(narration.textGroup2), t => Assert.Equal(0f, t.color.a, 3));
 		Assert.All(Object.FindObjectsOfType<SpriteRenderer>(), s => Assert.Equal(0f, s.color.a, 3));
@@ -41,6 +45,24 @@ public class PauseMenuTests : Scene
 		Player.Run(5.4f);
 		Assert.True(narration.textAnimsComplete);
 		Assert.Equal(0f, narration.textGroup3[0].color.a, 3);
+
+		// One by one, group 2 plays alone and is ready again; back to back, group 3's hidden line fades in.
+		VoiceoverTextController single = Narration();
+		single.textGroup3 = Group("single3", 1);
+		single.textGroup3time = new List<float> { 2 };
+		single.textGroup3[0].color = Color.clear;
+		single.selectPlayType = VoiceoverTextController.playType.oneByOne;
+		single.textAnim2Complete = true;
+		single.doNotPlay2 = false;
+		Player.Run(0.1f);
+		single.startVoiceoverTextAnim();
+		Player.Run(1.5f);
+		Assert.True(single.textAnim2Complete);
+		Assert.Equal(0f, single.textGroup3[0].color.a, 3);
+		single.selectPlayType = VoiceoverTextController.playType.backToBack;
+		single.startVoiceoverTextAnim();
+		Player.Run(5.8f);
+		Assert.Equal(1f, single.textGroup3[0].color.a, 3);
 	}
 
 	[Fact]
@@ -48,6 +70,7 @@ public class PauseMenuTests : Scene
 	{
 		BloomManager bloom = Bloom(Narration());
 		SceneMenu menu = bloom.sceneMenu.GetComponent<SceneMenu>();
+		bloom.largeHint.transform.position = new Vector3(1, 3, 0);
 		Player.Run(0.1f);
 
 		bloom.toggle();
@@ -83,6 +106,7 @@ public class PauseMenuTests : Scene
 		Player.Run(1.5f);
 		Assert.False(bloom.hint.activeSelf || DataManager.Instance.isPaused || bloom.buttons[0].gameObject.activeSelf);
 
+		bloom.largeHint.transform.position = new Vector3(1, -2, 0);
 		bloom.activateLargeHint();
 		Player.Run(0.7f);
 		Assert.True(bloom.hint.activeSelf && bloom.fader.gameObject.activeSelf);
@@ -90,6 +114,7 @@ public class PauseMenuTests : Scene
 
 		bloom.fadeToggle();
 		Player.Run(1.5f);
+		Assert.Equal(3f, bloom.largeHint.transform.position.y, 3);
 		bloom.toggle();
 		Player.Run(1);
 		Assert.True(DataManager.Instance.isPaused);

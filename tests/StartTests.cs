@@ -27,6 +27,24 @@ public class StartTests : Scene
 		Assert.Equal(0.5f, data.music.volume);
 		Assert.False(data.getVoiceOver());
 		Assert.Contains("Screen: MainMenu", Object.FindObjectOfType<GoogleAnalyticsV3>().hits);
+
+		new GameObject("DataManager").AddComponent<DataManager>();
+		Player.Frame();
+		Assert.Equal(2, data.GetComponents<AudioSource>().Length);
+		Assert.Single(Object.FindObjectsOfType<GoogleAnalyticsV3>());
+	}
+
+	[Fact]
+	public void WithoutAMicrophoneTheMenuStartsAndResumes()
+	{
+		Player.microphone = null;
+		MainMenu();
+		Player.Run(1);
+		Player.ApplicationPause(true);
+		Player.ApplicationPause(false);
+		Player.Run(1);
+		Assert.True(DataManager.Instance.music.isPlaying);
+		Assert.False(Microphone.IsRecording(null));
 	}
 
 	[Fact]
