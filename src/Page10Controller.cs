@@ -150,7 +150,7 @@ public class Page10Controller : MonoBehaviour {
 		// first. Without a GoogleAnalyticsV3 in the scene, the next line throws.
 		yield return new WaitForEndOfFrame();
 		ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
-		ga.LogScreen("Page9");
+		ga.LogScreen("Page10");
 
 		// The bloom pulse scales relative to this value, so the bloom must not be scaled before
 		// Start runs.
@@ -216,7 +216,7 @@ public class Page10Controller : MonoBehaviour {
 					largeHintPlayOnce=false;
 					checkForSceneMenu=true;
 					
-					Vector2 hintCanvasPos=BloomImageTransform.GetComponent<RectTransform>().TransformPoint(BloomImageTransform.localPosition);
+					Vector2 hintCanvasPos=BloomImageTransform.position;
 					
 					iTween.MoveTo(largeHint.gameObject,iTween.Hash("y", hintCanvasPos.y,"time",1.0f, "islocal", false,"easetype","easeOutBack",
 					                                               "oncomplete","onCompleteHintDrop","oncompletetarget",gameObject));

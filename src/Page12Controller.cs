@@ -149,7 +149,7 @@ public class Page12Controller : MonoBehaviour
 		// Waits one frame so the analytics object created in other scenes' Awake can be found.
 		yield return new WaitForEndOfFrame();
 		ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
-		ga.LogScreen("Page10");
+		ga.LogScreen("Page12");
 
 		bloomOriginalStartScale = bloom.transform.localScale;
 
@@ -228,7 +228,7 @@ public class Page12Controller : MonoBehaviour
 					if (largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce) {
 						largeHintPlayOnce = false;
 						// The hint slides to the world y of the bloom image.
-						Vector2 hintPos = BloomImageTransform.GetComponent<RectTransform>().TransformPoint(BloomImageTransform.localPosition);
+						Vector2 hintPos = BloomImageTransform.position;
 						iTween.MoveTo (largeHint.gameObject, iTween.Hash ("y", hintPos.y, "time", 1f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", gameObject));
 						largeHintTimer = 0f;
 						largeHintVisible = true;

@@ -198,7 +198,7 @@ public class Page14Controller : MonoBehaviour
 		// before the analytics object is looked up.
 		yield return new WaitForEndOfFrame();
 		ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
-		ga.LogScreen("Page11");
+		ga.LogScreen("Page14");
 
 		daisy.GetComponent<Collider2D>().enabled = false;
 
@@ -272,7 +272,7 @@ public class Page14Controller : MonoBehaviour
 					if(largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce){
 						largeHintPlayOnce = false;
 						// The hint drops to the world height of the bloom image.
-						Vector2 temp = (Vector2)BloomImageTransform.GetComponent<RectTransform>().TransformPoint(BloomImageTransform.localPosition);
+						Vector2 temp = (Vector2)BloomImageTransform.position;
 						iTween.MoveTo(largeHint.gameObject,iTween.Hash("y", temp.y, "time", 1f, "islocal",false, "easetype",  iTween.EaseType.easeOutBack, "oncomplete", "onCompleteHintDrop", "oncompletetarget", gameObject));
 						largeHintTimer = 0f;
 						largeHintVisible = true;

@@ -61,14 +61,13 @@ public class Page14PhotoController : MonoBehaviour
 		levelController.enableGame();
 		
 		// Ben's turn starts only once Buttercup has cleared every wave-1 photo and exactly one Ben
-		// photo is still pending, so this block runs once per wave.
-		if(levelController.buttercupPhotoChoicesWave1.Count == 0 && levelController.benPhotoChoice1.Count == 1)
+		// photo is still pending, other than this one, so this block runs once per wave.
+		if(levelController.buttercupPhotoChoicesWave1.Count == 0 && levelController.benPhotoChoice1.Count == 1 && levelController.benPhotoChoice1[0].gameObject != gameObject)
 		{
 			// Ben Walks over to the first 2 targets
 			levelController.currentTargetPhoto = levelController.benPhotoChoice1[0];
 			
-			// The direction is measured from Buttercup's position, not Ben's.
-			levelController.characterTargetDirectionRight = levelController.calculateDirection(levelController.buttercupCharController.transform,levelController.currentTargetPhoto.transform);
+			levelController.characterTargetDirectionRight = levelController.calculateDirection(levelController.benjaminCharController.transform,levelController.currentTargetPhoto.transform);
 			
 			levelController.benjaminCharController.characterWalkRight = levelController.characterTargetDirectionRight;
 			levelController.benjaminCharController.currentCharacter = levelController.benjaminAnim.gameObject;
@@ -85,12 +84,12 @@ public class Page14PhotoController : MonoBehaviour
 			
 		}
 		
-		if(levelController.buttercupPhotoChoicesWave2.Count == 0 && levelController.benPhotoChoice2.Count == 1)
+		if(levelController.buttercupPhotoChoicesWave2.Count == 0 && levelController.benPhotoChoice2.Count == 1 && levelController.benPhotoChoice2[0].gameObject != gameObject)
 		{
 			// Ben Walks over to the second 2 targets
 			levelController.currentTargetPhoto = levelController.benPhotoChoice2[0];
 			
-			levelController.characterTargetDirectionRight = levelController.calculateDirection(levelController.buttercupCharController.transform,levelController.currentTargetPhoto.transform);
+			levelController.characterTargetDirectionRight = levelController.calculateDirection(levelController.benjaminCharController.transform,levelController.currentTargetPhoto.transform);
 			
 			levelController.benjaminCharController.characterWalkRight = levelController.characterTargetDirectionRight;
 			levelController.benjaminCharController.currentCharacter = levelController.benjaminAnim.gameObject;

@@ -241,7 +241,7 @@ public class Page15Controller : MonoBehaviour
 				if(largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce == true)
 				{
 					largeHintPlayOnce = false;
-					Vector2 levelUpButtonPos = BloomImageTransform.GetComponent<RectTransform>().TransformPoint(BloomImageTransform.localPosition);
+					Vector2 levelUpButtonPos = BloomImageTransform.position;
 					iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", levelUpButtonPos.y, "time", 1f, "islocal" , false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", gameObject));
 					
 					largeHintTimer = 0f;
@@ -847,7 +847,7 @@ public class Page15Controller : MonoBehaviour
 		ga = FindObjectOfType<GoogleAnalyticsV3>().
 			GetComponent<GoogleAnalyticsV3>();
 
-		ga.LogScreen("Page12");
+		ga.LogScreen("Page15");
 
 		bloomOriginalStartScale = bloom.transform.localScale;
 

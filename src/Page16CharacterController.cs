@@ -154,7 +154,7 @@ public class Page16CharacterController : MonoBehaviour
                 // triggerCrouchLift. Later visits crouch in place with "crouchlift2".
                 if (levelController.targetSeat == levelController.seatRightCollider.gameObject && !firstKneel)
                 {
-                    if (fixedSeatRightLeftPart)
+                    if (!fixedSeatRightLeftPart)
                     {
                         anim.SetTrigger("turnr2l");
                         triggerCrouchLiftOnComplete = true;

@@ -153,7 +153,7 @@ public class Page16Controller : MonoBehaviour {
         // Waits a frame so other objects have run their own setup before the analytics lookup.
         yield return new WaitForEndOfFrame();
         ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
-        ga.LogScreen("Page13");
+        ga.LogScreen("Page16");
         
         // Captured before any pulse so onCompleteShrinkBloom returns the bloom to this exact size.
         bloomOriginalStartScale = bloom.transform.localScale;
@@ -224,7 +224,7 @@ public class Page16Controller : MonoBehaviour {
                     // largeHintPlayOnce back to true.
                     if (largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce) {
                         largeHintPlayOnce = false;
-                        Vector2 origPos = BloomImageTransform.GetComponent<RectTransform>().TransformPoint(BloomImageTransform.localPosition);
+                        Vector2 origPos = BloomImageTransform.position;
                         iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", origPos.y, "time", 1f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", gameObject));
                         largeHintTimer = 0;
                         largeHintVisible = true;

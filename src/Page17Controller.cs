@@ -157,7 +157,7 @@ public class Page17Controller : MonoBehaviour {
 		yield return new WaitForEndOfFrame();
 
 		ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
-		ga.LogScreen("Page14");
+		ga.LogScreen("Page17");
 
 		instantiateDaisy();	
 
@@ -209,7 +209,7 @@ public class Page17Controller : MonoBehaviour {
 					if(largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce){
 						largeHintPlayOnce = false;
 
-						Vector2 bloomLocalPos = BloomImageTransform.GetComponent<RectTransform>().TransformPoint(BloomImageTransform.localPosition);
+						Vector2 bloomLocalPos = BloomImageTransform.position;
 						iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", bloomLocalPos.y, "time", 1f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", this.gameObject));						
 
 						largeHintTimer = 0;

@@ -149,8 +149,7 @@ public class Page18Controller : MonoBehaviour {
         yield return new WaitForEndOfFrame();
 
 		ga = GameObject.FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
-		// The page is logged as "Page15" even though this class is Page18.
-		ga.LogScreen ("Page15");
+		ga.LogScreen ("Page18");
 
         instantiateDaisy();
         bloomOriginalStartScale = bloom.transform.localScale;
@@ -175,8 +174,8 @@ public class Page18Controller : MonoBehaviour {
                 {
                     // Adds and then subtracts two separate random offsets, so the handle jitters
                     // while the windup is at least half full.
-                    slider.handleRect.transform.localPosition += new Vector3(slider.handleRect.transform.localPosition.x + Random.Range(0f, slider.value * 3f), 0f, 0f);
-                    slider.handleRect.transform.localPosition -= new Vector3(slider.handleRect.transform.localPosition.x + Random.Range(0f, slider.value * 3f), 0f, 0f);
+                    slider.handleRect.transform.localPosition += new Vector3(Random.Range(0f, slider.value * 3f), 0f, 0f);
+                    slider.handleRect.transform.localPosition -= new Vector3(Random.Range(0f, slider.value * 3f), 0f, 0f);
                 }
                 else if(slider.value == 0f)
                 {
@@ -203,10 +202,10 @@ public class Page18Controller : MonoBehaviour {
 
                                 if(buttercup.GetFloat("throw") != 0)
                                 {
-                                    // A touch that begins during a partial windup reuses the
-                                    // stored blend value as the anchor y, so the windup does not
-                                    // jump back to zero.
-                                    dragStartPosition.y = buttercup.GetFloat("throw");
+                                    // A touch that begins during a partial windup moves the
+                                    // anchor up by the stored blend value's drag distance, so the
+                                    // windup does not jump back to zero.
+                                    dragStartPosition.y += buttercup.GetFloat("throw") * distanceTravelledToThrow;
                                 }
                             }
                             else if (Input.GetTouch(0).phase == TouchPhase.Moved && !forceFingerRelease)
@@ -315,9 +314,8 @@ public class Page18Controller : MonoBehaviour {
                     if (largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce)
                     {
                         largeHintPlayOnce = false;
-                        // TransformPoint applied to localPosition gives a world point that is used
-                        // only for its y value.
-                        Vector2 tempVector = BloomImageTransform.GetComponent<RectTransform>().TransformPoint(BloomImageTransform.localPosition);
+                        // The bloom's world position is used only for its y value.
+                        Vector2 tempVector = BloomImageTransform.position;
                         iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", tempVector.y, "time", 1.0f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", this.gameObject));
                         largeHintTimer = 0;
                         largeHintVisible = true;
@@ -440,7 +438,7 @@ public class Page18Controller : MonoBehaviour {
 
         // The Y-named value is passed as the x component and the X-named value as the y component.
         inputGameObject.transform.GetChild(0).rigidbody2D.AddForce(new Vector2(velexprobY, velexprobX));
-        inputGameObject.transform.GetChild(0).rigidbody2D.AddTorque(Random.Range(1, 2));
+        inputGameObject.transform.GetChild(0).rigidbody2D.AddTorque(Random.Range(1f, 2f));
         inputGameObject.transform.GetChild(0).rigidbody2D.gravityScale = 1;
 
 

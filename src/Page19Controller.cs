@@ -135,7 +135,7 @@ public class Page19Controller : MonoBehaviour {
 		yield return new WaitForEndOfFrame();
 
 		ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
-		ga.LogScreen("Page16");
+		ga.LogScreen("Page19");
 		allGlowsFunction();
 		// The scale is saved here because onCompleteFinalDaisyThrow grows the bloom to 1.5 times
 		// this value and onCompleteShrinkBloom scales it back to it.
@@ -242,7 +242,7 @@ public class Page19Controller : MonoBehaviour {
 					RectTransform bloomIconRect = BloomImageTransform.GetComponent<RectTransform>();
 					// The hint drops to the world-space height of the bloom icon in the menu. Only
 					// y is tweened, so the hint keeps its own x position.
-					Vector2 bloomIconVec2 = bloomIconRect.TransformPoint (BloomImageTransform.localPosition);
+					Vector2 bloomIconVec2 = BloomImageTransform.position;
 					iTween.MoveTo (largeHint.gameObject,iTween.Hash("y", bloomIconVec2.y, "time", 1f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", this.gameObject));
 					
 					largeHintTimer = 0;
@@ -508,12 +508,12 @@ public class Page19Controller : MonoBehaviour {
 					t += Time.deltaTime * speedout;
 				}
 				
-				// After each fade out the sprite is set back to toColor, so a finite flash rests
-				// at the bright color during the delay rather than at fromColor.
-				colorr = toColor.r;
-				colorg = toColor.g;
-				colorb = toColor.b;
-				colora = toColor.a;
+				// The fade out stops short of t = 1, so the sprite is set to fromColor exactly and
+				// rests there during the delay.
+				colorr = fromColor.r;
+				colorg = fromColor.g;
+				colorb = fromColor.b;
+				colora = fromColor.a;
 				sprite.color = new Color(colorr, colorg, colorb, colora);
 				
 				yield return new WaitForSeconds(delay);

@@ -26,6 +26,7 @@ public class Page19DragController : MonoBehaviour {
     void Start () {
         startPos = gameObject.transform.localPosition;
         origSortOrder = gameObject.renderer.sortingOrder;
+        originalColor = gameObject.GetComponent<SpriteRenderer>().color;
 	}
 
     void OnTriggerEnter2D(Collider2D other)

@@ -186,7 +186,7 @@ public class Page1Controller : MonoBehaviour {
 								//Bloom Hint Starts
 								if (largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce) {
 										largeHintPlayOnce = false;
-										Vector2 bloomPos = BloomImageTransform.GetComponent<RectTransform> ().TransformPoint (BloomImageTransform.localPosition);
+										Vector2 bloomPos = BloomImageTransform.position;
 										iTween.MoveTo (largeHint.gameObject, iTween.Hash(
 												"y", bloomPos.y,
 												"time", 1.0f,

@@ -114,7 +114,7 @@ public class Page20Controller : MonoBehaviour {
         // FindObjectOfType runs; the screen name logged is "Page18", not this page's number.
         yield return new WaitForEndOfFrame();
         ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
-        ga.LogScreen("Page18");
+        ga.LogScreen("Page20");
 
         /*-------------------Daisy Game Section----------------------------------*/
     
@@ -153,9 +153,9 @@ public class Page20Controller : MonoBehaviour {
                   if (largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce )
                   {
                       largeHintPlayOnce = false;
-                      // Converts the bloom image's local position into world space so the hint
-                      // falls to the bloom's height; only y is tweened, so x stays where it is.
-                      Vector2 worldPosition = loveManager.BloomImageTransform.GetComponent<RectTransform>().TransformPoint(loveManager.BloomImageTransform.localPosition);
+                      // Takes the bloom image's world position so the hint falls to the bloom's
+                      // height; only y is tweened, so x stays where it is.
+                      Vector2 worldPosition = loveManager.BloomImageTransform.position;
 
                       iTween.MoveTo(largeHint.gameObject, iTween.Hash(
                           "y", worldPosition.y, // working

@@ -87,7 +87,7 @@ public class Page21Controller : MonoBehaviour {
 	IEnumerator Start () {
 		yield return new WaitForEndOfFrame();
 		ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
-		ga.LogScreen("Page19");
+		ga.LogScreen("Page21");
 		yield return new WaitForSeconds (1f);
 		voiceoverText.startVoiceoverTextAnim();
 		daisyGameEnabled = true;
@@ -130,6 +130,13 @@ public class Page21Controller : MonoBehaviour {
 									StartCoroutine ("playSkip");
 									daisyGameEnabled = false;
 								}
+								// At the sixth skip the rope animation is told to freeze and tap
+								// prompts stop.
+								if (glowManager.iterator == 6) {
+									daisyGameEnabled = false;
+									skippingCollider.GetComponent <Page21SkipStop> ().stopAnimating = true;
+									playPrompt = false;
+								}
 							}
 						}
 					}
@@ -157,8 +164,8 @@ public class Page21Controller : MonoBehaviour {
 								StartCoroutine ("playSkip");
 								daisyGameEnabled = false;
 							}
-							// At the sixth skip in the editor the rope animation is told to freeze
-							// and tap prompts stop.
+							// At the sixth skip the rope animation is told to freeze and tap
+							// prompts stop.
 							if (glowManager.iterator == 6) {
 								daisyGameEnabled = false;
 								skippingCollider.GetComponent <Page21SkipStop> ().stopAnimating = true;
@@ -182,7 +189,7 @@ public class Page21Controller : MonoBehaviour {
 				// The large hint drops once; afterwards its timer is held at zero.
 				if (largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce == true) {
 					largeHintPlayOnce = false;
-					Vector2 offset = glowManager.BloomImageTransform.GetComponent<RectTransform>().TransformPoint(glowManager.BloomImageTransform.localPosition);
+					Vector2 offset = glowManager.BloomImageTransform.position;
 					
 					iTween.MoveTo (largeHint.gameObject, iTween.Hash ("y", offset.y, "time", 1f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", gameObject));
 					largeHintTimer = 0f;

@@ -327,7 +327,7 @@ ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
                 // so the hint can drop again.
                 if (largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce) {
                     largeHintPlayOnce = false;
-                    Vector2 screenPos = BloomImageTransform.GetComponent<RectTransform>().TransformPoint(BloomImageTransform.localPosition);
+                    Vector2 screenPos = BloomImageTransform.position;
                     iTween.MoveTo(largeHint, iTween.Hash("y", screenPos.y, "time", 1f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", this.gameObject));
                     largeHintTimer = 0f;
                     checkForSceneMenu = true;

@@ -163,7 +163,7 @@ public class Page3Controller : MonoBehaviour
 		// found. This assumes exactly one such object exists in the scene.
 		yield return new WaitForEndOfFrame();
 		ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
-		ga.LogScreen("Page2");
+		ga.LogScreen("Page3");
 
 		// Set Initial Bloom Object Values for iTweening
 		bloomOriginalStartScale = bloom.transform.localScale;
@@ -190,7 +190,7 @@ public class Page3Controller : MonoBehaviour
                     largeHintPlayOnce = false;
                     // The hint drops to the world height of the bloom image. Once it has dropped,
                     // checkForSceneMenu lets the scene menu retract it.
-                    Vector2 largeHintPos = BloomImageTransform.GetComponent<RectTransform>().TransformPoint(BloomImageTransform.localPosition);
+                    Vector2 largeHintPos = BloomImageTransform.position;
                     iTween.MoveTo(largeHint.gameObject,
                         iTween.Hash(
                         "y", largeHintPos.y,

@@ -138,7 +138,7 @@ public class Page4Controller : MonoBehaviour
 		// Runs after the end-of-frame wait. If no GoogleAnalyticsV3 exists in the scene, ga is
 		// null and LogScreen throws.
 		ga = FindObjectOfType(typeof(GoogleAnalyticsV3)) as GoogleAnalyticsV3;
-		ga.LogScreen("Page17");
+		ga.LogScreen("Page4");
 		
         // The bloom's resting scale is recorded here. The end-of-game pulse scales it from this
         // value and back to it.
@@ -246,9 +246,9 @@ public class Page4Controller : MonoBehaviour
 			    if (largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce == true && largeHintVisible == false && currentMatches != totalMatches)
 			    {
 					largeHintPlayOnce = false;
-			    	// Converts the bloom image position to world space, so the hint falls to the
-			    	// bloom's height.
-			    	Vector2 tempTransPos = BloomImageTransform.GetComponent<RectTransform>().TransformPoint(BloomImageTransform.localPosition);
+			    	// Takes the bloom image's world position, so the hint falls to the bloom's
+			    	// height.
+			    	Vector2 tempTransPos = BloomImageTransform.position;
 			    	iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", tempTransPos.y, "time", 1.0f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", this.gameObject));
 			    	
 			    	largeHintTimer = 0;

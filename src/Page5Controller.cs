@@ -231,7 +231,7 @@ public class Page5Controller : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		
 		ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
-		ga.LogScreen("Page4");
+		ga.LogScreen("Page5");
 		
 		// Reads the scale before any tween runs. The bloom pulse later scales from this value and
 		// back to it.
@@ -365,7 +365,7 @@ public class Page5Controller : MonoBehaviour
 				if(largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce)
 				{
 					largeHintPlayOnce = false;
-					Vector2 bloomTransform = BloomImageTransform.GetComponent<RectTransform>().TransformPoint(BloomImageTransform.localPosition);
+					Vector2 bloomTransform = BloomImageTransform.position;
 					iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", bloomTransform.y, "time", 1f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", this.gameObject));
 					largeHintTimer = 0;
 					checkForSceneMenu = true;

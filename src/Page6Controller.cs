@@ -139,7 +139,7 @@ public class Page6Controller : MonoBehaviour {
     yield return new WaitForEndOfFrame();
 
 		ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
-		ga.LogScreen("Page5");
+		ga.LogScreen("Page6");
 
 		buttercupAnim.SetFloat("pull", 1f);
       bully1Anim.SetFloat("pull", 1f);
@@ -204,7 +204,7 @@ public class Page6Controller : MonoBehaviour {
         if(largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce) {
           largeHintPlayOnce = false;
 
-          Vector2 BloomImgPos = BloomImageTransform.GetComponent<RectTransform>().TransformPoint(BloomImageTransform.localPosition);
+          Vector2 BloomImgPos = BloomImageTransform.position;
           iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", BloomImgPos.y, "time", 1f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", gameObject));
           largeHintTimer = 0f;
           checkForSceneMenu = true;

@@ -207,7 +207,7 @@ public class Page7Controller : MonoBehaviour
 				yield return new WaitForEndOfFrame ();	//give a frame advance just to show color variations in camera feeds
 
 				ga = GameObject.FindObjectOfType<GoogleAnalyticsV3> ().GetComponent<GoogleAnalyticsV3> ();
-				ga.LogScreen ("Page6");
+				ga.LogScreen ("Page7");
 		
 				bloomOriginalStartScale = bloom.transform.localScale;
 				yield return new WaitForSeconds (1.0f);
@@ -301,7 +301,7 @@ public class Page7Controller : MonoBehaviour
 										if (currentTouchTrailParticles) {
 												currentTouchTrailParticles.particleSystem.emissionRate = 10f;	//enable the particle emitter
 										}
-										playPrompt = false;		//reset the time back to show the player hint
+										elapsedtime = 0;		//reset the time back to show the player hint
 										largeHintTimer = 0;		//reset the large hint timer on touch
 								}
 				
@@ -340,7 +340,7 @@ public class Page7Controller : MonoBehaviour
 				
 								if (largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce == true) {
 										largeHintPlayOnce = false;
-										Vector2 pos = BloomImageTransform.GetComponent<RectTransform> ().TransformPoint (BloomImageTransform.localPosition);
+										Vector2 pos = BloomImageTransform.position;
 					iTween.MoveTo (largeHint.gameObject, iTween.Hash ("y", pos.y, "time", 1.0f, "islocal", false, "easetype", "easeOutBack", 
 																		  "oncomplete", "onCompleteHintDrop", "oncompletetarget", gameObject));
 										largeHintTimer = 0;											//reset the timer count

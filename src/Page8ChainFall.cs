@@ -6,16 +6,16 @@ public class Page8ChainFall : MonoBehaviour {
 	public bool applyForce;
 	public Collider2D floor;
 	public ParticleSystem[] sparkles;
-	int origEmissionRate;
+	float[] origEmissionRate;
 	public Transform[] path;
 
 	// Use this for initialization
 	void Awake () {
-		// Only one rate is stored, so every sparkle gets back the rate of the last one in the
-		// array.
+		// Each sparkle's own rate is stored, to be given back to it.
+		origEmissionRate = new float[sparkles.Length];
 		if(sparkles.Length > 0) {
 			foreach(ParticleSystem p in sparkles) {
-				origEmissionRate = (int)p.emissionRate;
+				origEmissionRate[System.Array.IndexOf(sparkles, p)] = p.emissionRate;
 				p.emissionRate = 0;
 			}
 		}
@@ -30,7 +30,7 @@ public class Page8ChainFall : MonoBehaviour {
 		yield return new WaitForEndOfFrame();
 		if(sparkles.Length > 0) {
 			foreach(ParticleSystem p in sparkles) {
-				p.emissionRate = origEmissionRate;
+				p.emissionRate = origEmissionRate[System.Array.IndexOf(sparkles, p)];
 			}
 		}
 		StopCoroutine("enableSparkle");

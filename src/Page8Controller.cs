@@ -172,9 +172,7 @@ public class Page8Controller : MonoBehaviour {
         bloomOriginalStartScale = bloom.transform.localScale;
 
         ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
-        // This logs the screen as "Page7" although the class is Page8; analytics reports group
-        // under that name.
-        ga.LogScreen("Page7");
+        ga.LogScreen("Page8");
         StartCoroutine(benjaminIntro());
 
         yield return new WaitForSeconds(1.0f);
@@ -237,7 +235,7 @@ public class Page8Controller : MonoBehaviour {
                     // resets it; while it is showing, the timer is held at zero.
                     if (largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce) {
                         largeHintPlayOnce = false;
-                        Vector2 pos = BloomImageTransform.GetComponent<RectTransform>().TransformPoint(BloomImageTransform.localPosition);
+                        Vector2 pos = BloomImageTransform.position;
                         iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", pos.y, "time", 1, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", gameObject));
                         largeHintTimer = 0f;
                         largeHintVisible = true;
@@ -281,7 +279,7 @@ public class Page8Controller : MonoBehaviour {
                         microphone.startBlowCheck = false;
                         cancelInvokeCheckMicrophone();
                         blowProgress();
-                        ga.LogEvent("Interaction", "Blow", "Player blew microphone on Page 7", 1);
+                        ga.LogEvent("Interaction", "Blow", "Player blew microphone on Page 8", 1);
                     }
                 }
             }
@@ -529,7 +527,7 @@ public class Page8Controller : MonoBehaviour {
             yield return new WaitForSeconds(0);
 
             if (playHalf && (numTimes - 1) == loop) {
-                yield return true;
+                yield break;
             }
 
             speed = 1.0f / outSpeed;

@@ -126,7 +126,7 @@ public class Page9Controller : MonoBehaviour {
 	IEnumerator Start(){
 		yield return new WaitForEndOfFrame();
 		ga = (FindObjectOfType(typeof(GoogleAnalyticsV3)) as GoogleAnalyticsV3).GetComponent<GoogleAnalyticsV3>();
-		ga.LogScreen("Page8");
+		ga.LogScreen("Page9");
 		
 		// Zero delay sets the cry state, enables play and resets the prompt timer at once.
 		StartCoroutine(startButtercupCrying(0.0f));
@@ -188,10 +188,10 @@ public class Page9Controller : MonoBehaviour {
 								daisy1AudioSrc.PlayOneShot(daisyLightUpSFX);
 							}
 						}
-						// Adding 11 to both sides cancels out, so this is the same test as
-						// tapTimer >= daisy2Sprites.Length-1; every later flower checks it too, so
-						// they all light on the same tap.
-						if(tapTimer+11 >= daisy2Sprites.Length-1+11)
+						// The later flowers show frame tapTimer-11, so each lights once tapTimer
+						// reaches its last frame index plus 11; they rise together and light on the
+						// same tap, after the first.
+						if(tapTimer >= daisy2Sprites.Length-1+11)
 						{
 							if(daisy2Raised==false){
 								daisy2Raised=true;
@@ -201,7 +201,7 @@ public class Page9Controller : MonoBehaviour {
 								daisy2AudioSrc.PlayOneShot(daisyLightUpSFX);
 							}
 						}
-						if(tapTimer+11 >= daisy2Sprites.Length-1+11)
+						if(tapTimer >= daisy2Sprites.Length-1+11)
 						{
 							if(daisy3Raised==false){
 								daisy3Raised=true;
@@ -211,7 +211,7 @@ public class Page9Controller : MonoBehaviour {
 								daisy3AudioSrc.PlayOneShot(daisyLightUpSFX);
 							}
 						}
-						if(tapTimer+11 >= daisy2Sprites.Length-1+11)
+						if(tapTimer >= daisy2Sprites.Length-1+11)
 						{
 							if(daisy4Raised==false){
 								daisy4Raised=true;
@@ -221,7 +221,7 @@ public class Page9Controller : MonoBehaviour {
 								daisy4AudioSrc.PlayOneShot(daisyLightUpSFX);
 							}
 						}
-						if(tapTimer+11 >= daisy2Sprites.Length-1+11)
+						if(tapTimer >= daisy2Sprites.Length-1+11)
 						{
 							if(daisy5Raised==false){
 								daisy5Raised=true;
@@ -232,7 +232,7 @@ public class Page9Controller : MonoBehaviour {
 							}
 						}
 						
-						if(tapTimer+11 >= daisy2Sprites.Length-1+11)
+						if(tapTimer >= daisy2Sprites.Length-1+11)
 						{
 							if(daisy6Raised==false){
 								daisy6Raised=true;
@@ -245,7 +245,7 @@ public class Page9Controller : MonoBehaviour {
 						
 						// Lighting this flower calls daisyRaisedPlayParticles for daisy7, which
 						// starts the end-of-page sequence.
-						if(tapTimer+11 >= daisy2Sprites.Length-1+11)
+						if(tapTimer >= daisy2Sprites.Length-1+11)
 						{
 							if(daisy7Raised==false){
 								daisy7Raised=true;
@@ -329,7 +329,7 @@ public class Page9Controller : MonoBehaviour {
 					if(largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce)
 					{
 						largeHintPlayOnce = false;
-						Vector2 hintPos = BloomImageTransform.GetComponent<RectTransform>().TransformPoint(BloomImageTransform.localPosition);
+						Vector2 hintPos = BloomImageTransform.position;
 						iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", hintPos.y,"time", 1.0f,"islocal",false,"easetype",iTween.EaseType.easeOutBack,"oncomplete","onCompleteHintDrop","oncompletetarget",gameObject));
 						largeHintTimer = 0.0f;
 						largeHintVisible = true;

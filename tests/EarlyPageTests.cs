@@ -63,6 +63,8 @@ public class EarlyPageTests : Scene
 		Assert.Equal(0f, Camera.main.transform.position.x);
 
 		buttercup.SendMessage("enableGame");
+		Player.Run(13.5f);
+		HintAtTheBloom(page.largeHint);
 		for (int i = 1; i < 6; i++)
 		{
 			Assert.True(page.daisiesAlternate[i].GetComponent<Animator>().GetBool("grow"));
@@ -168,7 +170,7 @@ public class EarlyPageTests : Scene
 		page.tissueEntranceTopLeft.transform.SetParent(GameObject.Find("holder").transform, true);
 		new GameObject("sparkles", typeof(ParticleSystem)).transform.SetParent(page.tissueEntranceTopLeft.transform);
 		Player.Run(1.5f);
-		Assert.Contains("Screen: Page2", Player.log);
+		Assert.Contains("Screen: Page3", Player.log);
 		Assert.NotEqual(Vector3.one, ripple.GetComponent<MeshFilter>().mesh.vertices[1]);
 
 		Player.TapWorld(page.roundabout.transform.position);
@@ -243,7 +245,7 @@ public class EarlyPageTests : Scene
 			foreach (SpreadDaisies daisy in page.daisies.Where(d => d.renderer.enabled && !shown.ContainsKey(d))) shown[daisy] = daisy.transform.position;
 		}
 		Player.Run(1);
-		Assert.Contains("Screen: Page17", Player.log);
+		Assert.Contains("Screen: Page4", Player.log);
 		Assert.Equal(10, page.daisies.Count);
 		foreach (SpreadDaisies daisy in page.daisies)
 		{
@@ -252,6 +254,8 @@ public class EarlyPageTests : Scene
 			Assert.True(shape.min.x > spawnless.max.x || shape.max.x < spawnless.min.x || shape.min.y > spawnless.max.y || shape.max.y < spawnless.min.y);
 			Assert.True(daisy.collider2D.enabled);
 		}
+		Player.Run(17.5f);
+		HintAtTheBloom(page.largeHint);
 
 		while (page.daisies.Any(d => d.GetComponent<Collider2D>().enabled))
 		{
@@ -301,7 +305,7 @@ public class EarlyPageTests : Scene
 		});
 		SpriteRenderer[] daisies = page.daisyGroup.SelectMany(g => g.GetComponentsInChildren<SpriteRenderer>()).ToArray();
 		Player.Run(3);
-		Assert.Contains("Screen: Page4", Player.log);
+		Assert.Contains("Screen: Page5", Player.log);
 		Assert.All(daisies, d => Assert.Equal(0.25f, d.color.a, 2));
 
 		for (int pass = 0; pass < 2; pass++)
@@ -355,7 +359,7 @@ public class EarlyPageTests : Scene
 			p.buttercupTextCounterStrikethrough = new GameObject("strike", typeof(SpriteRenderer));
 		});
 		Player.Run(1.5f);
-		Assert.Contains("Screen: Page5", Player.log);
+		Assert.Contains("Screen: Page6", Player.log);
 		Assert.Equal(new Vector3(-4, -2, 0), page.ropeRenderer.GetComponent<LineRenderer>().GetPosition(0));
 
 		page.daisyAnim.SendMessage("animInComplete");
@@ -430,7 +434,7 @@ public class EarlyPageTests : Scene
 			}).ToArray();
 		});
 		Player.Run(1.2f);
-		Assert.Contains("Screen: Page6", Player.log);
+		Assert.Contains("Screen: Page7", Player.log);
 		Assert.Equal(new Vector3(-7, -2, 0), page.photoBottomLeftCamera.transform.localPosition);
 		Player.Run(7);
 		Assert.Equal(Vector3.zero, page.photoBottomLeftCamera.transform.localPosition);

@@ -27,7 +27,7 @@ public class LatePageTests : Scene
 			p.finalDaisiesList.Add(finalDaisy);
 		});
 		Player.Run(1.5f);
-		Assert.Contains("Screen: Page12", Player.log);
+		Assert.Contains("Screen: Page15", Player.log);
 
 		foreach (BoxCollider2D thing in new[] { page.lamp, page.flowerLeft, page.flowerRight, page.teddy, page.daisiesBackLeft, page.daisiesBackRight, page.daisiesFront })
 		{
@@ -99,7 +99,7 @@ public class LatePageTests : Scene
 		});
 		Animator buttercup = page.buttercupAnim;
 		Player.Run(1.5f);
-		Assert.Contains("Screen: Page13", Player.log);
+		Assert.Contains("Screen: Page16", Player.log);
 
 		Until(buttercup, "kneel");
 		foreach (int click in new[] { 1, 2, 3 })
@@ -123,7 +123,7 @@ public class LatePageTests : Scene
 		{
 			Player.TapWorld(seats[lift].transform.position);
 			Assert.Same(seats[lift].gameObject, page.targetSeat);
-			if (lift == 1) Until(buttercup, "crouchlift2");
+			if (lift == 2) Until(buttercup, "crouchlift2");
 			else
 			{
 				Until(buttercup, "turnr2l");
@@ -173,7 +173,7 @@ public class LatePageTests : Scene
 			p.finalDaisy = new GameObject("unused final daisy");
 		});
 		Player.Run(2.2f);
-		Assert.Contains("Screen: Page14", Player.log);
+		Assert.Contains("Screen: Page17", Player.log);
 		Assert.True(page.bully1Anim.GetBool("throw"));
 
 		Player.acceleration = new Vector3(-0.5f, 0, -1);
@@ -251,7 +251,7 @@ public class LatePageTests : Scene
 		});
 		Animator buttercup = page.buttercup;
 		Player.Run(1.5f);
-		Assert.Contains("Screen: Page15", Player.log);
+		Assert.Contains("Screen: Page18", Player.log);
 
 		WindUp(0.15f);
 		Assert.False(buttercup.GetBool("throwtest"));
@@ -321,12 +321,14 @@ public class LatePageTests : Scene
 			p.finalDaisy = Sparkling(new GameObject("finalDaisy", typeof(SpriteRenderer), typeof(AudioSource)));
 		});
 		Player.Run(1.5f);
-		Assert.Contains("Screen: Page16", Player.log);
+		Assert.Contains("Screen: Page19", Player.log);
 
 		DragTo(pieces[1], spots[0].transform.position);
 		Player.Run(1.5f);
 		Assert.Equal(new Vector3(-2, -3, 0), pieces[1].transform.position);
 		Assert.True(spots[0].collider2D.enabled);
+		Player.Run(24.5f);
+		HintAtTheBloom(page.largeHint);
 
 		for (int i = 0; i < 2; i++)
 		{
@@ -336,6 +338,7 @@ public class LatePageTests : Scene
 			Assert.Equal(Vector3.zero, pieces[i].transform.localPosition);
 			Assert.False(pieces[i].renderer.enabled);
 			Assert.Equal(2, spots[i].transform.childCount);
+			Assert.Equal(Color.white, spots[i].GetComponent<SpriteRenderer>().color);
 			Assert.Equal(i + 1, page.currentMatches);
 		}
 		Player.Run(1);
@@ -364,13 +367,15 @@ public class LatePageTests : Scene
 				}).ToArray();
 				love.finalDaisy = Sparkling(new GameObject("finalDaisy", typeof(SpriteRenderer), typeof(AudioSource)));
 				love.particle = Player.Prefab("trail", typeof(ParticleSystem));
+				love.BloomImageTransform = BloomImage();
 			});
 		});
 		LoveManager love = page.loveManager;
 		Player.Run(1.5f);
-		Assert.Contains("Screen: Page18", Player.log);
+		Assert.Contains("Screen: Page20", Player.log);
 		Assert.All(love.love, letter => Assert.False(letter.gameObject.activeSelf));
-		Player.Run(16);
+		Player.Run(17.5f);
+		HintAtTheBloom(page.largeHint);
 		Assert.NotNull(GameObject.Find("playerPromptPrefab(Clone)"));
 
 		for (int letter = 0; letter < 4; letter++)
@@ -425,11 +430,12 @@ public class LatePageTests : Scene
 				}).ToArray();
 				glow.finalDaisyParticleSpawnPos = glow.finalDaisies.Select(d => d.transform).ToArray();
 				glow.animationPath = "end";
+				glow.BloomImageTransform = BloomImage();
 			});
 		});
 		GlowManager glows = page.glowManager;
 		Player.Run(1.5f);
-		Assert.Contains("Screen: Page19", Player.log);
+		Assert.Contains("Screen: Page21", Player.log);
 
 		Player.TapWorld(page.swingCollider.transform.position);
 		Player.TapWorld(page.swingCollider.transform.position);
@@ -437,6 +443,8 @@ public class LatePageTests : Scene
 		Assert.True(page.swingCollider.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("SwingPivot"));
 		Assert.True(page.slideCollider.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("BullySlide20"));
 		Assert.Single(Player.log, "Sound: swing sound");
+		Player.Run(18.5f);
+		HintAtTheBloom(page.largeHint);
 
 		for (int skip = 1; skip <= 7; skip++)
 		{
@@ -449,6 +457,7 @@ public class LatePageTests : Scene
 			Assert.False(glows.glows[Mathf.Min(3 * skip, 21)].gameObject.activeSelf && skip < 7);
 		}
 		Assert.True(glows.glows[21].gameObject.activeSelf);
+		Assert.True(page.skippingCollider.GetComponent<Page21SkipStop>().stopAnimating);
 		Assert.True(glows.target.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("end"));
 		Assert.True(GameObject.Find("trail(Clone)"));
 		Player.TapWorld(page.skippingCollider.transform.position);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -21,10 +22,12 @@ public class MiddlePageTests : Scene
 				chain.GetComponent<Rigidbody2D>().gravityScale = 0;
 				var sparkle = new GameObject("sparkle", typeof(ParticleSystem));
 				sparkle.transform.SetParent(chain.transform, false);
+				chain.SetActive(false);
 				var fall = chain.AddComponent<Page8ChainFall>();
 				fall.floor = floor;
 				fall.sparkles = new[] { sparkle.GetComponent<ParticleSystem>() };
 				Fill(fall);
+				chain.SetActive(true);
 				return chain.GetComponent<Rigidbody2D>();
 			}).ToArray();
 			benjamin = new GameObject("Benjamin", typeof(Animator), typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(Page8benjaminController));
@@ -39,17 +42,19 @@ public class MiddlePageTests : Scene
 			p.playerPromptBlow = new GameObject("blowPrompt", typeof(PositionRelativeToScreen));
 		});
 		Player.Run(1.2f);
-		Assert.Contains("Screen: Page7", Player.log);
+		Assert.Contains("Screen: Page8", Player.log);
 		Assert.False(benjamin.GetComponent<BoxCollider2D>().enabled);
 
 		benjamin.SendMessage("enableBlow");
+		Player.Run(18.5f);
+		HintAtTheBloom(page.largeHint);
 		Hear(200, 0.05f);
 		Player.Run(1);
 		Assert.False(page.benjaminAnim.GetBool("blow"));
 		Hear(200, 0.9f);
 		Player.Run(0.2f);
 		Assert.True(page.benjaminAnim.GetBool("blow"));
-		Assert.Contains("Event: Interaction / Blow / Player blew microphone on Page 7 / 1", Player.log);
+		Assert.Contains("Event: Interaction / Blow / Player blew microphone on Page 8 / 1", Player.log);
 		Assert.True(page.dandelionEmitter1.isPlaying);
 		Player.microphone = new float[0];
 		Player.Run(3);
@@ -80,7 +85,7 @@ public class MiddlePageTests : Scene
 	{
 		Page9Controller page = Page<Page9Controller>("Page9", p =>
 		{
-			p.daisy1Sprites = Enumerable.Range(0, 6).Select(i => new Sprite { name = "d1-" + i }).ToArray();
+			p.daisy1Sprites = Enumerable.Range(0, 12).Select(i => new Sprite { name = "d1-" + i }).ToArray();
 			p.daisy2Sprites = Enumerable.Range(0, 12).Select(i => new Sprite { name = "d2-" + i }).ToArray();
 			p.daisy3Sprites = Enumerable.Range(0, 12).Select(i => new Sprite { name = "d3-" + i }).ToArray();
 			var trail = Player.Prefab("trail", typeof(ParticleSystem));
@@ -99,10 +104,11 @@ public class MiddlePageTests : Scene
 			p.buttercupCry.gameObject.AddComponent<Page9CharacterController>().levelController = p;
 		});
 		Player.Run(1.5f);
-		Assert.Contains("Screen: Page8", Player.log);
+		Assert.Contains("Screen: Page9", Player.log);
 		Assert.True(page.buttercupCry.GetBool("cry"));
 
 		int lit = 0;
+		var litAfterTaps = new List<int>();
 		for (int tap = 0; tap < 8 && lit < 7; tap++)
 		{
 			Player.TouchBegin(0, new Vector2(500, 400));
@@ -112,9 +118,11 @@ public class MiddlePageTests : Scene
 			int now = Player.log.Count(l => l == "Sound: daisyLightUpSFX");
 			Assert.True(now >= lit);
 			lit = now;
+			litAfterTaps.Add(lit);
 			if (tap == 0) Assert.Equal(0, lit);
 		}
 		Assert.Equal(7, lit);
+		Assert.Contains(1, litAfterTaps);
 		Assert.All(page.daisies, d => Assert.NotNull(d.GetComponent<Page9MoveParticleAlongPath>().clonedTrail));
 		Assert.True(page.armpatAnim.GetBool("ended"));
 		Player.Run(10);
@@ -155,7 +163,7 @@ public class MiddlePageTests : Scene
 			p.finalDaisy = Sparkling(new GameObject("finalDaisy", typeof(AudioSource), typeof(SpriteRenderer), typeof(Animator)));
 		});
 		Player.Run(1.5f);
-		Assert.Contains("Screen: Page9", Player.log);
+		Assert.Contains("Screen: Page10", Player.log);
 		Assert.False(page.daisy2.GetComponent<SpriteRenderer>().enabled);
 
 		Shake();
@@ -262,7 +270,7 @@ public class MiddlePageTests : Scene
 			p.finalDaisyPrefabs = new[] { Sparkling(Player.Prefab("finalDaisy", typeof(AudioSource), typeof(SpriteRenderer))) };
 		});
 		Player.Run(1.5f);
-		Assert.Contains("Screen: Page10", Player.log);
+		Assert.Contains("Screen: Page12", Player.log);
 		Assert.True(page.benAnim.GetBool("blowstart"));
 		SpriteRenderer[] thoughts = { page.dandelionThought1, page.dandelionThought2, page.dandelionThought3 };
 		ParticleSystem[] emitters = { page.dandelionEmitter1, page.dandelionEmitter2, page.dandelionEmitter3 };
@@ -272,6 +280,8 @@ public class MiddlePageTests : Scene
 			Hear(200, 0.05f);
 			Player.Run(0.5f);
 			Assert.False(page.benAnim.GetBool("blow"));
+			if (stage == 0) Player.Run(18);
+			if (stage == 0) HintAtTheBloom(page.largeHint);
 			if (stage == 1) Player.TapWorld(benjamin.transform.position);
 			else Hear(200, 0.9f);
 			Player.Run(0.2f);
@@ -406,7 +416,7 @@ public class MiddlePageTests : Scene
 			p.startPhotoBenChoices.Add(Page14Photo(p, "benIntro", -7));
 			p.buttercupPhotoChoices.AddRange(new[] { 0f, 1.5f, 3f, 4.5f }.Select((x, i) => Page14Photo(p, "wave1-" + i, x)));
 			p.startPhotoButtercupRandomChoice = p.buttercupPhotoChoices[0];
-			p.benPhotoChoice1.Add(Page14Photo(p, "ben1", -8));
+			p.benPhotoChoice1.Add(Page14Photo(p, "ben1", -6));
 			p.buttercupPhotoChoicesWave2.AddRange(new[] { 2f, 5.5f }.Select((x, i) => Page14Photo(p, "wave2-" + i, x)));
 			p.benPhotoChoice2.Add(Page14Photo(p, "ben2", -9.5f));
 			p.daisy = new GameObject("daisy", typeof(Animator), typeof(AudioSource), typeof(BoxCollider2D), typeof(SpriteRenderer));
@@ -417,12 +427,14 @@ public class MiddlePageTests : Scene
 		});
 		Page14CharacterController buttercup = page.buttercupCharController, benjamin = page.benjaminCharController;
 		Player.Run(1.5f);
-		Assert.Contains("Screen: Page11", Player.log);
+		Assert.Contains("Screen: Page14", Player.log);
 		buttercup.walkSpeed = 0.024f;
 
 		Grab(benjamin);
 		Grab(buttercup);
 		Assert.True(page.gameEnabled);
+		Player.Run(16.5f);
+		HintAtTheBloom(page.largeHint);
 		for (int i = 1; i < 4; i++)
 		{
 			Player.TapWorld(page.buttercupPhotoChoices[i].transform.position);

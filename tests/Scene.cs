@@ -124,6 +124,7 @@ public abstract class Scene : IDisposable
 			{
 				if (f.FieldType == typeof(VoiceoverTextController)) f.SetValue(page, bloom.voiceOverText);
 				if (f.Name == "BloomTransform") f.SetValue(page, bloom.transform);
+				if (f.Name == "BloomImageTransform") f.SetValue(page, BloomImage());
 				if (f.FieldType == typeof(SceneMenu)) f.SetValue(page, bloom.sceneMenu.GetComponent<SceneMenu>());
 				if (f.Name == "bloom" && f.FieldType == typeof(GameObject)) f.SetValue(page, bloom.gameObject);
 				if (f.FieldType == typeof(BloomManager)) f.SetValue(page, bloom);
@@ -137,6 +138,18 @@ public abstract class Scene : IDisposable
 			if (set != null) set(page);
 		});
 	}
+
+	/// <summary>The bloom image one unit up inside a holder two units up: its world height is 3.</summary>
+	protected static Transform BloomImage()
+	{
+		var image = new GameObject("bloom image", typeof(RectTransform)).transform;
+		image.SetParent(new GameObject("bloom holder", typeof(RectTransform)) { transform = { position = new Vector3(0, 2, 0) } }.transform);
+		image.localPosition = new Vector3(0, 1, 0);
+		return image;
+	}
+
+	/// <summary>The large hint has dropped to the bloom image's world height.</summary>
+	protected static void HintAtTheBloom(GameObject largeHint) { Assert.Equal(3f, largeHint.transform.position.y, 2); }
 
 	/// <summary>Both page signs have swung upright.</summary>
 	protected static void SignsUpright(GameObject prev, GameObject next)
