@@ -79,8 +79,9 @@ public class ResizeForiPhoneLateUpdate : MonoBehaviour {
 		
 	}
 	
-	//to make sure other sizing has occurred first
+	//to make sure other sizing has occurred first; applied once
 	void LateUpdate(){ 
 		transform.localScale = new Vector3(transform.localScale.x * newSize * scaleMultiplier,transform.localScale.y * newSize * scaleMultiplier,transform.localScale.z * scaleMultiplier);
+		enabled = false;
 	}
 }

@@ -54,7 +54,7 @@ public class ResizeSpriteOnlyToCamera : MonoBehaviour {
 		float minHeight = worldScreenHeight/SpriteHeight * yScaleMultiplier;
 		float minWidth = worldScreenWidth/SpriteWidth * xScaleMultiplier;
 		
-		float regHeight = worldScreenHeight * yScaleMultiplier;
+		float regHeight = worldScreenHeight/SpriteHeight * yScaleMultiplier;
 		float regWidth =  worldScreenWidth/SpriteWidth * xScaleMultiplier;
 		
 		if(scaleToScreen == ScaleToScreen.Width){
@@ -82,11 +82,11 @@ public class ResizeSpriteOnlyToCamera : MonoBehaviour {
 			// Uniform by width, 0.868 in the example, so the height can be cropped or fall short.
 			minWidth = minHeight;
 			
-			regHeight = worldScreenWidth * xScaleMultiplier;
+			regHeight = worldScreenWidth/SpriteWidth * xScaleMultiplier;
 			regWidth = minHeight;
 		}
 		
-		if(transform.localRotation.z != 90){
+		if(Mathf.Round(transform.localEulerAngles.z) != 90){
 			//non-rotated sprites need to be adjusted by a different scale
 			if(sr && sr.sprite != null){
 				//something in the sprite renderer that has to do with the overall localScale

@@ -13,10 +13,7 @@ public class ResizeToCameraHeightSnapLeft : MonoBehaviour {
 	public float xPositionMultiplier;
 	public float yPositionMultiplier;
 	
-	/// <summary>
-	/// Defaults to 0, which gives zero x scale unless set in the Inspector.
-	/// </summary>
-	public float xScaleMultiplier;
+	public float xScaleMultiplier = 1;
 	public float yScaleMultiplier = 1;
 	
 	void Awake(){

@@ -81,7 +81,7 @@ public class ResizeToCameraSize : MonoBehaviour
 			// own proportions.
 			newImageScaleX = (worldScreenWidth / imageWidth) * xScaleMultiplier;
 			newImageHeight = worldScreenHeight * yScaleMultiplier;
-			newImageWidth = (worldScreenWidth / imageWidth) * xScaleMultiplier;
+			newImageWidth = worldScreenWidth * xScaleMultiplier;
 		}
 		else if(scaleToScreen == ScaleToScreen.Height)
 		{
@@ -99,12 +99,11 @@ public class ResizeToCameraSize : MonoBehaviour
 			newImageScaleY = (worldScreenWidth / imageWidth) * xScaleMultiplier;
 			newImageScaleX = (worldScreenWidth / imageWidth) * xScaleMultiplier;
 			newImageHeight = worldScreenWidth * xScaleMultiplier;
-			newImageWidth = (worldScreenWidth / imageWidth) * xScaleMultiplier;
+			newImageWidth = worldScreenWidth * xScaleMultiplier;
 		}
 		
-		// This reads a quaternion component, which lies between -1 and 1, so it never equals 90
-		// and the first branch always runs.
-		if((transform.localRotation.z != 90))
+		// A quarter turn about z swaps the axes.
+		if((Mathf.Round(transform.localEulerAngles.z) != 90))
 		{
 			if(sr && sr.sprite != null)
 			{

@@ -43,18 +43,17 @@ public class ThreeDObjectAlignment : MonoBehaviour {
 		//Getting the distance between the background object the camera
        	distance = (transform.position - Camera.main.transform.position).z;
         
-        // Adding half the view size to the left viewport edge gives back the camera's centre x.
-        // The other three borders work the same way.
-        leftBorder = Camera.main.ViewportToWorldPoint(new Vector3(0.0f, 0, distance)).x + (BGSize.x/2);
-        rightBorder = Camera.main.ViewportToWorldPoint(new Vector3(1.0f, 0, distance)).x - (BGSize.x/2);
-        bottomBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 0.0f, distance)).y + (BGSize.y/2);
-        topBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 1.0f, distance)).y - (BGSize.y/2);
+        // The borders are the view's edges in world space.
+        leftBorder = Camera.main.ViewportToWorldPoint(new Vector3(0.0f, 0, distance)).x;
+        rightBorder = Camera.main.ViewportToWorldPoint(new Vector3(1.0f, 0, distance)).x;
+        bottomBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 0.0f, distance)).y;
+        topBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 1.0f, distance)).y;
 
 		//set the final position of the object
 		float finalPosX = 0 + leftBorder + (orthoWidth * xPositionMultiplier) + xFinalAdjustment;
-        // Y starts from topBorder, not bottomBorder. With a height of 10 and yPositionMultiplier
-        // 0.5, the object sits 5 units above that border, plus yFinalAdjustment.
-        float finalPosY = 0 + topBorder + (orthoHeight * yPositionMultiplier) + yFinalAdjustment;
+        // Y starts from bottomBorder. With a height of 10 and yPositionMultiplier 0.5, the object
+        // sits 5 units above that border, plus yFinalAdjustment.
+        float finalPosY = 0 + bottomBorder + (orthoHeight * yPositionMultiplier) + yFinalAdjustment;
 		finalPos = new Vector3(finalPosX, finalPosY, transform.position.z);
 		// This runs in Awake, so scripts that read finalPos in Start already see the moved
 		// position.

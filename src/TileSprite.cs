@@ -16,8 +16,8 @@ public class TileSprite : MonoBehaviour
 
         // Sprite size in unscaled units; tiles step by this while bounds use scaled size, so a
         // scale of 2 gives about two tiles per axis.
-        Vector2 spriteSize = new Vector2(sprite.bounds.size.x / transform.localScale.x,
-                                         sprite.bounds.size.y / transform.localScale.y);
+        Vector2 spriteSize = new Vector2(sprite.bounds.size.x / Mathf.Abs(transform.localScale.x),
+                                         sprite.bounds.size.y / Mathf.Abs(transform.localScale.y));
 
         GameObject tileHolder = new GameObject();
         SpriteRenderer holderRenderer = tileHolder.AddComponent<SpriteRenderer>();
@@ -27,10 +27,10 @@ public class TileSprite : MonoBehaviour
         holderRenderer.sprite = sprite.sprite;
 
         int yLoops = 0;
-        for (int yBounds = (int)(Mathf.Round(sprite.bounds.size.y)); yLoops * spriteSize.y < yBounds; yLoops ++)
+        for (int yBounds = (int)(Mathf.Max(1f, Mathf.Round(sprite.bounds.size.y))); yLoops * spriteSize.y < yBounds; yLoops ++)
         {
             int xLoops = 0;
-            for (int xBounds = (int)(Mathf.Round(sprite.bounds.size.x)); xLoops * spriteSize.x < xBounds; xLoops ++)
+            for (int xBounds = (int)(Mathf.Max(1f, Mathf.Round(sprite.bounds.size.x))); xLoops * spriteSize.x < xBounds; xLoops ++)
             {
                 // Copies a temporary holder that carries only a renderer, then destroys the
                 // holder.

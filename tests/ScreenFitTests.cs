@@ -34,7 +34,11 @@ public class ScreenFitTests : Scene
 		Near(w * 0.25f, size.transform.position.x);
 		Near(-1, size.transform.position.y);
 
+		var unsprited = Fit<ResizeToCameraSize>(f => { f.GetComponent<SpriteRenderer>().sprite = null; f.scaleToScreen = ResizeToCameraSize.ScaleToScreen.Width; });
+		Assert.Equal(new Vector3(w, 10, 1), unsprited.transform.localScale);
 		Near(10, Fit<ResizeSpriteOnlyToCamera>(f => f.scaleToScreen = ResizeSpriteOnlyToCamera.ScaleToScreen.Height).transform.localScale.x);
+		var turned = Fit<ResizeSpriteOnlyToCamera>(f => { f.scaleToScreen = ResizeSpriteOnlyToCamera.ScaleToScreen.Width; f.transform.localRotation = Quaternion.Euler(0, 0, 90); });
+		Assert.Equal(new Vector3(10, w, 1), turned.transform.localScale);
 		var left = Fit<ResizeToCameraHeightSnapLeft>(f => f.xScaleMultiplier = 1);
 		Near(10, left.transform.localScale.y);
 		Near(-w / 2 + 5, left.transform.position.x);
@@ -52,8 +56,8 @@ public class ScreenFitTests : Scene
 		Near(w / 20.48f, child.transform.localScale.x);
 		Near(10 / 15.36f * 10 / 15.36f / 2, vignette.position.y);
 
-		var corner = Fit<ThreeDObjectAlignment>(f => { f.xPositionMultiplier = 0.5f; f.yPositionMultiplier = 0.5f; f.xFinalAdjustment = -1; });
-		Assert.Equal(new Vector3(w / 2 - 1, 5, 0), corner.transform.position);
+		var corner = Fit<ThreeDObjectAlignment>(f => { f.xPositionMultiplier = 1; f.xFinalAdjustment = -1; });
+		Assert.Equal(new Vector3(w / 2 - 1, -5, 0), corner.transform.position);
 		Near(-w / 2, Fit<PositionRelativeToScreen>(f => f.xPositionMultiplier = -0.5f).transform.position.x);
 		var edge = Fit<ScreenRelativePosition>(f => { f.screenEdge = ScreenRelativePosition.ScreenEdge.RIGHT; f.xOffset = -1; });
 		var top = Fit<ScreenRelativePosition>(f => { f.screenEdge = ScreenRelativePosition.ScreenEdge.TOP; f.yOffset = -1; });
@@ -75,6 +79,7 @@ public class ScreenFitTests : Scene
 		float size = 10f / (10f / 640 * 1136) / 0.75f / 2 + 0.8f;
 		Near(size, phone.transform.localScale.x);
 		var late = Fit<ResizeForiPhoneLateUpdate>();
+		Player.Frame();
 		Player.Frame();
 		Near(size * size, late.transform.localScale.x);
 		var scroll = new GameObject("scroll", typeof(RectTransform));
@@ -103,6 +108,11 @@ public class ScreenFitTests : Scene
 		tiled.SetActive(true);
 		Assert.Equal(6, tiled.transform.childCount);
 		Assert.False(tiled.GetComponent<SpriteRenderer>().enabled);
+		var flipped = new GameObject("flipped ground", typeof(SpriteRenderer));
+		flipped.GetComponent<SpriteRenderer>().sprite = new Sprite { texture = new Texture2D(100, 100) };
+		flipped.transform.localScale = new Vector3(-3, 2, 1);
+		flipped.AddComponent<TileSprite>();
+		Assert.Equal(6, flipped.transform.childCount);
 
 		Vector3 world = new Vector3(2, -1, 5);
 		Vector3 normalized = Camera.main.WorldToNormalizedViewportPoint(world);
