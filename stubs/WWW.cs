@@ -64,7 +64,8 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1 : total > 0 ? Math.Min(0.99f, (float)received / total) : 0; } }
+		// A request that fails keeps the share of the bytes that arrived.
+		public float progress { get { return done && m_Error == null ? 1 : total > 0 ? Math.Min(0.99f, (float)received / total) : 0; } }
 		public string error { get { return done ? m_Error : null; } }
 		public byte[] bytes { get { return done ? m_Bytes : new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }

@@ -58,7 +58,7 @@ public class StoreTests : Scene
 		Assert.InRange(level.restoreShortFilmButton.transform.localPosition.y, 19f, 22f);
 		Player.Run(1.2f);
 		Assert.Equal(60f, level.restoreShortFilmButton.transform.localPosition.y, 3);
-		Assert.Equal("Restoring, please wait.", level.IAPProgressText.text);
+		Assert.Equal("No purchases found.", level.IAPProgressText.text);
 		Assert.Equal(0, StoreInventory.GetItemBalance("short_film_item_id"));
 	}
 
@@ -157,10 +157,19 @@ public class StoreTests : Scene
 		Assert.Contains("Store: buy short_film_item_id", Player.log);
 		Assert.False(window.shortfilmIAPOwned);
 
+		Debug.isDebugBuild = true;
+		using (HttpListener server = Serve(null))
+		{
+			StoreInventory.GiveItem("short_film_item_id", 1);
+			window.onItemPurchased(ExampleAssets.SHORT_FILM, "");
+			for (int i = 0; i < 600 && !Player.log.Contains("404 Not Found"); i++) { Player.Frame(); Thread.Sleep(5); }
+		}
+		Assert.Contains("404 Not Found", Player.log);
+		Assert.Empty(Directory.GetFiles(Application.persistentDataPath, "*.mp4"));
+
 		byte[] film = { 1, 2, 3, 4 };
 		using (HttpListener server = Serve(film))
 		{
-			StoreInventory.GiveItem("short_film_item_id", 1);
 			window.onItemPurchased(ExampleAssets.SHORT_FILM, "");
 			Assert.True(window.shortfilmIAPOwned);
 			for (int i = 0; i < 600 && label.text != "download complete!"; i++) { Player.Frame(); Thread.Sleep(5); }

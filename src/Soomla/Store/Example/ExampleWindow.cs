@@ -83,7 +83,7 @@ namespace Soomla.Store.Example
 				testIAPText.text = System.Convert.ToString("downloading: " + Mathf.Ceil(www.progress * 100) + "%");
 			}
 			yield return 0;
-		}while (www.progress < 1.0f);
+		}while (www.progress < 1.0f && !www.isDone);
 		
 		// Waits for the request to finish before error or bytes are read.
 		yield return www;

@@ -209,7 +209,7 @@ namespace Soomla.Store.Example {
 		{
 			plState = !plState;
 
-			closeFader.GetComponent<Image>().color = new Color (0, 0, 0, 0.5f);
+			plCloseFader.GetComponent<Image>().color = new Color (0, 0, 0, 0.5f);
 	
 			if(plState == true)
 			{
@@ -226,7 +226,7 @@ namespace Soomla.Store.Example {
 				}
 				currentCount = 0;
 	
-				StartCoroutine (fadeFader (0f, 0.5f));
+				StartCoroutine (fadePlFader (0f, 0.5f));
 		
 				plBackboard.gameObject.transform.localScale = new Vector2(0f, 0f);
 	
@@ -236,7 +236,7 @@ namespace Soomla.Store.Example {
 			} 
 			else
 			{
-				StartCoroutine (fadeFader (0.5f, 0f));
+				StartCoroutine (fadePlFader (0.5f, 0f));
 		
 				iTween.ValueTo(plBackboard.gameObject, iTween.Hash("from", originalPlPopupScale, "to", 0f, "time", 0.3f, "easetype", "easeOutQuad", "onupdate", "updatePlBackboard", "onupdatetarget", gameObject));
 		

@@ -80,6 +80,7 @@ namespace Soomla.Store.Example
 			// final positions sit 40 units lower.
 			if(storeLevelController != null){
 				IAPProgressText = storeLevelController.IAPProgressText;
+				purchaseShortFilmPosterButton = storeLevelController.purchaseShortFilmPosterButton;
 				purchaseShortFilmButton = storeLevelController.purchaseShortFilmButton;
 				restoreShortFilmButton = storeLevelController.restoreShortFilmButton;
 				playShortFilmButton = storeLevelController.playShortFilmButton;
@@ -132,7 +133,7 @@ namespace Soomla.Store.Example
 				}
 			}else{ //no IAP purchases found
 				if(IAPProgressText){
-					IAPProgressText.text = "Restoring, please wait.";
+					IAPProgressText.text = "No purchases found.";
 				}
 				
 				if(purchaseShortFilmButton){
@@ -242,12 +243,15 @@ namespace Soomla.Store.Example
 							downloadShortFilmButton.gameObject.SetActive(true);
 							downloadShortFilmButton.interactable = true;
 						}
+						if(purchaseShortFilmPosterButton){
+							purchaseShortFilmPosterButton.interactable = true;
+						}
 						yield break;
 					}
 				}
 				prevProgress = currentProgress;
 				yield return 0;
-			}while(www.progress < 1);
+			}while(www.progress < 1 && !www.isDone);
 			
 			// Waiting on the request makes sure it has fully finished before the error and the
 			// bytes are read.
@@ -270,6 +274,9 @@ namespace Soomla.Store.Example
 				if(downloadShortFilmButton){
 					downloadShortFilmButton.gameObject.SetActive(true);
 					downloadShortFilmButton.interactable = true;
+				}
+				if(purchaseShortFilmPosterButton){
+					purchaseShortFilmPosterButton.interactable = true;
 				}
 				shortFilmIsDownloading = false;
 				www.Dispose();
