@@ -11,10 +11,10 @@ public class ParsePushBehaviour : MonoBehaviour
         // helper with the current Unity activity, so this works only on Android.
         ParsePush.ParsePushNotificationReceived += handler = (sender, args) =>
         {
-            AndroidJavaClass ajc = new AndroidJavaClass("com.parse.ParsePushUnityHelper");
-            AndroidJavaClass ajc2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currActivity = ajc2.GetStatic<AndroidJavaObject>("currentActivity");
-            ajc.CallStatic("handleParsePushNotificationReceived", currActivity, args.StringPayload);
+            AndroidJavaClass pushHelper = new AndroidJavaClass("com.parse.ParsePushUnityHelper");
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject currActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+            pushHelper.CallStatic("handleParsePushNotificationReceived", currActivity, args.StringPayload);
         };
     }
 

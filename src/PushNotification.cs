@@ -54,8 +54,8 @@ public class PushNotification : MonoBehaviour
 	CrossPlatformNotification CreateNotification (long _fireAfterSec, eNotificationRepeatInterval _repeatInterval)
 	{
 		// Create notification
-		IDictionary m_userInfo						= new Dictionary<string, string>();
-		m_userInfo["data"]							= "add what is required";
+		IDictionary userInfo						= new Dictionary<string, string>();
+		userInfo["data"]							= "add what is required";
 		
 		CrossPlatformNotification.iOSSpecificProperties 	_iOSSpecificProperties		= new CrossPlatformNotification.iOSSpecificProperties();
 		_iOSSpecificProperties.HasAction			= true;
@@ -68,17 +68,15 @@ public class PushNotification : MonoBehaviour
 		
 		
 		// FireDate is local time now plus _fireAfterSec, so 3600 fires one hour after this call.
-		CrossPlatformNotification m_notification			= new CrossPlatformNotification()
+		return new CrossPlatformNotification()
 		{
 			AlertBody								= "alert body",
 			FireDate								= System.DateTime.Now.AddSeconds (_fireAfterSec),
 			RepeatInterval							= _repeatInterval,
-			UserInfo								= m_userInfo,
+			UserInfo								= userInfo,
 			iOSProperties							= _iOSSpecificProperties,
 			AndroidProperties						= _androidProperties
 		};
-		
-		return m_notification;
 	}
 	
 	#endregion

@@ -80,7 +80,7 @@ namespace Soomla.Store.Example
 		{
 			if(testIAPText){
 				// Ceil rounds up, so a progress of 0.421 shows as 43%.
-				testIAPText.text = System.Convert.ToString("downloading: " + Mathf.Ceil(www.progress * 100) + "%");
+				testIAPText.text = "downloading: " + Mathf.Ceil(www.progress * 100) + "%";
 			}
 			yield return 0;
 		}while (www.progress < 1.0f && !www.isDone);

@@ -191,9 +191,8 @@ namespace Soomla.Store.Example
 			Dictionary<string,string> header = new Dictionary<string,string>();
 			header.Add("Authorization", "Basic " + Convert.ToBase64String( System.Text.Encoding.ASCII.GetBytes( enteredUsername + ":" + enteredPassword ) ) );
 			
-			string newURL = "https://films.example/appcontent/shortfilm-1080p.mp4";
-			// Screens narrower than 1280 pixels get the smaller file; the assignment above is
-			// always overwritten.
+			string newURL;
+			// Screens narrower than 1280 pixels get the smaller file.
 			if(Screen.width < 1280){
 				newURL = "https://films.example/appcontent/shortfilm-asd.mp4";
 			}else{
@@ -219,7 +218,7 @@ namespace Soomla.Store.Example
 				if(prevProgress != currentProgress){
 					downloadTimer = 0f;
 					if(IAPProgressText){
-						IAPProgressText.text = Convert.ToString("Downloading: " + Mathf.Ceil(www.progress * 100) + "%");
+						IAPProgressText.text = "Downloading: " + Mathf.Ceil(www.progress * 100) + "%";
 					}
 				}else{
 					downloadTimer += Time.deltaTime;
@@ -227,7 +226,7 @@ namespace Soomla.Store.Example
 					// long while it keeps moving.
 					if(downloadTimer > maxDownloadTime){
 						if(IAPProgressText){
-							IAPProgressText.text = Convert.ToString("Error: download timed out.\nPlease try again");
+							IAPProgressText.text = "Error: download timed out.\nPlease try again";
 						}
 						www.Dispose();
 						www = null;
@@ -264,11 +263,9 @@ namespace Soomla.Store.Example
 				}
 				
 				if(IAPProgressText){
-					string errorString = www.error;
 					// Host name text is replaced with line breaks so long error messages wrap on
 					// screen.
-					errorString = errorString.Replace(" films.example ", "\n");
-					IAPProgressText.text = errorString;
+					IAPProgressText.text = www.error.Replace(" films.example ", "\n");
 				}
 				
 				if(downloadShortFilmButton){
@@ -340,7 +337,6 @@ namespace Soomla.Store.Example
 			// Disposing releases the downloaded bytes; the caller must not use the request
 			// afterwards.
 			inputWWW.Dispose();
-			inputWWW = null;
 			
 			Resources.UnloadUnusedAssets();
 			
