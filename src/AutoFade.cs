@@ -49,12 +49,12 @@ public class AutoFade : MonoBehaviour
 		m_Instance = this;
 
 		m_Instance.gameObject.AddComponent<SpriteRenderer>();
-		SpriteRenderer c = m_Instance.GetComponent<SpriteRenderer>();
+		SpriteRenderer mask = m_Instance.GetComponent<SpriteRenderer>();
 
-		c.sprite = Resources.Load<Sprite>("Images/mask-circle2048");
-		c.sortingOrder = 500;
-		c.gameObject.layer = LayerMask.NameToLayer("UI");
-		c.transform.position = new Vector3(0f, 0f, -9.4f);
+		mask.sprite = Resources.Load<Sprite>("Images/mask-circle2048");
+		mask.sortingOrder = 500;
+		mask.gameObject.layer = LayerMask.NameToLayer("UI");
+		mask.transform.position = new Vector3(0f, 0f, -9.4f);
 		// Parent to the UI camera when there is one, otherwise to the main camera. SetParent with
 		// true keeps the world position.
 		GameObject UICamera = GameObject.Find("UI Camera");
@@ -64,7 +64,7 @@ public class AutoFade : MonoBehaviour
 		}
 		else
 		{
-			c.transform.position = new Vector3(0f, 0f, UICamera.camera.transform.localPosition.z);
+			mask.transform.position = new Vector3(0f, 0f, UICamera.camera.transform.localPosition.z);
 			m_Instance.transform.SetParent(UICamera.camera.transform, true);
 		}
 
@@ -74,10 +74,10 @@ public class AutoFade : MonoBehaviour
 		m_Instance.renderer.material = m_Material;
 
 		m_Instance.gameObject.AddComponent<ResizeSpriteOnlyToCamera>();
-		ResizeSpriteOnlyToCamera c2 = m_Instance.GetComponent<ResizeSpriteOnlyToCamera>();
-		c2.xScaleMultiplier = 1.6f;
-		c2.yScaleMultiplier = 1.6f;
-		c2.layoutSprite();
+		ResizeSpriteOnlyToCamera resize = m_Instance.GetComponent<ResizeSpriteOnlyToCamera>();
+		resize.xScaleMultiplier = 1.6f;
+		resize.yScaleMultiplier = 1.6f;
+		resize.layoutSprite();
 	}
 
 	public static void call()
@@ -100,7 +100,7 @@ public class AutoFade : MonoBehaviour
 		iTween.ValueTo(m_Instance.gameObject, iTween.Hash("from", 0.05f, "to", -0.1f, "time", aFadeOutTime, "onupdate", "FadeEquation", "onupdatetarget", m_Instance.gameObject, "easetype", "easeInExpo"));
 		yield return new WaitForSeconds(aFadeOutTime);
 
-		if ((bool)Camera.main.GetComponent<TiltWindow>())
+		if (Camera.main.GetComponent<TiltWindow>())
 		{
 			Camera.main.GetComponent<TiltWindow>().enabled = false;
 		}
@@ -134,7 +134,7 @@ public class AutoFade : MonoBehaviour
 		m_Instance.transform.SetParent(Camera.main.transform, true);
 		m_Instance.transform.localRotation = Quaternion.identity;
 
-		if ((bool)Camera.main.GetComponent<TiltWindow>())
+		if (Camera.main.GetComponent<TiltWindow>())
 		{
 			Camera.main.GetComponent<TiltWindow>().enabled = true;
 		}

@@ -14,7 +14,7 @@ public class Bend : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		MeshFilter meshFilter = GetComponent(typeof(MeshFilter)) as MeshFilter;
+		MeshFilter meshFilter = GetComponent<MeshFilter>();
 		mesh = meshFilter.mesh;
 		original = mesh.vertices;
 	}
@@ -29,20 +29,15 @@ public class Bend : MonoBehaviour
 			return;
 		}
 		Vector3[] vertices = mesh.vertices;
-		int num = vertices.Length;
 		// Wraps x/z around a circle of radius 1 / force. With force 0.5 the radius is 2, and a
 		// vertex at x = 0, z = 0 stays at the origin. y is untouched.
-		float num2 = 1f / force;
-		for (int i = 0; i < num; i++)
+		float radius = 1f / force;
+		for (int i = 0; i < vertices.Length; i++)
 		{
-			Vector3 vector = copy(original[i]);
-			float z = vector.z;
-			float x = vector.x;
-			float num3 = Mathf.PI / 2f + force * z;
-			float num4 = Mathf.Sin(num3) * (num2 + x);
-			float num5 = Mathf.Cos(num3) * (num2 + x);
-			vertices[i].z = 0f - num5;
-			vertices[i].x = num4 - num2;
+			Vector3 vertex = copy(original[i]);
+			float angle = Mathf.PI / 2f + force * vertex.z;
+			vertices[i].z = -Mathf.Cos(angle) * (radius + vertex.x);
+			vertices[i].x = Mathf.Sin(angle) * (radius + vertex.x) - radius;
 		}
 		mesh.vertices = vertices;
 		mesh.RecalculateNormals();

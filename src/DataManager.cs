@@ -47,11 +47,11 @@ public class DataManager : MonoBehaviour
 		{
             if (instance == null) 
 			{
-                instance = FindObjectOfType(typeof(DataManager)) as DataManager;
+                instance = FindObjectOfType<DataManager>();
                 if (instance == null) 
 				{
                     var instanceContainer = new GameObject("DataManager");
-                    instance = instanceContainer.AddComponent(typeof(DataManager)) as DataManager;
+                    instance = instanceContainer.AddComponent<DataManager>();
                 }
             }
             return instance;

@@ -93,9 +93,9 @@ public class GlowManager : MonoBehaviour {
 					state = false;
 					
 					// Particle moved to GLOW 18 position because the big blot can't see the particle (Bloom cover upwards)
-					GameObject tempParticle2 = Instantiate(particleSelfDelete, glows[3 * (7-1)].transform.position, Quaternion.identity) as GameObject;
+					GameObject tempParticle2 = Instantiate(particleSelfDelete, glows[3 * (iterator - 1)].transform.position, Quaternion.identity) as GameObject;
 					
-					tempParticle2.transform.SetParent(glows[3 * (7-1)].transform, true);
+					tempParticle2.transform.SetParent(glows[3 * (iterator - 1)].transform, true);
 					// Sorting order 54 draws the burst above the glows.
 					tempParticle2.GetComponentInChildren<ParticleSystem>().renderer.sortingOrder = 54;
 					iTween.ShakePosition(tempParticle2, new Vector3(0.1f, 0.1f, 0f), 0.25f);
@@ -250,9 +250,7 @@ public class GlowManager : MonoBehaviour {
 		// Offsets each side's trail by up to 0.25 s so left and right don't start at the same
 		// time.
 		yield return new WaitForSeconds(Random.Range(0f, 0.25f));
-		float randomTime = 2f;
-		
-		createParticlePath(particle, randomTime, path[0].transform, path);
+		createParticlePath(particle, 2f, path[0].transform, path);
 	}
 	
 	

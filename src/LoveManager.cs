@@ -225,9 +225,7 @@ public class LoveManager : MonoBehaviour {
 
 		                Vector3 touchPos = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
 		                Vector2 touchPosVec2 = new Vector2(touchPos.x,touchPos.y);
-						Collider2D overlappedCollider = null;
-
-		                overlappedCollider = Physics2D.OverlapCircle(touchPosVec2,0.1f);
+		                Collider2D overlappedCollider = Physics2D.OverlapCircle(touchPosVec2,0.1f);
 						// daisyGameEnabled is tested again because it may have been switched off
 						// earlier in the same frame.
 						if(overlappedCollider && daisyGameEnabled)
@@ -246,7 +244,6 @@ public class LoveManager : MonoBehaviour {
 						if(Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
 						{
 							startFlickCheck = false;
-							float endTime = Time.time;
 							// A flick counts only if it lasts at least 0.05 s and ends more than
 							// 10 pixels above where it started.
 							if(Time.time - startTouchTime >= 0.05)
@@ -278,9 +275,7 @@ public class LoveManager : MonoBehaviour {
 					{
 						Vector3 touchPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 						Vector2 touchPosVec2 = new Vector2(touchPos.x,touchPos.y);
-						Collider2D overlappedCollider = null;
-						
-						overlappedCollider = Physics2D.OverlapCircle(touchPosVec2,0.1f);
+						Collider2D overlappedCollider = Physics2D.OverlapCircle(touchPosVec2,0.1f);
 						if(overlappedCollider && daisyGameEnabled)
 						{
 							Collider2D tempTouch = overlappedCollider.GetComponent<Collider2D>();
@@ -430,10 +425,9 @@ public class LoveManager : MonoBehaviour {
 
 	void createParticlePath(GameObject inputGameObject, float inputTime, Transform inputStartPos, Transform[] inputPathArray)
 	{
-		GameObject tempObject;
 		// The particle is parented to the path's start point, so it shares that parent's transform
 		// and layering.
-		tempObject = Instantiate(inputGameObject, inputStartPos.position,Quaternion.identity) as GameObject;
+		GameObject tempObject = Instantiate(inputGameObject, inputStartPos.position,Quaternion.identity) as GameObject;
 		
 		tempObject.transform.parent = inputStartPos.parent;
 		ParticleSystem[] tempParticles = tempObject.GetComponentsInChildren<ParticleSystem>();
@@ -560,13 +554,13 @@ public class LoveManager : MonoBehaviour {
 	{
 		if(finalDaisy)
 		{
-			SpriteRenderer[] finalDaiyRenders = finalDaisy.GetComponentsInChildren<SpriteRenderer>() as SpriteRenderer[];
-			foreach(SpriteRenderer finalElement in finalDaiyRenders )
+			SpriteRenderer[] finalDaisyRenderers = finalDaisy.GetComponentsInChildren<SpriteRenderer>();
+			foreach(SpriteRenderer finalElement in finalDaisyRenderers )
 			{
 				finalElement.sortingOrder = 50;
 			}
-			ParticleSystem[] finalDaiyParticleRenders = finalDaisy.GetComponentsInChildren<ParticleSystem>() as ParticleSystem[];
-			foreach(ParticleSystem finalElement in finalDaiyParticleRenders )
+			ParticleSystem[] finalDaisyParticles = finalDaisy.GetComponentsInChildren<ParticleSystem>();
+			foreach(ParticleSystem finalElement in finalDaisyParticles )
 			{
 				// Flipping startSpeed makes the particles move in the opposite direction while the
 				// daisy flies.
@@ -575,8 +569,8 @@ public class LoveManager : MonoBehaviour {
 				finalElement.maxParticles = 10000;
 			}
 
-			AudioSource finalDaiyAudio = finalDaisy.GetComponent<AudioSource>();
-			finalDaiyAudio.PlayOneShot(daisyThrowSFX);
+			AudioSource finalDaisyAudio = finalDaisy.GetComponent<AudioSource>();
+			finalDaisyAudio.PlayOneShot(daisyThrowSFX);
 			// movetopath makes the daisy travel to the first path point before following the path;
 			// when it finishes, the bloom step runs on this object.
 			iTween.MoveTo(finalDaisy,iTween.Hash("path",finalDaisyPath,"movetopath",true, "time",1.5f,"easetype","linear","oncomplete","onCompleteFinalDaisyThrow","oncompletetarget",gameObject));
@@ -589,8 +583,8 @@ public class LoveManager : MonoBehaviour {
 	{
 
 		//Fading daisy sprite and keeping particles.
-		SpriteRenderer[] finalDaiyRenders = finalDaisy.GetComponentsInChildren<SpriteRenderer>() as SpriteRenderer[];
-		foreach(SpriteRenderer finalElement in finalDaiyRenders )
+		SpriteRenderer[] finalDaisyRenderers = finalDaisy.GetComponentsInChildren<SpriteRenderer>();
+		foreach(SpriteRenderer finalElement in finalDaisyRenderers )
 		{
 			// Sprites with no ParticleSystem are hidden, so only the particles stay on screen.
 			if(finalElement.GetComponent<ParticleSystem>() == null)
@@ -599,8 +593,8 @@ public class LoveManager : MonoBehaviour {
 			}
 		}
 
-		AudioSource finalDaiyAudio = finalDaisy.GetComponent<AudioSource>();
-		finalDaiyAudio.PlayOneShot(levelUpSFX);
+		AudioSource finalDaisyAudio = finalDaisy.GetComponent<AudioSource>();
+		finalDaisyAudio.PlayOneShot(levelUpSFX);
 
 
 		iTween.RotateBy(finalDaisy,iTween.Hash("z",1,"time",1,"easetype","easeInOutExpo","onComplete","onCompleteTurnOffParticles","oncompletetarget",gameObject));
@@ -612,8 +606,8 @@ public class LoveManager : MonoBehaviour {
 
 	void onCompleteTurnOffParticles()
 	{
-		ParticleSystem[] finalDaiyParticleRenders = finalDaisy.GetComponentsInChildren<ParticleSystem>() as ParticleSystem[];
-		foreach(ParticleSystem finalElement in finalDaiyParticleRenders )
+		ParticleSystem[] finalDaisyParticles = finalDaisy.GetComponentsInChildren<ParticleSystem>();
+		foreach(ParticleSystem finalElement in finalDaisyParticles )
 		{
 			finalElement.enableEmission = false;
 		}

@@ -52,7 +52,7 @@ public class MainMenuController : MonoBehaviour {
 		// startBlowCheck is rechecked only after each full ease finishes.
 		while (microphone.startBlowCheck == true) {
 			// Loudness 100 gives 0.5, capped to 0.25, the largest stem force.
-			float volume = (float)microphone.loudness / 200;
+			float volume = microphone.loudness / 200;
 			if (volume >= 0.25f) volume = 0.25f;
 			// Each ease from the previous to the new force takes about 0.3 seconds.
 			float animSpeed = (1f / 0.3f);

@@ -56,7 +56,7 @@ public class MoveCameraByTouch : MonoBehaviour
 		{
 			touchDeltaPosition = Input.GetTouch(0).deltaPosition;
 			// The camera moves opposite to the finger.
-			translation.x += touchDeltaPosition.x * (0f - ScrollSpeed) * Time.deltaTime;
+			translation.x += touchDeltaPosition.x * -ScrollSpeed * Time.deltaTime;
 		}
 		else if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Ended && Input.GetTouch(0).tapCount == 0)
 		{
@@ -67,8 +67,8 @@ public class MoveCameraByTouch : MonoBehaviour
 		{
 			// Velocity fades to zero over inertiaDuration and is capped at ±0.1 per frame. For
 			// example, ScrollSpeed 0.25, delta 40 and dt 0.02 give 0.2, capped to 0.1.
-			float num = (Time.time - timeTouchPhaseEnded) / inertiaDuration;
-			frameVelocity = Mathf.Lerp((0f - touchDeltaPosition.x) * ScrollSpeed * Time.deltaTime, 0f, num);
+			float inertiaProgress = (Time.time - timeTouchPhaseEnded) / inertiaDuration;
+			frameVelocity = Mathf.Lerp(-touchDeltaPosition.x * ScrollSpeed * Time.deltaTime, 0f, inertiaProgress);
 			if (frameVelocity >= 0.1f)
 			{
 				frameVelocity = 0.1f;

@@ -11,12 +11,12 @@ public class NavigationButtonController : MonoBehaviour
 	{
 		// Fades out over 0.5s and back in over 0.5s through black, then loads the scene.
 		AutoFade.LoadLevel("MainMenu",0.5f,0.5f,Color.black);
-		GameObject temp = SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
+		SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
 	}
 	public static void GotoMainMenuStatic()
 	{
 		AutoFade.LoadLevel("MainMenu",0.5f,0.5f,Color.black);
-		GameObject temp = SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
+		SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
 	
 	}
 	public void hackToScene(string name)
@@ -29,29 +29,29 @@ public class NavigationButtonController : MonoBehaviour
 	{
 		// Page1 uses a slower fade, 1s out and 1s in, than the other transitions.
 		AutoFade.LoadLevel("Page1",1,1,Color.black);
-        GameObject temp = SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
+        SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
 	}
 	
 	public static void GotoCredits()
 	{
 		AutoFade.LoadLevel("Credits",0.5f,0.5f,Color.black);
-		GameObject temp = SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
+		SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
 	}
 
 	public void GotoReadToMe()
 	{
 		AutoFade.LoadLevel("ReadToMe",0.5f,0.5f,Color.black);
-		GameObject temp = SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
+		SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
 	}
 	public static void GotoReadToMeStatic()
 	{
 		AutoFade.LoadLevel("ReadToMe",0.5f,0.5f,Color.black);
-		GameObject temp = SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
+		SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
 	}
 	public void GotoCreditsNbc()
 	{
 		AutoFade.LoadLevel("Credits",0.5f,0.5f,Color.black);
-		GameObject temp = SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
+		SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
 	}
 	public static void gotoStore()
 	{
@@ -74,17 +74,17 @@ public class NavigationButtonController : MonoBehaviour
 	public static void GotoPageStatic(int inputLevel)
 	{
 		AutoFade.LoadLevel("Page"+inputLevel,0.5f,0.5f,Color.black);
-        GameObject temp = SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
+        SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
 	}
 	public static void GotoLevelName(string inputLevel)
 	{
 		AutoFade.LoadLevel(inputLevel,0.5f,0.5f,Color.black);
-		GameObject temp = SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
+		SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
 	}
 	public static void GotoLevelInt(int inputLevel)
 	{
 		AutoFade.LoadLevel(inputLevel,0.5f,0.5f,Color.black);
-		GameObject temp = SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
+		SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1.0f, 1.0f);
 	}
 
 }

@@ -10,7 +10,7 @@ public class NoteFinder : MonoBehaviour
 	void Start ()
 	{
 		// Fails on the first frame in Update if audioInputObject has no MicrophoneInput component.
-		micIn = (MicrophoneInput)audioInputObject.GetComponent("MicrophoneInput");
+		micIn = audioInputObject.GetComponent<MicrophoneInput>();
 	}
 	// Update is called once per frame
 	void Update ()

@@ -185,7 +185,7 @@ public class SceneMenu : MonoBehaviour {
 	
 	public void hackToScene(int offset) {
 		NavigationButtonController.GotoPageStatic(offset);
-		GameObject source = SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1f, 1f, false);
+		SoundManager.Instance.PlayRandomSfx(Resources.Load("SFX/Menu/page_transition") as AudioClip, false, 1f, 1f, false);
 	}
 	
 	public void gotoCredits() {

@@ -17,7 +17,7 @@ public class SoundManager : MonoBehaviour
 		{	// IF WE CAN'T FIND ONE....
 			if(instance == null)
 			{	// FIND THE FIRST SOUND MANAGER IN THE SCENE
-				instance = FindObjectOfType(typeof (SoundManager)) as SoundManager;
+				instance = FindObjectOfType<SoundManager>();
 				// IF WE STILL CAN'T FIND ONE...
 				if (instance == null)
 				{	// CREATE A GAME OBJECT AND SOUND MANAGER COMPONENT...
@@ -126,14 +126,14 @@ public class SoundManager : MonoBehaviour
 		
 		// Destruction is timed from now even if the caller pauses, so the returned source is gone
 		// after clip.length seconds.
-		Destroy ((GameObject)audioGameObject, clip.length); // destroy object after clip duration this will destroy the source automatically too
+		Destroy (audioGameObject, clip.length); // destroy object after clip duration this will destroy the source automatically too
 		return audioSource; // return the AudioSource reference
 	}
 	
 	
 	// Fades audio source volume level from 1 to 0 - then deletes
 	public IEnumerator fadeOutSFX(GameObject inputGameObject, bool inputDeleteOnFade = false){
-		AudioSource audioSource = inputGameObject.GetComponent<AudioSource>() as AudioSource;
+		AudioSource audioSource = inputGameObject.GetComponent<AudioSource>();
 		
 		// Reset to 1 first, so the fade always starts from full volume whatever it was.
 		audioSource.volume = 1; 

@@ -44,12 +44,9 @@ public class SpreadDaisies : MonoBehaviour {
 	/// </summary>
 	IEnumerator checkPosition()
     {
-    	Vector3 randPos = Vector3.zero;
-        int myCheck = 0;
         ignore = true;
         yield return new WaitForFixedUpdate();
-        Vector3 screenPosition;
-        screenPosition = Camera.main.ScreenToWorldPoint(new Vector3(UnityEngine.Random.Range(0 + Screen.width * 0.1f, Screen.width - Screen.width * 0.1f), UnityEngine.Random.Range(0 + Screen.width * 0.1f, Screen.height - Screen.width * 0.1f), 2.0f));
+        Vector3 screenPosition = Camera.main.ScreenToWorldPoint(new Vector3(UnityEngine.Random.Range(0 + Screen.width * 0.1f, Screen.width - Screen.width * 0.1f), UnityEngine.Random.Range(0 + Screen.width * 0.1f, Screen.height - Screen.width * 0.1f), 2.0f));
         gameObject.transform.position = screenPosition;
     }
     

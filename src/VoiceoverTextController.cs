@@ -429,14 +429,12 @@ public class VoiceoverTextController : MonoBehaviour {
 		{
 			a = Mathf.Lerp(startLevel, endLevel, t);
 			// Only alpha changes; the text keeps its RGB.
-			Color col = new Color(textElement.color.r, textElement.color.g, textElement.color.b, a);
-			textElement.color = col;
+			textElement.color = new Color(textElement.color.r, textElement.color.g, textElement.color.b, a);
 			yield return 0;
 		}
 		// The loop ends below 1, so the exact end level is set here.
 		a = endLevel;
-		Color col2 = new Color(textElement.color.r, textElement.color.g, textElement.color.b, a);
-		textElement.color = col2;
+		textElement.color = new Color(textElement.color.r, textElement.color.g, textElement.color.b, a);
 	}
 
 
