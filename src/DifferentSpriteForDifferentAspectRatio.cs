@@ -8,11 +8,11 @@ public class DifferentSpriteForDifferentAspectRatio : MonoBehaviour
 	// Use this for initialization
 	void Awake () 
 	{
- 		float visibleCameraWidth = Camera.main.orthographicSize * 2f;
-		float visibleCameraHeight = visibleCameraWidth / Screen.height * Screen.width;
+ 		float visibleCameraHeight = Camera.main.orthographicSize * 2f;
+		float visibleCameraWidth = visibleCameraHeight / Screen.height * Screen.width;
 		// Screen width over height rounded to one decimal. 1136x640 gives 1.775, which becomes
 		// 1.8, and 960x640 gives 1.5. Any other ratio keeps the current sprite.
-		float aspectRatio = Mathf.Round (visibleCameraHeight / visibleCameraWidth * 10f) / 10f;
+		float aspectRatio = Mathf.Round (visibleCameraWidth / visibleCameraHeight * 10f) / 10f;
 		
 		if(aspectRatio == 1.8f)
 		{

@@ -34,7 +34,7 @@ public class PositionRelativeToScreen : MonoBehaviour {
 	public void layoutSprite(){
 		worldScreenHeight = Camera.main.orthographicSize * 2.0f;
 		// With orthographicSize 5 at 1920×1080, the height is 10 and the width is 17.78.
-		worldScreenWidth = ((float)worldScreenHeight / (float)Screen.height) * (float)Screen.width;
+		worldScreenWidth = (worldScreenHeight / Screen.height) * Screen.width;
 		
 		BGSize = new Vector2(worldScreenWidth, worldScreenHeight);
 		

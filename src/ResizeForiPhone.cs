@@ -56,18 +56,6 @@ public class ResizeForiPhone : MonoBehaviour {
 	
 	public void layoutSprite(){
 		
-		SpriteRenderer sr = this.gameObject.GetComponent<SpriteRenderer>();
-		float SpriteWidth;
-		float SpriteHeight;
-		
-		if ( sr && sr.sprite != null ) {
-			SpriteWidth = sr.sprite.bounds.size.x;
-			SpriteHeight = sr.sprite.bounds.size.y;
-		} else {
-			SpriteWidth = 20.48f;
-			SpriteHeight = 15.36f;
-		}
-		
 		newSize = 1;
 		worldScreenHeight = Camera.main.orthographicSize * 2;
 		worldScreenWidth = worldScreenHeight/Screen.height * Screen.width;

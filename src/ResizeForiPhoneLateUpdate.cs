@@ -41,18 +41,6 @@ public class ResizeForiPhoneLateUpdate : MonoBehaviour {
 	
 	public void layoutSprite(){
 		
-		SpriteRenderer sr = this.gameObject.GetComponent<SpriteRenderer>();
-		float SpriteWidth;
-		float SpriteHeight;
-		
-		if ( sr && sr.sprite != null ) {
-			SpriteWidth = sr.sprite.bounds.size.x;
-			SpriteHeight = sr.sprite.bounds.size.y;
-		} else {
-			SpriteWidth = 20.48f;
-			SpriteHeight = 15.36f;
-		}
-		
 		newSize = 1;
 		worldScreenHeight = Camera.main.orthographicSize * 2;
 		worldScreenWidth = worldScreenHeight/Screen.height * Screen.width;

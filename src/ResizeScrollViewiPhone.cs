@@ -57,18 +57,6 @@ public class ResizeScrollViewiPhone : MonoBehaviour {
 	
 	public void layoutSprite(){
 		
-		SpriteRenderer sr = this.gameObject.GetComponent<SpriteRenderer>();
-		float SpriteWidth;
-		float SpriteHeight;
-		
-		if ( sr && sr.sprite != null ) {
-			SpriteWidth = sr.sprite.bounds.size.x;
-			SpriteHeight = sr.sprite.bounds.size.y;
-		} else {
-			SpriteWidth = 20.48f;
-			SpriteHeight = 15.36f;
-		}
-		
 		newSize = 1;
 		worldScreenHeight = Camera.main.orthographicSize * 2;
 		worldScreenWidth = worldScreenHeight/Screen.height * Screen.width;
@@ -80,7 +68,7 @@ public class ResizeScrollViewiPhone : MonoBehaviour {
 			newSize = 0.8f;
 		}
 		
-		RectTransform thisTransform = transform.GetComponent<RectTransform>() as RectTransform;
+		RectTransform thisTransform = transform.GetComponent<RectTransform>();
 		// On 16:9 a 1040x500 rect becomes 1040/1.04 by 500*0.8 = 1000x400; otherwise 800x500. Each
 		// call compounds.
 		transform.GetComponent<RectTransform>().sizeDelta = new Vector2(thisTransform.sizeDelta.x/(newSize*1.3f) * scaleMultiplier, thisTransform.sizeDelta.y * newSize * scaleMultiplier);

@@ -6,31 +6,31 @@ using UnityEngine;
 [RequireComponent(typeof(SpriteRenderer))]
 public class TileSprite : MonoBehaviour
 {
-    private SpriteRenderer sprite;
+    private SpriteRenderer spriteRenderer;
 
     void Awake()
     {
-        sprite = GetComponent<SpriteRenderer>();
+        spriteRenderer = GetComponent<SpriteRenderer>();
 
-        int layer = sprite.sortingOrder;
+        int sortingOrder = spriteRenderer.sortingOrder;
 
         // Sprite size in unscaled units; tiles step by this while bounds use scaled size, so a
         // scale of 2 gives about two tiles per axis.
-        Vector2 spriteSize = new Vector2(sprite.bounds.size.x / Mathf.Abs(transform.localScale.x),
-                                         sprite.bounds.size.y / Mathf.Abs(transform.localScale.y));
+        Vector2 spriteSize = new Vector2(spriteRenderer.bounds.size.x / Mathf.Abs(transform.localScale.x),
+                                         spriteRenderer.bounds.size.y / Mathf.Abs(transform.localScale.y));
 
         GameObject tileHolder = new GameObject();
         SpriteRenderer holderRenderer = tileHolder.AddComponent<SpriteRenderer>();
         tileHolder.transform.position = transform.position;
 
-        tileHolder.GetComponent<SpriteRenderer>().sortingOrder = layer;
-        holderRenderer.sprite = sprite.sprite;
+        holderRenderer.sortingOrder = sortingOrder;
+        holderRenderer.sprite = spriteRenderer.sprite;
 
         int yLoops = 0;
-        for (int yBounds = (int)(Mathf.Max(1f, Mathf.Round(sprite.bounds.size.y))); yLoops * spriteSize.y < yBounds; yLoops ++)
+        for (int yBounds = (int)(Mathf.Max(1f, Mathf.Round(spriteRenderer.bounds.size.y))); yLoops * spriteSize.y < yBounds; yLoops ++)
         {
             int xLoops = 0;
-            for (int xBounds = (int)(Mathf.Max(1f, Mathf.Round(sprite.bounds.size.x))); xLoops * spriteSize.x < xBounds; xLoops ++)
+            for (int xBounds = (int)(Mathf.Max(1f, Mathf.Round(spriteRenderer.bounds.size.x))); xLoops * spriteSize.x < xBounds; xLoops ++)
             {
                 // Copies a temporary holder that carries only a renderer, then destroys the
                 // holder.
@@ -42,7 +42,7 @@ public class TileSprite : MonoBehaviour
         }
 
         Destroy(tileHolder);
-        sprite.enabled = false; 
+        spriteRenderer.enabled = false; 
         
     }
 }
