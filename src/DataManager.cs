@@ -184,7 +184,6 @@ public class DataManager : MonoBehaviour
         		if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 				{
 					
-					var endTouchTime = Time.time;
 					var endTouchPos = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
 					
 					
