@@ -78,9 +78,9 @@ public class Page1CharacterController : MonoBehaviour
 		// Scales walk and slow-down speeds by screen aspect. ratioWidth works out to aspect/0.75 -
 		// 1, so a 4:3 screen gives 0 and 16:9 gives about 1.37. Any result other than 1 becomes
 		// ratio/2 + 0.8, so 4:3 gives 0.8 and 16:9 gives about 1.48.
-		float wd = Camera.main.orthographicSize * 2.0f;
-		float hgt = wd / Screen.height * Screen.width;
-		float ratioWidth = 2.0f - (wd / hgt) / 0.75f;
+		float worldHeight = Camera.main.orthographicSize * 2.0f;
+		float worldWidth = worldHeight / Screen.height * Screen.width;
+		float ratioWidth = 2.0f - (worldHeight / worldWidth) / 0.75f;
 		ratioWidth = 1f - ratioWidth;
 		ratioWidth ++;
 

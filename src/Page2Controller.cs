@@ -209,7 +209,7 @@ ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
                         Vector2 checkpos = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
                         Vector2 startPos = new Vector2(checkpos.x, checkpos.y);
 
-                        string tag = "";
+                        string colliderName = "";
 
 
 
@@ -220,22 +220,22 @@ ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
                         if (checkCol && daisyGameEnabled) {
 
 
-                            tag = checkCol.GetComponent<Collider2D>().name;
+                            colliderName = checkCol.GetComponent<Collider2D>().name;
 
                             // Triggers are matched by GameObject name, not by reference, so the
                             // three trigger objects must have distinct names. A collider that
                             // merely shares a trigger's name also matches.
-                            if (tag == firstDaisyTrigger.name) {
+                            if (colliderName == firstDaisyTrigger.name) {
 
 
                                 startFlickCheck = true;
                                 currentCollider = firstDaisyTrigger;
-                            } else if (tag == secondDaisyTrigger.name) {
+                            } else if (colliderName == secondDaisyTrigger.name) {
 
                                 startFlickCheck = true;
                                 currentCollider = secondDaisyTrigger;
 
-                            } else if (tag == thirdDaisyTrigger.name) {
+                            } else if (colliderName == thirdDaisyTrigger.name) {
                                 startFlickCheck = true;
                                 currentCollider = thirdDaisyTrigger;
                             }
@@ -249,7 +249,6 @@ ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
                         if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled) {
                             startFlickCheck = false;
 
-                            float endTouchTime = Time.time;
                             // A flick needs the touch held for at least 0.05 s and released more
                             // than 10 pixels above where it began (touch y grows upward). There is
                             // no upper time limit, so a slow upward drag also counts.
@@ -279,25 +278,25 @@ ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
                 Vector2 checkpos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 Vector2 startPos = new Vector2(checkpos.x, checkpos.y);
 
-                string tag = "";
+                string colliderName = "";
 
                 Collider2D checkCol = Physics2D.OverlapCircle(startPos, 0.1f);
                 if (checkCol && daisyGameEnabled) {
 
-                    tag = checkCol.GetComponent<Collider2D>().name;
+                    colliderName = checkCol.GetComponent<Collider2D>().name;
 
                     // In the editor a click fires the flick at once, with no upward-swipe test.
                     // currentCollider is set after the flick call, which still works because
                     // daisyChain1/2/3 read it only later, from the iTween oncomplete.
-                    if (tag == firstDaisyTrigger.name) {
+                    if (colliderName == firstDaisyTrigger.name) {
 
                         flick1();
                         currentCollider = firstDaisyTrigger;
-                    } else if (tag == secondDaisyTrigger.name) {
+                    } else if (colliderName == secondDaisyTrigger.name) {
 
                         flick2();
                         currentCollider = secondDaisyTrigger;
-                    } else if (tag == thirdDaisyTrigger.name) {
+                    } else if (colliderName == thirdDaisyTrigger.name) {
 
                         flick3();
                         currentCollider = thirdDaisyTrigger;
@@ -686,7 +685,7 @@ ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
         newDaisySource.PlayOneShot(levelUpSFX);
 
 
-        BloomManager sunFlower = BloomTransform.GetComponent<BloomManager>() as BloomManager;
+        BloomManager sunFlower = BloomTransform.GetComponent<BloomManager>();
 
 
         iTween.RotateBy(finalDaisy, iTween.Hash("z", 1, "time", 1, "easetype", "easeInOutExpo", "onComplete", "onCompleteTurnOffParticles", "oncompletetarget", this.gameObject));
@@ -706,7 +705,7 @@ ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
 
     void onCompleteShrinkBloom() {
         
-        BloomManager sunFlower = BloomTransform.GetComponent<BloomManager>() as BloomManager;
+        BloomManager sunFlower = BloomTransform.GetComponent<BloomManager>();
 
         iTween.ScaleTo(sunFlower.gameObject, iTween.Hash("x", this.bloomOriginalStartScale.x, "y", this.bloomOriginalStartScale.y, "time", 0.25, "easetype", iTween.EaseType.easeOutQuad, "oncomplete", "onCompleteShowSign", "oncompletetarget", this.gameObject));
 

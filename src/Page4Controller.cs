@@ -137,7 +137,7 @@ public class Page4Controller : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		// Runs after the end-of-frame wait. If no GoogleAnalyticsV3 exists in the scene, ga is
 		// null and LogScreen throws.
-		ga = FindObjectOfType(typeof(GoogleAnalyticsV3)) as GoogleAnalyticsV3;
+		ga = FindObjectOfType<GoogleAnalyticsV3>();
 		ga.LogScreen("Page4");
 		
         // The bloom's resting scale is recorded here. The end-of-game pulse scales it from this
@@ -334,10 +334,10 @@ public class Page4Controller : MonoBehaviour
 		finalDaisy = Instantiate(daisies[RandDaisy].gameObject, daisies[RandDaisy].transform.position, Quaternion.identity) as GameObject;
 		finalDaisy.transform.localScale = daisies[RandDaisy].transform.localScale;
 		finalDaisy.transform.position = daisies[RandDaisy].transform.position;
-		SpreadDaisies fdsd = finalDaisy.GetComponent<SpreadDaisies>();
+		SpreadDaisies finalDaisyScript = finalDaisy.GetComponent<SpreadDaisies>();
 		
 		
-		GameObject newFinalDaisyParticles = Instantiate(finalDaisyParticleTrail, fdsd.spawnPos.position, Quaternion.identity) as GameObject;
+		GameObject newFinalDaisyParticles = Instantiate(finalDaisyParticleTrail, finalDaisyScript.spawnPos.position, Quaternion.identity) as GameObject;
 		newFinalDaisyParticles.transform.SetParent(finalDaisy.transform, true);
 		// Replaces the first path point with the clone, so the throw starts from where the clone
 		// is.

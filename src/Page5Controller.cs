@@ -122,10 +122,9 @@ public class Page5Controller : MonoBehaviour
 		currentLanguage = Application.systemLanguage.ToString();
 		
 		
-		string look = currentLanguage;
 		// Only English, French and German are matched. Any other system language keeps the
 		// inspector colours and plays no voiceover.
-		switch(look) 
+		switch(currentLanguage) 
 		{
 			case("English"):
 			{
@@ -180,8 +179,7 @@ public class Page5Controller : MonoBehaviour
 		
 		// Both signs start turned -180 degrees on z. onCompleteShowSign swings them back to 0 at
 		// the end of the page.
-		Transform tmpU = prevPageSign.transform;
-		tmpU.eulerAngles = new Vector3(0.0f, 0.0f, -180.0f);
+		prevPageSign.transform.eulerAngles = new Vector3(0.0f, 0.0f, -180.0f);
 		nextPageSign.transform.eulerAngles = new Vector3(0.0f, 0.0f, -180.0f);
 		
 		nonTouchedDaisies = new List<GameObject>();
@@ -193,18 +191,18 @@ public class Page5Controller : MonoBehaviour
 		grass.color = new Color(1, 1, 1, 0);
 		
 		List<SpriteRenderer> daisySpritesArray = new List<SpriteRenderer>();
-		foreach(GameObject daisyGroups in daisyGroup)
+		foreach(GameObject group in daisyGroup)
 		{
-			this.daisyGroups.Add(daisyGroups);
+			daisyGroups.Add(group);
 			
 			DaisyGroupHitCheck daisyGroupHit = new DaisyGroupHitCheck();
-			daisyGroupHit.Name = daisyGroups.name;
+			daisyGroupHit.Name = group.name;
 			// Size starts at the number of daisy sprites in the group and goes down by one per lit
 			// daisy. The group is removed when it reaches 0.
-			daisyGroupHit.Size = daisyGroups.GetComponentsInChildren<SpriteRenderer>().Length;
+			daisyGroupHit.Size = group.GetComponentsInChildren<SpriteRenderer>().Length;
 			daisyGroupNames.Add(daisyGroupHit);
 			
-			SpriteRenderer[] daisySprites = daisyGroups.GetComponentsInChildren<SpriteRenderer>();
+			SpriteRenderer[] daisySprites = group.GetComponentsInChildren<SpriteRenderer>();
 			foreach(SpriteRenderer daisySprite in daisySprites)
 			{
 				daisySpritesArray.Add(daisySprite);
@@ -251,9 +249,9 @@ public class Page5Controller : MonoBehaviour
 	void flattenDaisiesColor()
 	{
 		ToggleDaisyColliders(false);
-		foreach(GameObject daisyGroups in daisyGroup)
+		foreach(GameObject group in daisyGroup)
 		{
-			SpriteRenderer[] daisySprites = daisyGroups.GetComponentsInChildren<SpriteRenderer>();
+			SpriteRenderer[] daisySprites = group.GetComponentsInChildren<SpriteRenderer>();
 			foreach(SpriteRenderer daisySprite in daisySprites)
 			{
 				// get the sprite renderer of the daisy
@@ -327,10 +325,9 @@ public class Page5Controller : MonoBehaviour
 	/// </summary>
 	void ToggleDaisyColliders (bool inputEnable = true)
 	{
-		foreach(GameObject daisyGroups in daisyGroup)
+		foreach(GameObject group in daisyGroup)
 		{
-			Collider2D[] daisyColliders = daisyGroups.GetComponentsInChildren<Collider2D>();
-			foreach(Collider2D daisyCollider in daisyGroups.GetComponents<Collider2D>())
+			foreach(Collider2D daisyCollider in group.GetComponents<Collider2D>())
 			{
 				daisyCollider.enabled = inputEnable;
 			}
@@ -487,19 +484,15 @@ public class Page5Controller : MonoBehaviour
 		int loop = 0;
 		while(loop < numTimes)
 		{
-			// The outer loop runs exactly once: speedin is set to 0 after the inner blend ends.
-			for (float speedin = 1f/inSpeed; !(speedin == 0f); speedin = speedin)
+			float speedin = 1f/inSpeed;
+			for (float t = 0f; t < 1; t += Time.deltaTime * speedin)
 			{
-				for (float t = 0f; t < 1; t += Time.deltaTime * speedin)
-				{
-					float colorr = Mathf.Lerp(fromColor.r, toColor.r, t);
-					float colorg = Mathf.Lerp(fromColor.g, toColor.g, t);
-					float colorb = Mathf.Lerp(fromColor.b, toColor.b, t);
-					float colora = Mathf.Lerp(fromColor.a, toColor.a, t);
-					sprite.color = new Color(colorr, colorg, colorb, colora);
-					yield return 0;
-				}
-				speedin = 0f;
+				float colorr = Mathf.Lerp(fromColor.r, toColor.r, t);
+				float colorg = Mathf.Lerp(fromColor.g, toColor.g, t);
+				float colorb = Mathf.Lerp(fromColor.b, toColor.b, t);
+				float colora = Mathf.Lerp(fromColor.a, toColor.a, t);
+				sprite.color = new Color(colorr, colorg, colorb, colora);
+				yield return 0;
 			}
 			yield return new WaitForSeconds(0f);
 			
@@ -508,18 +501,15 @@ public class Page5Controller : MonoBehaviour
 				yield break;
 			}
 			
-			for (float speedout = 1f/outSpeed; !(speedout == 0f); speedout = speedout)
+			float speedout = 1f/outSpeed;
+			for (float t = 0f; t < 1; t += Time.deltaTime * speedout)
 			{
-				for (float t = 0f; t < 1; t += Time.deltaTime * speedout)
-				{
-					float colorr = Mathf.Lerp(toColor.r, fromColor.r, t);
-					float colorg = Mathf.Lerp(toColor.g, fromColor.g, t);
-					float colorb = Mathf.Lerp(toColor.b, fromColor.b, t);
-					float colora = Mathf.Lerp(toColor.a, fromColor.a, t);
-					sprite.color = new Color(colorr, colorg, colorb, colora);
-					yield return 0;
-				}
-				speedout = 0f;
+				float colorr = Mathf.Lerp(toColor.r, fromColor.r, t);
+				float colorg = Mathf.Lerp(toColor.g, fromColor.g, t);
+				float colorb = Mathf.Lerp(toColor.b, fromColor.b, t);
+				float colora = Mathf.Lerp(toColor.a, fromColor.a, t);
+				sprite.color = new Color(colorr, colorg, colorb, colora);
+				yield return 0;
 			}
 			yield return new WaitForSeconds(delay);
 			loop++;

@@ -329,7 +329,7 @@ public class Page6Controller : MonoBehaviour {
     AudioSource petalDaisyTouch = inputPetalGameObject.GetComponent<AudioSource>();
       // The pitch is always 1.0. It is recorded per flash so that the tap feedback in
       // checkPetalMatches plays at the same pitch as the flash.
-      float f = Convert.ToSingle(1.0f);
+      float f = 1.0f;
       petalDaisyTouch.pitch = f;
       audioPitchList.Add(f);
       petalDaisyTouch.PlayOneShot(touchPetalSFX);
@@ -388,9 +388,9 @@ public class Page6Controller : MonoBehaviour {
         // have at least six entries.
         if(linePoint == ropeRenderer.linePoints[ropeRenderer.linePoints.Length-1] || linePoint == ropeRenderer.linePoints[ropeRenderer.linePoints.Length-2] || linePoint == ropeRenderer.linePoints[ropeRenderer.linePoints.Length-3] ||
            linePoint == ropeRenderer.linePoints[ropeRenderer.linePoints.Length-4] || linePoint == ropeRenderer.linePoints[ropeRenderer.linePoints.Length-5] || linePoint == ropeRenderer.linePoints[ropeRenderer.linePoints.Length-6]) {
-          Rigidbody2D lprb = linePoint.GetComponent<Rigidbody2D>();
-          lprb.isKinematic = false;
-          lprb.AddForce(new Vector2(-500f, 0), ForceMode2D.Force);
+          Rigidbody2D linePointBody = linePoint.GetComponent<Rigidbody2D>();
+          linePointBody.isKinematic = false;
+          linePointBody.AddForce(new Vector2(-500f, 0), ForceMode2D.Force);
         }
 
         ParticleSystem[] ropeDaisies = linePoint.GetComponentsInChildren<ParticleSystem>();

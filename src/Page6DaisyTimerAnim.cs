@@ -5,10 +5,6 @@ public class Page6DaisyTimerAnim : MonoBehaviour
 {
 	public Page6Controller levelController;
 
-	public Page6DaisyTimerAnim ()
-	{
-	}
-
 	/// <summary>
 	/// Likely called as an animation event when the intro finishes; the Animator is disabled first
 	/// so it stops driving this object once the controller takes over.

@@ -308,7 +308,7 @@ public class Page7Controller : MonoBehaviour
 								//to process while user is moving their finger
 								else if (Input.GetTouch (0).phase == TouchPhase.Moved) {
 										checkTouch (Input.GetTouch (0).position);		//check to see if the touch is on a camera
-										touchPosition = (Vector2)Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position);	//track the touch
+										touchPosition = Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position);	//track the touch
 										if (currentTouchTrailParticles) {
 												currentTouchTrailParticles.transform.position = new Vector3 (touchPosition.x, touchPosition.y, -9);	//move the particle along with the touch position
 										}
@@ -333,7 +333,7 @@ public class Page7Controller : MonoBehaviour
 
 								if (elapsedtime >= playerPromptWaitTime && playPrompt == true) {	//if max time reached
 										elapsedtime = 0;											//reset the timer count
-										GameObject prefab = Instantiate (playerPromptPrefab, new Vector3 (Vector3.zero.x, Vector3.zero.y + 2.5f, Vector3.zero.z), Quaternion.identity) as GameObject;	//create the gameObject to play the animation
+										Instantiate (playerPromptPrefab, new Vector3 (Vector3.zero.x, Vector3.zero.y + 2.5f, Vector3.zero.z), Quaternion.identity);	//create the gameObject to play the animation
 								}
 
 								//count up the large hint timer
@@ -463,7 +463,6 @@ public class Page7Controller : MonoBehaviour
 							if (spawnWave1 == true) {
 									if (currentRandomPhotoInt == 0) {
 											GameObject photo = photos [2];	// camera2
-											Vector3 spawnPosition = Vector3.zero;
 											Quaternion spawnRotation = Quaternion.identity;
 											GameObject clonePhoto = (GameObject)Instantiate (photo, photoBottomLeftSpawnPos.position, spawnRotation);
 											AudioSource photoSFX = clonePhoto.GetComponent<AudioSource> ();
@@ -476,15 +475,14 @@ public class Page7Controller : MonoBehaviour
 											clonePhotoProperties.property.Add (0, "photoBottomLeft");
 											PhotoMove[] photoMoves = clonePhoto.transform.GetComponentsInChildren<PhotoMove> ();
 
-											foreach (PhotoMove photoSpeed in photoMoves) {
-													photoSpeed.moveSpeed = photoMoveSpeed; //set the speed of the photo roll down
+											foreach (PhotoMove photoMove in photoMoves) {
+													photoMove.moveSpeed = photoMoveSpeed; //set the speed of the photo roll down
 											}
 
 											StartCoroutine (FlashSpriteGameObject (flashSprites [2], 0.0f, 1.0f, 0.1f, 0));
 
 								} else if (currentRandomPhotoInt == 1) {
 										GameObject photo = photos [3];
-										Vector3 spawnPosition = Vector3.zero;
 										Quaternion spawnRotation = Quaternion.identity;
 										GameObject clonePhoto = (GameObject)Instantiate (photo, photoBottomRightSpawnPos.position, spawnRotation);
 										AudioSource photoSFX = clonePhoto.GetComponent<AudioSource> ();
@@ -496,8 +494,8 @@ public class Page7Controller : MonoBehaviour
 										clonePhoto.transform.position = photoBottomRightParent.position;
 										clonePhotoProperties.property.Add (0, "photoBottomRight");
 										PhotoMove[] photoMoves = clonePhoto.transform.GetComponentsInChildren<PhotoMove> ();
-										foreach (PhotoMove photoSpeed in photoMoves) {
-												photoSpeed.moveSpeed = photoMoveSpeed; //set the speed of the photo roll down
+										foreach (PhotoMove photoMove in photoMoves) {
+												photoMove.moveSpeed = photoMoveSpeed; //set the speed of the photo roll down
 										}
 										StartCoroutine (FlashSpriteGameObject (flashSprites [3], 0.0f, 1.0f, 0.1f, 0)); // flash sprite
 								}
@@ -506,7 +504,6 @@ public class Page7Controller : MonoBehaviour
 							//Spawn2 - Sets 0,1: photoTopLeft and photoTopRight
 									if (currentRandomPhotoInt == 0) {
 											GameObject photo = photos [0];
-											Vector3 spawnPosition = Vector3.zero;
 											Quaternion spawnRotation = Quaternion.identity;
 											GameObject clonePhoto = (GameObject)Instantiate (photo, photoTopLeftSpawnPos.position, spawnRotation);
 											AudioSource photoSFX = clonePhoto.GetComponent<AudioSource> ();
@@ -518,15 +515,14 @@ public class Page7Controller : MonoBehaviour
 											clonePhoto.transform.position = photoTopLeftParent.position;
 											clonePhotoProperties.property.Add (0, "photoTopLeft");
 											PhotoMove[] photoMoves = clonePhoto.transform.GetComponentsInChildren<PhotoMove> ();
-											foreach (PhotoMove photoSpeed in photoMoves) {
-													photoSpeed.moveSpeed = photoMoveSpeed; //set the speed of the photo roll down
+											foreach (PhotoMove photoMove in photoMoves) {
+													photoMove.moveSpeed = photoMoveSpeed; //set the speed of the photo roll down
 											}
 											StartCoroutine (FlashSpriteGameObject (flashSprites [0], 0.0f, 1.0f, 0.1f, 0));	
 
 								} else if (currentRandomPhotoInt == 1) {
 
 										GameObject photo = photos [1];
-										Vector3 spawnPosition = Vector3.zero;
 										Quaternion spawnRotation = Quaternion.identity;
 										GameObject clonePhoto = (GameObject)Instantiate (photo, photoTopRightSpawnPos.position, spawnRotation);
 										AudioSource photoSFX = clonePhoto.GetComponent<AudioSource> ();
@@ -538,8 +534,8 @@ public class Page7Controller : MonoBehaviour
 										clonePhoto.transform.position = photoTopRightParent.position;
 										clonePhotoProperties.property.Add (0, "photoTopRight");
 										PhotoMove[] photoMoves = clonePhoto.transform.GetComponentsInChildren<PhotoMove> ();
-										foreach (PhotoMove photoSpeed in photoMoves) {
-												photoSpeed.moveSpeed = photoMoveSpeed; //set the speed of the photo roll down
+										foreach (PhotoMove photoMove in photoMoves) {
+												photoMove.moveSpeed = photoMoveSpeed; //set the speed of the photo roll down
 										}
 										StartCoroutine (FlashSpriteGameObject (flashSprites [1], 0.0f, 1.0f, 0.1f, 0)); // flash sprite
 								}
