@@ -89,8 +89,8 @@ public class Page10Controller : MonoBehaviour {
 		currentLanguage = Application.systemLanguage.ToString();	
 
 		//Flip signs
-		prevPageSign.transform.eulerAngles = prevPageSign.transform.eulerAngles = new Vector3 (0, 0 ,-180);
-		nextPageSign.transform.eulerAngles = nextPageSign.transform.eulerAngles = new Vector3 (0, 0 ,-180);
+		prevPageSign.transform.eulerAngles = new Vector3 (0, 0 ,-180);
+		nextPageSign.transform.eulerAngles = new Vector3 (0, 0 ,-180);
 
 		//Get reference to scene manager script
 		sceneMenu=bloom.GetComponentInParent<SceneMenu>();
@@ -197,8 +197,8 @@ public class Page10Controller : MonoBehaviour {
 				if(elapsedtime>=playerPromptWaitTime && playPrompt==true){
 					elapsedtime=0;				
 					
-					GameObject objRef=Instantiate(playerPromptPrefab, playerPromptPosition.position, 
-					                              Quaternion.identity) as GameObject;				
+					Instantiate(playerPromptPrefab, playerPromptPosition.position, 
+					                              Quaternion.identity);				
 					GameObject objRefShake=Instantiate(playerPromptShakePrefab) as GameObject;							
 					PositionRelativeToScreen positions = objRefShake.GetComponent<PositionRelativeToScreen>();
 					positions.xPositionMultiplier=0.0f;
@@ -435,10 +435,10 @@ public class Page10Controller : MonoBehaviour {
 			yield return new WaitForSeconds(0.15f);	
 
 			dandelionHead.renderer.enabled=false;		
-			SpriteRenderer[] dlhcs = dandelionHead.GetComponentsInChildren<SpriteRenderer>();
-			foreach (SpriteRenderer dlhc in dlhcs)
+			SpriteRenderer[] headSprites = dandelionHead.GetComponentsInChildren<SpriteRenderer>();
+			foreach (SpriteRenderer headSprite in headSprites)
 			{
-				dlhc.enabled=false;
+				headSprite.enabled=false;
 			}
 
 			dandelionParticles3.Play();

@@ -361,16 +361,16 @@ public class Page11Controller : MonoBehaviour
 				{
 					child.touchedSoPlay = true;
 				}
-				// CreatedaisiesLeft is used for both the left and right rows; the two run side by
+				// CreateDaisies is used for both the left and right rows; the two run side by
 				// side, spawning one prefab per second each.
-				StartCoroutine(CreatedaisiesLeft(daisiesLeft));
-				StartCoroutine(CreatedaisiesLeft(daisiesRight));
+				StartCoroutine(CreateDaisies(daisiesLeft));
+				StartCoroutine(CreateDaisies(daisiesRight));
 
 			}
 		}
 	}
 
-	IEnumerator CreatedaisiesLeft(GameObject[] inputGameObject)
+	IEnumerator CreateDaisies(GameObject[] inputGameObject)
 	{
 		foreach (GameObject daisy in inputGameObject) 
 		{

@@ -413,21 +413,21 @@ public class Page12Controller : MonoBehaviour
 		// the final daisy begins to be thrown
 		if(finalDaisy)
 		{
-            SpriteRenderer[] bgSprites = finalDaisy.GetComponentsInChildren<SpriteRenderer>();
-            foreach (SpriteRenderer sr in bgSprites)
+            SpriteRenderer[] daisySprites = finalDaisy.GetComponentsInChildren<SpriteRenderer>();
+            foreach (SpriteRenderer sr in daisySprites)
             {
                 // Order 50 draws the thrown daisy above the scene; the particles get the same
                 // order just below.
                 sr.sortingOrder = 50;
             }
-            ParticleSystem bgParticles = finalDaisy.GetComponentInChildren<ParticleSystem>();
+            ParticleSystem daisyParticles = finalDaisy.GetComponentInChildren<ParticleSystem>();
             // Negating startSpeed makes the particles stream the other way while the daisy flies;
             // a second throw would flip them back.
-            bgParticles.startSpeed = bgParticles.startSpeed * -1;
-            bgParticles.renderer.sortingOrder = 50;
+            daisyParticles.startSpeed = daisyParticles.startSpeed * -1;
+            daisyParticles.renderer.sortingOrder = 50;
 
-            AudioSource bgAudio = finalDaisy.GetComponent<AudioSource>();
-            bgAudio.PlayOneShot(daisyThrowSFX);
+            AudioSource daisyAudio = finalDaisy.GetComponent<AudioSource>();
+            daisyAudio.PlayOneShot(daisyThrowSFX);
 			
 			iTween.MoveTo(finalDaisy, iTween.Hash("path", finalDaisyPath, "movetopath", true, "time", 1.5f, "easetype", "linear", "oncomplete", "onCompleteFinalDaisyThrow", "oncompletetarget", gameObject));
 			iTween.RotateBy(finalDaisy, iTween.Hash("z", -1f, "islocal", true, "time", 2f, "easetype", "easeInOutQuad"));
@@ -439,19 +439,19 @@ public class Page12Controller : MonoBehaviour
 	void onCompleteFinalDaisyThrow() {
 		//disable the renderer of the final daisy prefab -- done to avoid more particles emitting past the active screen view
 
-        SpriteRenderer[] bgSprites = finalDaisy.GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer bgs in bgSprites)
+        SpriteRenderer[] daisySprites = finalDaisy.GetComponentsInChildren<SpriteRenderer>();
+        foreach (SpriteRenderer daisySprite in daisySprites)
         {
             // Renderers on particle objects are left on so the particles already emitted stay
             // visible until emission is turned off.
-            if (bgs.GetComponent<ParticleSystem>() == null)
+            if (daisySprite.GetComponent<ParticleSystem>() == null)
             {
-                bgs.renderer.enabled = false;
+                daisySprite.renderer.enabled = false;
             }
         }
 
-        AudioSource bgAudio = finalDaisy.GetComponent<AudioSource>();
-        bgAudio.PlayOneShot(levelUpSFX);
+        AudioSource daisyAudio = finalDaisy.GetComponent<AudioSource>();
+        daisyAudio.PlayOneShot(levelUpSFX);
 
         // Both tweens start together; the sign only rotates in after the bloom has grown to 1.5x
         // and shrunk back, 0.25 s each way.
@@ -463,8 +463,8 @@ public class Page12Controller : MonoBehaviour
 
 	void onCompleteTurnOffParticles() {
 		// turn off particles - origingal emitter will continue after confetti pops
-		ParticleSystem bgParticles = finalDaisy.GetComponentInChildren<ParticleSystem>();
-		bgParticles.enableEmission = false;
+		ParticleSystem daisyParticles = finalDaisy.GetComponentInChildren<ParticleSystem>();
+		daisyParticles.enableEmission = false;
 	}
 	
 	void onCompleteShrinkBloom() {

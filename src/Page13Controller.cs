@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using UnityEngine;
 using UnityEngine.UI;
-using System.Collections;
 
 /// <summary>
 /// Crow-tapping page. Crows are made active one at a time (crow1, then crow2, then crow3), and only
@@ -159,7 +157,7 @@ public class Page13Controller: MonoBehaviour
 					// Code for the editor.
 					if (Input.GetMouseButtonDown (0)) {
 						
-						checkTouch ((Vector2)Input.mousePosition);
+						checkTouch (Input.mousePosition);
 						
 					}
 
@@ -167,16 +165,16 @@ public class Page13Controller: MonoBehaviour
 
 				// crowCount selects the crow to prompt: 0 gives crow1, 1 gives crow2, 2 gives
 				// crow3. At 3 it stays on crow3, but by then playPrompt is false.
-				Transform currentCrow1 = crow1.transform;
+				Transform currentCrow = crow1.transform;
 
 				if (crowCount == 1) {
-					currentCrow1 = crow2.transform;
+					currentCrow = crow2.transform;
 				} else if (crowCount ==2 ) {
-					currentCrow1 = crow3.transform;
+					currentCrow = crow3.transform;
 				}
 
 				// The prompt timer only runs while the crow is on screen.
-				if (currentCrow1.renderer.isVisible) {
+				if (currentCrow.renderer.isVisible) {
 					elapsedtime += Time.deltaTime;
 				} 
 
@@ -184,13 +182,13 @@ public class Page13Controller: MonoBehaviour
 				// Until the game is enabled the timer is preset to playerPromptFirstWaitTime. With
 				// 4 and 8, the first prompt appears after 4 visible seconds, and later prompts
 				// every 8.
-				if (elapsedtime >= playerPromptWaitTime && playPrompt && currentCrow1.renderer.isVisible) {
+				if (elapsedtime >= playerPromptWaitTime && playPrompt && currentCrow.renderer.isVisible) {
 					elapsedtime = 0f;
 
-					GameObject playerPromptprefab = Instantiate (playerPromptPrefab, currentCrow1.position, Quaternion.identity) as GameObject;
+					GameObject prompt = Instantiate (playerPromptPrefab, currentCrow.position, Quaternion.identity) as GameObject;
 					// Keeping the world position while parenting under the crow's parent means the
 					// prompt moves with that group.
-					playerPromptprefab.transform.SetParent (currentCrow1.transform.parent, true);
+					prompt.transform.SetParent (currentCrow.transform.parent, true);
 				}
 			} else {
 				elapsedtime = playerPromptFirstWaitTime;

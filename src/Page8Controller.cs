@@ -220,7 +220,7 @@ public class Page8Controller : MonoBehaviour {
                 if (elapsedtime >= playerPromptWaitTime && playPrompt) {
                     elapsedtime = 0;
 
-                    GameObject playerPrompt = Instantiate(playerPromptPrefab, playerPromptPosition.position, Quaternion.identity) as GameObject;
+                    Instantiate(playerPromptPrefab, playerPromptPosition.position, Quaternion.identity);
                     GameObject BlowTap = Instantiate(playerPromptBlow) as GameObject;
                     PositionRelativeToScreen blowScript = BlowTap.GetComponent<PositionRelativeToScreen>();
                     blowScript.xPositionMultiplier = 0;
@@ -463,7 +463,7 @@ public class Page8Controller : MonoBehaviour {
 
         AudioSource bcSFX = buttercupAnim.GetComponent<AudioSource>();
         bcSFX.pitch = Random.Range(0.9f, 1.1f);
-        bcSFX.GetComponent<AudioSource>().PlayOneShot(chainBreakSFX);
+        bcSFX.PlayOneShot(chainBreakSFX);
        
         yield return new WaitForSeconds(0.5f);
 

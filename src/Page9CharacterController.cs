@@ -41,9 +41,9 @@ public class Page9CharacterController : MonoBehaviour {
 		if (moveParticleScript != null) {
 			moveParticleScript.playMoveAlongPath();
 
-			ParticleSystem[] trailRenderers = moveParticleScript.clonedTrail.GetComponentsInChildren<ParticleSystem>();
-			foreach (ParticleSystem renderer in trailRenderers) {
-				renderer.renderer.sortingOrder = 40;
+			ParticleSystem[] trailParticles = moveParticleScript.clonedTrail.GetComponentsInChildren<ParticleSystem>();
+			foreach (ParticleSystem trailParticle in trailParticles) {
+				trailParticle.renderer.sortingOrder = 40;
 			}
 		}
 	}

@@ -2,10 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine;
-using System.Collections;
 
 public class Page9Controller : MonoBehaviour {
 	public GoogleAnalyticsV3 ga;
@@ -125,7 +121,7 @@ public class Page9Controller : MonoBehaviour {
 	/// </summary>
 	IEnumerator Start(){
 		yield return new WaitForEndOfFrame();
-		ga = (FindObjectOfType(typeof(GoogleAnalyticsV3)) as GoogleAnalyticsV3).GetComponent<GoogleAnalyticsV3>();
+		ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
 		ga.LogScreen("Page9");
 		
 		// Zero delay sets the cry state, enables play and resets the prompt timer at once.
@@ -373,7 +369,6 @@ public class Page9Controller : MonoBehaviour {
 		StopCoroutine("fadeOutDaisyWobbleSFX");
 		float time = 0.4f;
 		float speed = 1.0f / time;
-		float startTimer = tapTimer;
 		float endTimer = tapTimer +5f;
 		float t = 0;
 		
@@ -381,7 +376,7 @@ public class Page9Controller : MonoBehaviour {
 			float currTimer = Mathf.SmoothStep(tapTimer,endTimer,t);
 			
 			// Casting to int each frame and then easing from that new value makes the count climb
-			// in whole steps toward startTimer+5.
+			// in whole steps toward endTimer, the starting value plus 5.
 			tapTimer = (int)currTimer;
 			// The look-up value is clamped to 0..1 for the animator blend.
 			float rotate =  Mathf.Clamp(Mathf.SmoothStep((tapTimer*.01f),endTimer*.02f,t*2f),0.0f,1.0f);
@@ -430,9 +425,9 @@ public class Page9Controller : MonoBehaviour {
 		// Assumes the flower has a Page9MoveParticleAlongPath; clonedTrail is set only by
 		// playMoveAlongPath.
 		ParticleSystem[] daisyParticles = particleAlongPathScript.clonedTrail.GetComponentsInChildren<ParticleSystem>();
-		foreach(ParticleSystem m_System in daisyParticles) {
+		foreach(ParticleSystem daisyParticle in daisyParticles) {
 			// Sorting order 40 draws the trail over the page art.
-			m_System.renderer.sortingOrder = 40; 
+			daisyParticle.renderer.sortingOrder = 40; 
 		} 
 		if(inputSprite == daisy7){
 			StartCoroutine(gotoNextPage());
@@ -447,7 +442,6 @@ public class Page9Controller : MonoBehaviour {
 		do{
 			float time = 1.0f;
 			float speed =1.0f/time;
-			float velocity = 0.0f;
 			
 			float t =0;
 			while(t<1){
