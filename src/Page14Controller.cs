@@ -272,7 +272,7 @@ public class Page14Controller : MonoBehaviour
 					if(largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce){
 						largeHintPlayOnce = false;
 						// The hint drops to the world height of the bloom image.
-						Vector2 temp = (Vector2)BloomImageTransform.position;
+						Vector2 temp = BloomImageTransform.position;
 						iTween.MoveTo(largeHint.gameObject,iTween.Hash("y", temp.y, "time", 1f, "islocal",false, "easetype",  iTween.EaseType.easeOutBack, "oncomplete", "onCompleteHintDrop", "oncompletetarget", gameObject));
 						largeHintTimer = 0f;
 						largeHintVisible = true;

@@ -232,7 +232,7 @@ public class Page15Controller : MonoBehaviour
 						promptPosition = new Vector3(promptPosition.x - 0.4f, promptPosition.y + 0.6f, promptPosition.z);
 					}
 					
-					GameObject playerPromptPlaceholder = Instantiate(playerPromptPrefab, promptPosition, Quaternion.identity) as GameObject;
+					Instantiate(playerPromptPrefab, promptPosition, Quaternion.identity);
 				}
 
 				largeHintTimer += Time.deltaTime;
@@ -241,8 +241,8 @@ public class Page15Controller : MonoBehaviour
 				if(largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce == true)
 				{
 					largeHintPlayOnce = false;
-					Vector2 levelUpButtonPos = BloomImageTransform.position;
-					iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", levelUpButtonPos.y, "time", 1f, "islocal" , false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", gameObject));
+					Vector2 hintPos = BloomImageTransform.position;
+					iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", hintPos.y, "time", 1f, "islocal" , false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", gameObject));
 					
 					largeHintTimer = 0f;
 					largeHintVisible = true;
@@ -365,7 +365,7 @@ public class Page15Controller : MonoBehaviour
 	{	
 		for(int loop= 0; loop < numTimes; ++loop){
 			//fade in
-			float speedin = (float) 1.0 / inSpeed;
+			float speedin = 1.0f / inSpeed;
 			for(float t = 0.0f; t < 1; t+= Time.deltaTime * speedin)
 			{
 				float colorr = Mathf.Lerp(fromColor.r, toColor.r, t);
@@ -382,7 +382,7 @@ public class Page15Controller : MonoBehaviour
 				yield break;
 			}
 
-			float speedout = (float)1.0 / outSpeed;
+			float speedout = 1.0f / outSpeed;
 			for(float t = 0.0f; t < 1; t+= Time.deltaTime * speedout)
 			{
 				float colorr = Mathf.Lerp(toColor.r, fromColor.r ,t);
@@ -450,8 +450,6 @@ public class Page15Controller : MonoBehaviour
 		}
 		// Setting endColor exactly guarantees the final colour even if the last step fell short.
 		inputSprite.color = endColor;
-		
-		inputSprite.color = new Color(endColor.r, endColor.g, endColor.b, endColor.a);
 	}
 	
 	IEnumerator FadeTextArray(Text[] textElements, float startLevel, float endLevel, float time, float waitTime)
@@ -474,7 +472,7 @@ public class Page15Controller : MonoBehaviour
 
 	void checkTouch(Vector2 pos)
 	{
-		Ray ray= Camera.main.ScreenPointToRay((Vector3)pos);
+		Ray ray= Camera.main.ScreenPointToRay(pos);
 		RaycastHit2D hit = Physics2D.GetRayIntersection(ray);
 		if(hit && hit.transform.gameObject == lamp.gameObject)
 		{
@@ -735,9 +733,9 @@ public class Page15Controller : MonoBehaviour
 	{
 		ParticleSystem[] finalDaisyParticles = finalDaisy.GetComponentsInChildren<ParticleSystem>();
 
-		foreach(ParticleSystem particleGO in finalDaisyParticles)
+		foreach(ParticleSystem finalDaisyParticle in finalDaisyParticles)
 		{
-			particleGO.enableEmission = false;
+			finalDaisyParticle.enableEmission = false;
 		}
 	}
 

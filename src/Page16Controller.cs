@@ -192,7 +192,6 @@ public class Page16Controller : MonoBehaviour {
                 }
 
 
-                //TASK 3: Player prompt
                 if (voiceoverText.textAnimsComplete) {
                     //Player is allowed to click buttercup for clues
                     elapsedtime += Time.deltaTime;
@@ -224,8 +223,8 @@ public class Page16Controller : MonoBehaviour {
                     // largeHintPlayOnce back to true.
                     if (largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce) {
                         largeHintPlayOnce = false;
-                        Vector2 origPos = BloomImageTransform.position;
-                        iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", origPos.y, "time", 1f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", gameObject));
+                        Vector2 hintPos = BloomImageTransform.position;
+                        iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", hintPos.y, "time", 1f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", gameObject));
                         largeHintTimer = 0;
                         largeHintVisible = true;
                         checkForSceneMenu = true;
@@ -359,9 +358,9 @@ public class Page16Controller : MonoBehaviour {
 
         //no playpause
 	private void throw1Complete(){
-        AudioSource tpDaisy = throwPath1Daisy.GetComponent<AudioSource>();
-        tpDaisy.pitch = Random.Range(0.9f,1.1f);
-        tpDaisy.GetComponent<AudioSource>().PlayOneShot(levelUpSFX);
+        AudioSource daisyAudio = throwPath1Daisy.GetComponent<AudioSource>();
+        daisyAudio.pitch = Random.Range(0.9f,1.1f);
+        daisyAudio.PlayOneShot(levelUpSFX);
 		throwPath1Anim.SetTrigger ("unravel");
 		//enable buttercup collider
 		buttercupAnim.collider2D.enabled = true;
@@ -369,18 +368,18 @@ public class Page16Controller : MonoBehaviour {
 
     //no playpause
     private void throw2Complete(){
-        AudioSource tpDaisy = throwPath2Daisy.GetComponent<AudioSource>();
-        tpDaisy.pitch = Random.Range(0.9f,1.1f);
-        tpDaisy.GetComponent<AudioSource>().PlayOneShot(levelUpSFX);
+        AudioSource daisyAudio = throwPath2Daisy.GetComponent<AudioSource>();
+        daisyAudio.pitch = Random.Range(0.9f,1.1f);
+        daisyAudio.PlayOneShot(levelUpSFX);
 		throwPath2Anim.SetTrigger ("unravel");
 		//enable buttercup collider
 		buttercupAnim.collider2D.enabled = true;
 	}
     //no playpause
     private void throw3Complete(){
-        AudioSource tpDaisy = throwPath3Daisy.GetComponent<AudioSource>();
-        tpDaisy.pitch = Random.Range(0.9f,1.1f);
-        tpDaisy.GetComponent<AudioSource>().PlayOneShot(levelUpSFX);
+        AudioSource daisyAudio = throwPath3Daisy.GetComponent<AudioSource>();
+        daisyAudio.pitch = Random.Range(0.9f,1.1f);
+        daisyAudio.PlayOneShot(levelUpSFX);
         throwPath3Anim.SetTrigger ("unravel");
 
     }
@@ -391,7 +390,7 @@ public class Page16Controller : MonoBehaviour {
     /// </summary>
     private void checkTouch(Vector2 pos){
         
-        Ray ray = Camera.main.ScreenPointToRay(new Vector2(pos.x, pos.y));
+        Ray ray = Camera.main.ScreenPointToRay(pos);
         RaycastHit2D[] hit = Physics2D.GetRayIntersectionAll (ray);
 
         for (int i = 0; i < hit.Length; i ++) {
@@ -455,9 +454,9 @@ public class Page16Controller : MonoBehaviour {
     public IEnumerator spawnGroundDaisies(){
 		// Shuffled so ground daisies sprout in a different order each play.
 		reshuffle(daisiesGround);
-        AudioSource tpDaisy = buttercupAnim.GetComponent<AudioSource>();
-        tpDaisy.pitch = Random.Range(0.9f,1.1f);
-        tpDaisy.GetComponent<AudioSource>().PlayOneShot(groundDaisiesSFX);
+        AudioSource buttercupAudio = buttercupAnim.GetComponent<AudioSource>();
+        buttercupAudio.pitch = Random.Range(0.9f,1.1f);
+        buttercupAudio.PlayOneShot(groundDaisiesSFX);
         
 
         foreach(GameObject daisy in daisiesGround){

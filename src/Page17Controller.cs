@@ -209,8 +209,8 @@ public class Page17Controller : MonoBehaviour {
 					if(largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce){
 						largeHintPlayOnce = false;
 
-						Vector2 bloomLocalPos = BloomImageTransform.position;
-						iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", bloomLocalPos.y, "time", 1f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", this.gameObject));						
+						Vector2 hintPos = BloomImageTransform.position;
+						iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", hintPos.y, "time", 1f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", this.gameObject));						
 
 						largeHintTimer = 0;
 
@@ -313,8 +313,8 @@ public class Page17Controller : MonoBehaviour {
 				dp.renderer.sortingOrder = 50;
 		}
 
-		AudioSource aas = currentDaisy.GetComponent<AudioSource>();
-		aas.PlayOneShot(regularDaisyFling);
+		AudioSource daisyAudio = currentDaisy.GetComponent<AudioSource>();
+		daisyAudio.PlayOneShot(regularDaisyFling);
 
 		// Three seconds after each throw the next one is queued, unless all daisies are caught.
 		yield return new WaitForSeconds(3f);
@@ -435,7 +435,7 @@ public class Page17Controller : MonoBehaviour {
 
 		// Fades each text element in turn; the next starts only after the previous one has
 		// finished.
-		for (int i = 0; i < textElements.Length;){
+		for (int i = 0; i < textElements.Length; i++){
 			float a = startLevel;
 			for (float t = 0f; t < 1; t += Time.deltaTime * speed){
 				a = Mathf.Lerp(startLevel, endLevel, t);
@@ -443,7 +443,6 @@ public class Page17Controller : MonoBehaviour {
 				yield return 0;
 			}
 			yield return new WaitForSeconds(0);
-			i = i + 1;
 
 		}
 	}	

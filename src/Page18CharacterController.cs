@@ -11,8 +11,7 @@ public class Page18CharacterController : MonoBehaviour {
 	}
 
 	void throwSpeed(){
-		float throwspeed = levelController.throwStrength;
-		anim.speed = (throwspeed);
+		anim.speed = levelController.throwStrength;
 	}
 
 	void Update(){

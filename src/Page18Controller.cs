@@ -315,8 +315,8 @@ public class Page18Controller : MonoBehaviour {
                     {
                         largeHintPlayOnce = false;
                         // The bloom's world position is used only for its y value.
-                        Vector2 tempVector = BloomImageTransform.position;
-                        iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", tempVector.y, "time", 1.0f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", this.gameObject));
+                        Vector2 hintPos = BloomImageTransform.position;
+                        iTween.MoveTo(largeHint.gameObject, iTween.Hash("y", hintPos.y, "time", 1.0f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", this.gameObject));
                         largeHintTimer = 0;
                         largeHintVisible = true;
 
@@ -430,14 +430,13 @@ public class Page18Controller : MonoBehaviour {
         // Square roots flatten the curve before clamping. A strength of 1 gives sqrt(600) ≈ 24.5
         // for the first component and sqrt(3000) ≈ 54.8 for the second, both inside their clamp
         // ranges.
-        var velexprobY = Mathf.Sqrt(throwStrength * 600);
-        var velexprobX = Mathf.Sqrt(throwStrength * 3000);
+        var forceX = Mathf.Sqrt(throwStrength * 600);
+        var forceY = Mathf.Sqrt(throwStrength * 3000);
 
-        velexprobY = Mathf.Clamp(velexprobY, 10, 25);
-        velexprobX = Mathf.Clamp(velexprobX, 30, 60);
+        forceX = Mathf.Clamp(forceX, 10, 25);
+        forceY = Mathf.Clamp(forceY, 30, 60);
 
-        // The Y-named value is passed as the x component and the X-named value as the y component.
-        inputGameObject.transform.GetChild(0).rigidbody2D.AddForce(new Vector2(velexprobY, velexprobX));
+        inputGameObject.transform.GetChild(0).rigidbody2D.AddForce(new Vector2(forceX, forceY));
         inputGameObject.transform.GetChild(0).rigidbody2D.AddTorque(Random.Range(1f, 2f));
         inputGameObject.transform.GetChild(0).rigidbody2D.gravityScale = 1;
 

@@ -239,7 +239,6 @@ public class Page19Controller : MonoBehaviour {
 					largeHintPlayOnce = false;
 					
 					//Find the pixel position of BloomImage, use that for drop location
-					RectTransform bloomIconRect = BloomImageTransform.GetComponent<RectTransform>();
 					// The hint drops to the world-space height of the bloom icon in the menu. Only
 					// y is tweened, so the hint keeps its own x position.
 					Vector2 bloomIconVec2 = BloomImageTransform.position;
@@ -315,10 +314,10 @@ public class Page19Controller : MonoBehaviour {
 		// The collider stays disabled while the character flies back, so the OverlapCircle in
 		// Update cannot pick it up again mid-flight.
 		inputDragObject.enabled = false;
-		Vector3 ativeStartPos = inputDragObject.GetComponent<Page19DragController>().startPos;
+		Vector3 startPos = inputDragObject.GetComponent<Page19DragController>().startPos;
 		// The start position is applied in local space, so startPos must be stored as a local
 		// position.
-		iTween.MoveTo (inputDragObject.gameObject, iTween.Hash("position", ativeStartPos, "time", 1.25f, "islocal", true, "easetype", "easeOutQuad",  "oncomplete", "onCompleteAnimateToStartPos", "oncompletetarget", this.gameObject, "oncompleteparams", inputDragObject));
+		iTween.MoveTo (inputDragObject.gameObject, iTween.Hash("position", startPos, "time", 1.25f, "islocal", true, "easetype", "easeOutQuad",  "oncomplete", "onCompleteAnimateToStartPos", "oncompletetarget", this.gameObject, "oncompleteparams", inputDragObject));
 	}
 
 	void onCompleteAnimateToStartPos (Collider2D inputDragObject) {

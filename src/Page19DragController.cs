@@ -41,14 +41,14 @@ public class Page19DragController : MonoBehaviour {
             levelController.isDragging = false;
 
             //disable colliders
-            Collider2D[] host = other.GetComponents<Collider2D>();
+            Collider2D[] otherColliders = other.GetComponents<Collider2D>();
             // Colliders on both objects are turned off so this trigger cannot fire again and count
             // the same match twice.
-            foreach (Collider2D c in host){
+            foreach (Collider2D c in otherColliders){
                 c.enabled = false;
             }
-            Collider2D[] hostnow = gameObject.GetComponents<Collider2D>();
-            foreach (Collider2D c in hostnow){
+            Collider2D[] ownColliders = gameObject.GetComponents<Collider2D>();
+            foreach (Collider2D c in ownColliders){
                 c.enabled = false;
             }
 

@@ -111,7 +111,7 @@ public class Page20Controller : MonoBehaviour {
 	IEnumerator Start ()
     {
         // Waits one frame so the analytics object from another scene has time to exist before
-        // FindObjectOfType runs; the screen name logged is "Page18", not this page's number.
+        // FindObjectOfType runs.
         yield return new WaitForEndOfFrame();
         ga = FindObjectOfType<GoogleAnalyticsV3>().GetComponent<GoogleAnalyticsV3>();
         ga.LogScreen("Page20");
@@ -158,7 +158,7 @@ public class Page20Controller : MonoBehaviour {
                       Vector2 worldPosition = loveManager.BloomImageTransform.position;
 
                       iTween.MoveTo(largeHint.gameObject, iTween.Hash(
-                          "y", worldPosition.y, // working
+                          "y", worldPosition.y,
                           "time", 1.0f,
                           "islocal", false,
                           "easetype", "easeOutBack",
@@ -199,7 +199,7 @@ public class Page20Controller : MonoBehaviour {
             // its original y.
             loveManager.stopLargeHint();
             iTween.MoveTo(largeHint.gameObject, iTween.Hash(
-                         "y", loveManager.bloom.GetComponentInParent<BloomManager>().largeHintOriginalPos.y, // working
+                         "y", loveManager.bloom.GetComponentInParent<BloomManager>().largeHintOriginalPos.y,
                          "time", 1.0f,
                          "islocal", false,
                          "easetype", "easeInBack",

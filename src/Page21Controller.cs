@@ -72,10 +72,9 @@ public class Page21Controller : MonoBehaviour {
 		textColor.g = 255;
 		textColor.b = 255;
 
-		Vector3 rotTemp2;
-		rotTemp2 = new Vector3 (0f, 0f, -180f);
-		nextPageSign.transform.eulerAngles = rotTemp2;
-		prevPageSign.transform.eulerAngles = rotTemp2;
+		Vector3 signRotation = new Vector3 (0f, 0f, -180f);
+		nextPageSign.transform.eulerAngles = signRotation;
+		prevPageSign.transform.eulerAngles = signRotation;
 
 		sceneMenu = glowManager.bloom.GetComponentInParent<SceneMenu> ();
 	}
@@ -189,9 +188,9 @@ public class Page21Controller : MonoBehaviour {
 				// The large hint drops once; afterwards its timer is held at zero.
 				if (largeHintTimer >= largeHintTimerMaxTime && largeHintPlayOnce == true) {
 					largeHintPlayOnce = false;
-					Vector2 offset = glowManager.BloomImageTransform.position;
+					Vector2 hintPos = glowManager.BloomImageTransform.position;
 					
-					iTween.MoveTo (largeHint.gameObject, iTween.Hash ("y", offset.y, "time", 1f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", gameObject));
+					iTween.MoveTo (largeHint.gameObject, iTween.Hash ("y", hintPos.y, "time", 1f, "islocal", false, "easetype", "easeOutBack", "oncomplete", "onCompleteHintDrop", "oncompletetarget", gameObject));
 					largeHintTimer = 0f;
 					largeHintVisible = true;
 					checkForSceneMenu = true;
