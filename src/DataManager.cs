@@ -101,8 +101,8 @@ public class DataManager : MonoBehaviour
 	void Start()
 	{
 		Application.RegisterLogCallback(HandleException);
-		// -1 is Unity's SleepTimeout.NeverSleep, which keeps the screen on.
-		Screen.sleepTimeout = -1;
+		// Keeps the screen on.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
 	
 	void HandleException (string condition, string stackTrace, LogType type)
